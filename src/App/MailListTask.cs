@@ -1,0 +1,46 @@
+using System;
+using Net.Mail;
+
+namespace App
+{
+	/// <summary>
+	/// Fetches the mail list into GameState.mail.
+	/// </summary>
+	public class MailListTask:ApiRequestBase
+	{
+		// メール一覧取得を実行する
+		
+		public MailListTask()
+		{
+		}
+		
+		public override void Request()
+		{
+			// API呼び出し
+			MailList request = new MailList();
+			MailListResponseDto responseDto = request.ApiRequest();
+			if (responseDto == null) {
+				responseDto = new MailListResponseDto();
+			}
+			if (responseDto.mailList == null) {
+				responseDto.mailList = new System.Collections.Generic.List<Net.Mail.MailResponseDto>();
+			}
+			resultCode = responseDto.resultCode;
+			
+			if (! IsError()) {
+				GameState.mail = responseDto;
+			}
+		}
+		
+		/// <summary>
+		/// Only code 16 is an error; every other code, and a null result, counts as success here.
+		/// </summary>
+		public override bool IsError()
+		{
+			if (resultCode.Equals("16")) {
+				return true;
+			}
+			return false;
+		}
+	}
+}

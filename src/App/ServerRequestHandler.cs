@@ -1,0 +1,185 @@
+using System;
+using System.Runtime.CompilerServices;
+using Engine;
+namespace App
+{
+	/// <summary>
+	/// Sends the pending party or favourite data to the server one request at a time. mode records
+	/// the last request sent (1 favourite, 2 party, 0 done) and stays set after an error so it can
+	/// be retried.
+	/// </summary>
+	internal class ServerRequestHandler
+	{
+		private static MessageScreen msgbox;
+		private static LoadingScreen loadingScreen;
+		private static PartyResultTask api_partyresult;
+		private static FavoriteRequest api_favresult;
+		private static bool conerr;
+		private static int mode;
+		/// <summary>
+		/// conerr is cleared and mode is set when the request starts; RetryLastRequest reads mode
+		/// to decide what to send again.
+		/// </summary>
+		private static void SendFavoriteResult()
+		{
+			api_favresult = new FavoriteRequest();
+			loadingScreen = new LoadingScreen(api_favresult, null, false);
+			Screens.ScreenManager.GetInstance().AddScreen(loadingScreen);
+			ServerRequestHandler.conerr = false;
+			ServerRequestHandler.mode = 1;
+		}
+		private static void SendPartyResult()
+		{
+			api_partyresult = new PartyResultTask();
+			loadingScreen = new LoadingScreen(api_partyresult, null, false);
+			Screens.ScreenManager.GetInstance().AddScreen(loadingScreen);
+			ServerRequestHandler.conerr = false;
+			ServerRequestHandler.mode = 2;
+		}
+		/// <summary>
+		/// Call this every frame. While a request is running it waits for 通信終了; when idle it starts
+		/// at most one queued send, and party data goes before favourites. The send flag is cleared
+		/// before the request, so if the request fails it is retried through RetryLastRequest, not
+		/// sent again from the flag.
+		/// </summary>
+		public static void Update()
+		{
+			bool flag = ServerRequestHandler.loadingScreen != null;
+			if (flag)
+			{
+				bool flag2 = ServerRequestHandler.loadingScreen.GetState() == ApiRequestBase.状態.通信終了;
+				if (flag2)
+				{
+					string text = ServerRequestHandler.loadingScreen.GetResultCode();
+					string errorMessage = ServerRequestHandler.loadingScreen.GetErrorMessage();
+					ServerRequestHandler.loadingScreen.Leave();
+					ServerRequestHandler.loadingScreen = null;
+					// Any result code other than "0" is an error. The existing popup is closed
+					// first so only one is shown, and the footer stays disabled until the popup is
+					// closed or starts exiting.
+					bool flag3 = !text.Equals("0");
+					if (flag3)
+					{
+						bool flag4 = ServerRequestHandler.msgbox != null;
+						if (flag4)
+						{
+							ServerRequestHandler.CloseMessageBox();
+						}
+						FooterScreen.GetInstance().DisableAllButtons();
+						ServerRequestHandler.msgbox = new MessageScreen(errorMessage, PopupDialog.DialogType.OK, "common/popupwindow_02");
+						Screens.ScreenManager.GetInstance().AddScreen(ServerRequestHandler.msgbox);
+						ServerRequestHandler.conerr = true;
+					}
+					else
+					{
+						ServerRequestHandler.conerr = false;
+						ServerRequestHandler.mode = 0;
+						// The cache is saved only after a successful send.
+						SaveCache.Save();
+					}
+				}
+			}
+			else
+			{
+				SaveCache instance = SaveCache.GetInstance();
+				bool sendKitty = instance.sendKitty;
+				if (sendKitty)
+				{
+					instance.sendKitty = false;
+					ServerRequestHandler.SendPartyResult();
+				}
+				else
+				{
+					bool sendFriend = instance.sendFriend;
+					if (sendFriend)
+					{
+						instance.sendFriend = false;
+						ServerRequestHandler.SendFavoriteResult();
+					}
+				}
+			}
+		}
+		/// <summary>
+		/// True only when no request is running and the last one ended in an error, since mode is
+		/// reset to 0 on success.
+		/// </summary>
+		public static bool exec()
+		{
+			bool flag = ServerRequestHandler.loadingScreen != null;
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				bool flag2 = ServerRequestHandler.mode == 0;
+				if (flag2)
+				{
+					result = false;
+				}
+				else
+				{
+					result = true;
+				}
+			}
+			return result;
+		}
+		/// <summary>
+		/// Does nothing unless the last request failed.
+		/// </summary>
+		public static void RetryLastRequest()
+		{
+			bool flag = !ServerRequestHandler.conerr;
+			if (!flag)
+			{
+				bool flag2 = ServerRequestHandler.mode == 1;
+				if (flag2)
+				{
+					ServerRequestHandler.SendFavoriteResult();
+				}
+				else
+				{
+					bool flag3 = ServerRequestHandler.mode == 2;
+					if (flag3)
+					{
+						ServerRequestHandler.SendPartyResult();
+					}
+				}
+			}
+		}
+		public static void CloseMessageBox()
+		{
+			bool flag = ServerRequestHandler.msgbox != null;
+			if (flag)
+			{
+				FooterScreen.GetInstance().EnableAllButtons();
+				ServerRequestHandler.msgbox.Leave();
+				ServerRequestHandler.msgbox = null;
+			}
+		}
+		/// <summary>
+		/// Re-enables the footer buttons as soon as the popup starts exiting, not only when it is
+		/// closed.
+		/// </summary>
+		public static bool IsMessageBoxExiting()
+		{
+			bool flag = ServerRequestHandler.msgbox == null;
+			bool result;
+			if (flag)
+			{
+				result = false;
+			}
+			else
+			{
+				bool isExiting = ServerRequestHandler.msgbox.IsExiting;
+				if (isExiting)
+				{
+					FooterScreen.GetInstance().EnableAllButtons();
+				}
+				result = ServerRequestHandler.msgbox.IsExiting;
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Engine
+{
+    /// <summary>
+    /// Empty class.
+    /// </summary>
+    class UnusedHelper
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace Net.Character
+{
+	/// <summary>
+	/// Party character entry.
+	/// </summary>
+	[Serializable]
+	public class UserCharacterPartyResponseDtoMock : CommonResponseDto
+	{
+		public int id;
+		public int userItemId;
+		public int characterId;
+		public int characterLevelNum;
+		public int characterLevelExperience;
+		public int characterPartsId;
+		public int status;
+		public int orderNum;
+		public bool favoriteFlag;
+		public string remoteClass = "App_Dto_Response_Character_UserCharacterParty";
+	}
+}

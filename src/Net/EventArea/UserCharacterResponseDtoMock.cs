@@ -1,0 +1,22 @@
+using System;
+
+namespace Net.EventArea
+{
+	/// <summary>
+	/// Character dropped in an event stage.
+	/// </summary>
+	[Serializable]
+	public class UserCharacterResponseDtoMock : CommonResponseDto
+	{
+		public int id;
+		public int userItemId;
+		public int characterId;
+		public int characterLevelNum;
+		public int characterLevelExperience;
+		public int characterPartsId;
+		public int status;
+		public int orderNum;
+		public int dropType;
+		public string remoteClass = "App_Dto_Response_EventArea_UserCharacter";
+	}
+}

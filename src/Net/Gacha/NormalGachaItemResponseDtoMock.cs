@@ -1,0 +1,17 @@
+using System;
+
+namespace Net.Gacha
+{
+	/// <summary>
+	/// One item given out by a normal draw.
+	/// </summary>
+	[Serializable]
+	public class NormalGachaItemResponseDtoMock : CommonResponseDto
+	{
+		public int id;
+
+		public int itemId;
+
+		public string remoteClass = "App_Dto_Response_Gacha_NormalGachaItem";
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Net.Tutorial
+{
+    /// <summary>
+    /// No payload beyond the inherited fields; only remoteClass tags the response.
+    /// </summary>
+    [Serializable]
+    public class TutorialFinishResponseDtoMock : CommonResponseDto
+    {
+        public String remoteClass = "App_Dto_Response_Tutorial_TutorialFinish";
+    }
+}

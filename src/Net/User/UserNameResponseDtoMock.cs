@@ -1,0 +1,13 @@
+using System;
+
+namespace Net.User
+{
+    /// <summary>
+    /// No payload beyond the inherited fields; only remoteClass tags the response.
+    /// </summary>
+    [Serializable]
+    public class UserNameResponseDtoMock : CommonResponseDto
+    {
+        public String remoteClass = "App_Dto_Response_User_UserName";
+    }
+}

@@ -250,8 +250,8 @@ namespace App
         public override void LoadContent()
         {
             base.LoadContent();
-            MainGame.GetInstance().SetFPS(30);
-            Manager.ﾐｺｲ(FooterScreen.CreateInstance(this));
+            Engine.MainGame.GetInstance().SetFPS(30);
+            Manager.AddScreen(FooterScreen.CreateInstance(this));
             // Low-latency garbage collection during the run. UnloadContent sets it back to
             // Interactive.
             GCSettings.LatencyMode = GCLatencyMode.LowLatency;
@@ -277,9 +277,9 @@ namespace App
             backLayer = new SpriteList();
             frontLayer = new SpriteList();
             jumpButton = uiLayer.AddSprite("adventure/ad_button_jump", 0, 0);
-            jumpButton.SetPosition(-ScreenInfo.ｻ() / 2 + jumpButton.W / 2, 0f).MoveToBottom().Move(5f, 5f);
+            jumpButton.SetPosition(-ScreenInfo.GetAdjustedWidth() / 2 + jumpButton.W / 2, 0f).MoveToBottom().Move(5f, 5f);
             attackButton = uiLayer.AddSprite("adventure/ad_button_attack", 0, 0);
-            attackButton.SetPosition(ScreenInfo.ｻ() / 2 - attackButton.W / 2, 0f).MoveToBottom().Move(-5f, 5f);
+            attackButton.SetPosition(ScreenInfo.GetAdjustedWidth() / 2 - attackButton.W / 2, 0f).MoveToBottom().Move(-5f, 5f);
             if (DEBUG.DebugFlagT)
             {
                 float x = jumpButton.x;
@@ -334,9 +334,9 @@ namespace App
             CreateKitties();
             PlaceItems();
             CreateProgressGauge();
-            SpSky = Sprite.CreateFromPath(stage.skyImageName, 0, 0).SetScale(2f).SetPosition((float)(960 - ScreenInfo.ｻ() / 2), 0f).SetLayer(0.01f);
+            SpSky = Sprite.CreateFromPath(stage.skyImageName, 0, 0).SetScale(2f).SetPosition((float)(960 - ScreenInfo.GetAdjustedWidth() / 2), 0f).SetLayer(0.01f);
             backSprite = Sprite.CreateFromPath(stage.backImageName, 0, 0).SetScale(2f).SetPosition(480f, 0f).SetLayer(0.02f);
-            string[] array = FileStore.ｲｷｱ("bg/divpos.txt");
+            string[] array = FileStore.ReadLines("bg/divpos.txt");
             string[] array2 = null;
             string[] array3 = array;
             foreach (string text in array3)
@@ -344,8 +344,8 @@ namespace App
                 array2 = text.Split(',');
                 if (array2[0].Equals(stage.backImageName.Replace("bg/", string.Empty).ToLower()))
                 {
-                    skyOffsetX = Utility.ﾗﾋ(array2[1]);
-                    skyOffsetY = Utility.ﾗﾋ(array2[2]);
+                    skyOffsetX = Utility.ParseInt(array2[1]);
+                    skyOffsetY = Utility.ParseInt(array2[2]);
                 }
             }
             // Background offsets from divpos.txt are ignored on Android.
@@ -367,7 +367,7 @@ namespace App
         public override void OnFirstFrame()
         {
             base.OnFirstFrame();
-            Manager.ｺﾀｲ(FooterScreen.CreateInstance(this));
+            Manager.BringToFront(FooterScreen.CreateInstance(this));
         }
 
         private void PlaceItems()
@@ -381,7 +381,7 @@ namespace App
             {
                 // Coins are placed between 640 px and 2 m before the goal, and never on top of a
                 // monster.
-                int num = Utility.ﾐﾋ(640, stage.distance * 100 - 200);
+                int num = Utility.RandomBetween(640, stage.distance * 100 - 200);
                 int num2 = 0;
                 int num3 = 0;
                 if (FindMonster(num + num3, 5) == null)
@@ -409,7 +409,7 @@ namespace App
                     }
                     // Coins sit 0 to 220 px above the top of the ground. The nested random favours
                     // heights nearer the top, and the clamps below keep the value in that band.
-                    num2 = (int)(ground.y - ground.H / 2) - (220 - Utility.ﾐﾋ(0, Utility.ﾐﾋ(0, 220)));
+                    num2 = (int)(ground.y - ground.H / 2) - (220 - Utility.RandomBetween(0, Utility.RandomBetween(0, 220)));
                     if (num2 < ground.y - ground.H / 2 - 220f)
                     {
                         num2 = (int)(ground.y - ground.H / 2) - 220;
@@ -493,7 +493,7 @@ namespace App
             {
                 // Up to 100 tries to find an x without a gap within ±180 px. After that, the last
                 // try is used anyway.
-                num2 = Utility.ﾏﾋ(min, max);
+                num2 = Utility.Random(min, max);
                 num++;
             }
             while (HasGap(num2) && num < 100);
@@ -633,7 +633,7 @@ namespace App
                 {
                     continue;
                 }
-                UserCharacterResponseDto userCharacterResponseDto = GameState.GetDeckCharacter(i + 1);
+                Net.User.UserCharacterResponseDto userCharacterResponseDto = GameState.GetDeckCharacter(i + 1);
                 if (userCharacterResponseDto != null)
                 {
                     // Deck slots go into arrays by orderNum - 1, so orderNum must be 1 to 4. The
@@ -662,7 +662,7 @@ namespace App
             {
                 if (array2[j] == 1)
                 {
-                    UserCharacterResponseDto userCharacterResponseDto2 = GameState.GetDeckCharacter(j + 1);
+                    Net.User.UserCharacterResponseDto userCharacterResponseDto2 = GameState.GetDeckCharacter(j + 1);
                     if (userCharacterResponseDto2 == null)
                     {
                         continue;
@@ -680,7 +680,7 @@ namespace App
                 // A helper with userId 0 is not added. The party then has one fewer kitty.
                 if (helpUser.userId != 0)
                 {
-                    UserCharacterResponseDto userCharacterResponseDto3 = new UserCharacterResponseDto();
+                    Net.User.UserCharacterResponseDto userCharacterResponseDto3 = new Net.User.UserCharacterResponseDto();
                     userCharacterResponseDto3.characterId = helpUser.characterId;
                     userCharacterResponseDto3.characterLevelExperience = helpUser.characterLevelExperience;
                     userCharacterResponseDto3.characterLevelNum = helpUser.characterLevelNum;
@@ -706,7 +706,7 @@ namespace App
             GC.Collect(0);
         }
 
-        private void AddKitty(int i, UserCharacterResponseDto sk)
+        private void AddKitty(int i, Net.User.UserCharacterResponseDto sk)
         {
             Log.LogDebug(LOG.DumpObjectFields(sk));
             kitties.Add(new KittyUnit(i, sk));
@@ -1037,17 +1037,17 @@ namespace App
                         prizeSprite = uiLayer.AddSprite("anywhay/blank", 0, 0);
                     }
                     cageSprite = uiLayer.AddSprite("adventure/torikago", 0, 0);
-                    cageSprite.SetPosition(ScreenInfo.ｻ() / 2 + cageSprite.W / 2 - 5, -30f);
+                    cageSprite.SetPosition(ScreenInfo.GetAdjustedWidth() / 2 + cageSprite.W / 2 - 5, -30f);
                     AlignCage();
                 }
             }
             else if (actionPhase == ActionPhase.CLEAR)
             {
                 AlignCage();
-                if (kitties[0].x - travelled + kitties[0].W > ScreenInfo.ｻ() / 2)
+                if (kitties[0].x - travelled + kitties[0].W > ScreenInfo.GetAdjustedWidth() / 2)
                 {
                     actionPhase = ActionPhase.AttackReady;
-                    attackReadySprite = uiLayer.AddSprite("adventure/attack_ready", 0, 0).Move((float)(ScreenInfo.ｻ() / 2 - 100), 0f);
+                    attackReadySprite = uiLayer.AddSprite("adventure/attack_ready", 0, 0).Move((float)(ScreenInfo.GetAdjustedWidth() / 2 - 100), 0f);
                 }
             }
             else if (actionPhase == ActionPhase.AttackReady)
@@ -1094,8 +1094,8 @@ namespace App
                 {
                     actionPhase = ActionPhase.WINDOW;
                     EnsureWindow();
-                    Manager.ｺﾀｲ(gachaScene);
-                    Manager.ｺﾀｲ(FooterScreen.CreateInstance(this));
+                    Manager.BringToFront(gachaScene);
+                    Manager.BringToFront(FooterScreen.CreateInstance(this));
                     cageSprite.SetLayer(0.652f);
                     prizeSprite.SetLayer(0.651f);
                     cageBack.SetLayer(0.65f);
@@ -1104,7 +1104,7 @@ namespace App
             else if (actionPhase == ActionPhase.WINDOW)
             {
                 kitties[0].x = heldKittyX;
-                Manager.ｺﾀｲ(gachaScene);
+                Manager.BringToFront(gachaScene);
             }
             FooterScreen.GetInstance().IsActive = true;
         }
@@ -1142,13 +1142,13 @@ namespace App
             }
             if (continueLoader != null && continueLoader.IsLoadSucceeded())
             {
-                continueLoader.Leave();
+                continueLoader.ExitScreen();
                 continueLoader = null;
                 Continue();
             }
             if (giveupLoader != null && giveupLoader.IsLoadSucceeded())
             {
-                giveupLoader.Leave();
+                giveupLoader.ExitScreen();
                 giveupLoader = null;
                 GameState.RemoveHelpUser(helpuserid);
                 AnimatedSprite.ﾂｺ = true;
@@ -1303,7 +1303,7 @@ namespace App
                 boss_state = BOSS.DIE;
                 ClearStage();
             }
-            if (Utility2.IsKeyDown(82) || MainGame.GetInstance().OnActivated)
+            if (Utility2.IsKeyDown(82) || Engine.MainGame.GetInstance().OnActivated)
             {
                 OnResume();
             }
@@ -1400,7 +1400,7 @@ namespace App
             }
             backSprite.x -= 9f;
             backScroll -= 9;
-            if (backSprite.GetRight() < ScreenInfo.ﾀ)
+            if (backSprite.GetRight() < ScreenInfo.BaseWidth)
             {
                 backSprite.x += backSprite.W;
             }
@@ -1417,7 +1417,7 @@ namespace App
                     loopCount++;
                     foreach (GameObject item in ｼﾇ.List)
                     {
-                        if (item.x + item.W < kitties[0].x - ScreenInfo.ﾀ)
+                        if (item.x + item.W < kitties[0].x - ScreenInfo.BaseWidth)
                         {
                             item.Delete = true;
                         }
@@ -1448,9 +1448,9 @@ namespace App
                 // Progress as a fraction of the stage in pixels, placed along a bar 90% of the
                 // screen width and centred. Half way sets the marker at the screen centre.
                 float num = travelled / (stage.distance * 100f);
-                int num2 = (int)(ScreenInfo.ｻ() * 0.9);
-                int num3 = (ScreenInfo.ｻ() - num2) / 2;
-                progressKitty.SetPosition((float)num3 + (float)num2 * num - (float)(ScreenInfo.ｻ() / 2), -190f);
+                int num2 = (int)(ScreenInfo.GetAdjustedWidth() * 0.9);
+                int num3 = (ScreenInfo.GetAdjustedWidth() - num2) / 2;
+                progressKitty.SetPosition((float)num3 + (float)num2 * num - (float)(ScreenInfo.GetAdjustedWidth() / 2), -190f);
             }
         }
 
@@ -1460,7 +1460,7 @@ namespace App
             {
                 return;
             }
-            progressBar = uiLayer.AddSprite("adventure/ad_progress_gauge_bar", 0, 0).SetPosition(0f, -190f).SetSize((int)(ScreenInfo.ｻ() * 0.9), 0);
+            progressBar = uiLayer.AddSprite("adventure/ad_progress_gauge_bar", 0, 0).SetPosition(0f, -190f).SetSize((int)(ScreenInfo.GetAdjustedWidth() * 0.9), 0);
             uiLayer.AddSprite("adventure/ad_progress_gauge_scale", 0, 0).SetPosition(0f, -190f);
             uiLayer.AddSprite("adventure/ad_progress_gauge_scale", 0, 0).SetPosition(progressBar.W / 2, -190f);
             uiLayer.AddSprite("adventure/ad_progress_gauge_scale", 0, 0).SetPosition(-(progressBar.W / 2), -190f);
@@ -1570,7 +1570,7 @@ namespace App
             {
                 Attack();
             }
-            if (Engine.Environment.os == Engine.Environment.OS.WINDOWS && MainGame.GetInstance().ResumePending)
+            if (Engine.Environment.os == Engine.Environment.OS.WINDOWS && Engine.MainGame.GetInstance().ResumePending)
             {
                 Attack();
             }
@@ -1649,12 +1649,12 @@ namespace App
             if (giveup)
             {
                 giveupLoader = new LoadingScreen(new StageGiveupRequest(GetArea(), GetStage(), num), null, false);
-                Manager.ﾐｺｲ(giveupLoader);
+                Manager.AddScreen(giveupLoader);
             }
             else if (!GameState.gameConfigResponseDto.paymentExecuteFlag)
             {
                 giveupLoader = new LoadingScreen(new StageGiveupRequest(GetArea(), GetStage(), num), null, false);
-                Manager.ﾐｺｲ(giveupLoader);
+                Manager.AddScreen(giveupLoader);
             }
             else
             {
@@ -1751,14 +1751,14 @@ namespace App
             }
             // On non-Windows platforms, a pending resume opens the pause menu instead of passing
             // the touch on.
-            if (Engine.Environment.os != Engine.Environment.OS.WINDOWS && MainGame.GetInstance().ResumePending)
+            if (Engine.Environment.os != Engine.Environment.OS.WINDOWS && Engine.MainGame.GetInstance().ResumePending)
             {
                 Pause();
                 return;
             }
             if (sceneState != SceneState.RUN)
             {
-                if (tl.IsQuickTap(36) || MainGame.GetInstance().ResumePending && Count == 0)
+                if (tl.IsQuickTap(36) || Engine.MainGame.GetInstance().ResumePending && Count == 0)
                 {
                     if (Tutorial.HasScript())
                     {
@@ -1788,7 +1788,7 @@ namespace App
                                 msgbox.SetVisible(false);
                             }
                         }
-                        else if (closeButton.Hit(tl, true) || MainGame.GetInstance().ResumePending)
+                        else if (closeButton.Hit(tl, true) || Engine.MainGame.GetInstance().ResumePending)
                         {
                             sceneState = SceneState.RUN;
                             AnimatedSprite.ﾂｺ = true;
@@ -1814,7 +1814,7 @@ namespace App
                         {
                             optionScreen = new OtherScreen(OtherScreen.MODE.Restricted);
                             touchCooldown = 2;
-                            Manager.ﾐｺｲ(optionScreen);
+                            Manager.AddScreen(optionScreen);
                         }
                     }
                     else if (sceneState == SceneState.GAMEOVER)
@@ -1839,14 +1839,14 @@ namespace App
                                         helpuserid = 0;
                                     }
                                     continueLoader = new LoadingScreen(new StageContinueTask(GetArea(), GetStage(), helpuserid), null, false);
-                                    Manager.ﾐｺｲ(continueLoader);
+                                    Manager.AddScreen(continueLoader);
                                     return;
                                 }
                                 if (continueDialog.IsMessageKey(GameState.WWTicketString("CONTINUE2")))
                                 {
                                     supportButton.visible = false;
                                     gems_scene = MarketScene.Create(MarketScene.MODE.POPUP, 8);
-                                    Manager.ﾐｺｲ(gems_scene);
+                                    Manager.AddScreen(gems_scene);
                                     sceneState = SceneState.GEMS;
                                     return;
                                 }
@@ -1859,7 +1859,7 @@ namespace App
                                         helpuserid2 = 0;
                                     }
                                     giveupLoader = new LoadingScreen(new StageGiveupRequest(GetArea(), GetStage(), helpuserid2), null, false);
-                                    Manager.ﾐｺｲ(giveupLoader);
+                                    Manager.AddScreen(giveupLoader);
                                     return;
                                 }
                             }
@@ -1884,7 +1884,7 @@ namespace App
                         Sound.QueueSe(1);
                         Screens.LoadingScreen.Load(Manager, true, null, new Screens.GameScreen[1]
                         {
-                            new StageSelectScene(GameState.user.userStage.areaId, 0, 0)
+                            new StageSelectScene(0, GameState.user.userStage.areaId, 0)
                         });
                     }
                 }
@@ -2049,14 +2049,14 @@ namespace App
             // The background uses a quarter of the camera's vertical movement for parallax.
             CameraY = (CameraY - 100) / 4 + 100;
             SpriteList.BeginBatch(Manager.SpriteBatch);
-            int num = ScreenInfo.ｻ();
-            int num2 = ScreenInfo.ﾁ;
+            int num = ScreenInfo.GetAdjustedWidth();
+            int num2 = ScreenInfo.BaseHeight;
             // The backScroll offset wraps at the texture width. When the visible part runs off the
             // end, a second clipped draw fills the rest from x 0.
             int num3 = backScroll % backSprite.W;
-            if (num3 < -(backSprite.W - ScreenInfo.ｻ()))
+            if (num3 < -(backSprite.W - ScreenInfo.GetAdjustedWidth()))
             {
-                num -= -num3 - (backSprite.W - ScreenInfo.ｻ());
+                num -= -num3 - (backSprite.W - ScreenInfo.GetAdjustedWidth());
             }
             int num4 = CameraY / 2;
             int num5 = 0;
@@ -2066,12 +2066,12 @@ namespace App
                 num5 = -CameraY;
                 num2 -= -CameraY;
             }
-            Sprite.DrawClipped(Manager.SpriteBatch, backSprite.Tex, new Microsoft.Xna.Framework.Rectangle(-ScreenInfo.ｻ() / 2, -ScreenInfo.ﾁ / 2 + num5, num, num2), new Microsoft.Xna.Framework.Rectangle(-num3 / 2, num4, num / 2, num2 / 2), Microsoft.Xna.Framework.Color.White, 0f, new Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1f, false, false);
-            if (num3 < -(backSprite.W - ScreenInfo.ｻ()))
+            Sprite.DrawClipped(Manager.SpriteBatch, backSprite.Tex, new Microsoft.Xna.Framework.Rectangle(-ScreenInfo.GetAdjustedWidth() / 2, -ScreenInfo.BaseHeight / 2 + num5, num, num2), new Microsoft.Xna.Framework.Rectangle(-num3 / 2, num4, num / 2, num2 / 2), Microsoft.Xna.Framework.Color.White, 0f, new Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1f, false, false);
+            if (num3 < -(backSprite.W - ScreenInfo.GetAdjustedWidth()))
             {
                 int num6 = num;
-                num = ScreenInfo.ｻ() - num;
-                Sprite.DrawClipped(Manager.SpriteBatch, backSprite.Tex, new Microsoft.Xna.Framework.Rectangle(-ScreenInfo.ｻ() / 2 + num6, -ScreenInfo.ﾁ / 2 + num5, num, num2), new Microsoft.Xna.Framework.Rectangle(0, num4, num / 2, num2 / 2), Microsoft.Xna.Framework.Color.White, 0f, new Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1f, false, false);
+                num = ScreenInfo.GetAdjustedWidth() - num;
+                Sprite.DrawClipped(Manager.SpriteBatch, backSprite.Tex, new Microsoft.Xna.Framework.Rectangle(-ScreenInfo.GetAdjustedWidth() / 2 + num6, -ScreenInfo.BaseHeight / 2 + num5, num, num2), new Microsoft.Xna.Framework.Rectangle(0, num4, num / 2, num2 / 2), Microsoft.Xna.Framework.Color.White, 0f, new Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1f, false, false);
             }
         }
 
@@ -2268,7 +2268,7 @@ namespace App
         {
             Tutorial.ClearScene();
             GCSettings.LatencyMode = GCLatencyMode.Interactive;
-            MainGame.GetInstance().SetFPS(30);
+            Engine.MainGame.GetInstance().SetFPS(30);
             // Removes the temporary helper character added in CreateKitties.
             GameState.RemoveCharacterByDbId(int.MinValue);
             GameState.RemoveHelpUser(helpuserid);
@@ -2281,12 +2281,12 @@ namespace App
             EffectPlayer.Clean();
             if (continueLoader != null)
             {
-                continueLoader.Leave();
+                continueLoader.ExitScreen();
                 continueLoader = null;
             }
             if (giveupLoader != null)
             {
-                giveupLoader.Leave();
+                giveupLoader.ExitScreen();
                 giveupLoader = null;
             }
             if (gems_scene != null)
@@ -2316,7 +2316,7 @@ namespace App
             if (gachaStage && gachaScene == null)
             {
                 gachaScene = new GachaScene();
-                Manager.ﾐｺｲ(gachaScene);
+                Manager.AddScreen(gachaScene);
             }
         }
 

@@ -77,7 +77,7 @@ namespace App
 		/// </summary>
 		private static string GetBillingOrderId()
 		{
-			return SaveCache.GetInstance().uuid  + "_" + Engine.Utility.DateTimeToNumString(Engine.Utility.NowDate());
+			return SaveCache.GetInstance().uuid  + "_" + Engine.Utility.DateTimeToNumString(Engine.Utility.GetRegionalTime());
 		}
 
         /// <summary>

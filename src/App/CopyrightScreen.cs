@@ -162,9 +162,9 @@ namespace App
 
 			int y_ = 110;
 			GameState.TextProvider.GetText("PARTS_TIPS");
-			spBack[0] = SpriteGroup.AddImage("common/popupwindow_01", 0, 0).Move( 0, -10 ).SetLayer( z0 + 0.00f );
+			spBack[0] = SpriteGroup.AddSprite("common/popupwindow_01", 0, 0).Move( 0, -10 ).SetLayer( z0 + 0.00f );
 			spBack[1] = SpriteGroup.AddText(GameState.TextProvider.GetText("COPYRIGHT"), 0 ,0).MoveToTop().Move( 0, y_ - 32 ).SetLayer(z0 + 0.03f);
-			spBack[2] = SpriteGroup.AddImage("common/button_ok", 0, 0).Move(0, 110).SetLayer(z0 + 0.06f).SetName("btn_ok").SetButton(true);
+			spBack[2] = SpriteGroup.AddSprite("common/button_ok", 0, 0).Move(0, 110).SetLayer(z0 + 0.06f).SetName("btn_ok").SetButton(true);
 			int x_ = -220;
 			y_ = -200;
 			txtspr = new Sprite[txtlst.Count];

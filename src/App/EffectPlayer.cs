@@ -40,7 +40,7 @@ namespace App
 					bool flag3 = critical > 1;
 					if (flag3)
 					{
-						effect = AdventureScene.Instance.backLayer.AddAnimatedSprite("effect/effect", "efrun_000_02b").SetPosition(num, num2).SetScale(0.4f).SetLayer(1.1f).SetVisible(false);
+						effect = AdventureScene.Instance.backLayer.AddTexture("effect/effect", "efrun_000_02b").SetPosition(num, num2).SetScale(0.4f).SetLayer(1.1f).SetVisible(false);
 						effect.SetVisible(true);
 						AdventureScene.Instance.Anime.Add(effect, new Engine.Anime.AnimeEffect[]
 						{
@@ -55,7 +55,7 @@ namespace App
 						bool flag4 = critical < 1;
 						if (flag4)
 						{
-							effect = AdventureScene.Instance.backLayer.AddAnimatedSprite("effect/effect", "efrun_000_02s").SetPosition(num, num2).SetScale(0.4f).SetLayer(1.1f).SetVisible(false);
+							effect = AdventureScene.Instance.backLayer.AddTexture("effect/effect", "efrun_000_02s").SetPosition(num, num2).SetScale(0.4f).SetLayer(1.1f).SetVisible(false);
 							effect.SetVisible(true);
 							AdventureScene.Instance.Anime.Add(effect, new Engine.Anime.AnimeEffect[]
 							{
@@ -70,7 +70,7 @@ namespace App
 							bool flag5 = critical == 1;
 							if (flag5)
 							{
-								effect = AdventureScene.Instance.backLayer.AddAnimatedSprite("effect/effect", "efrun_000_02").SetPosition(num, num2).SetScale(0.4f).SetLayer(1.1f).SetVisible(false);
+								effect = AdventureScene.Instance.backLayer.AddTexture("effect/effect", "efrun_000_02").SetPosition(num, num2).SetScale(0.4f).SetLayer(1.1f).SetVisible(false);
 								effect.SetVisible(true);
 								AdventureScene.Instance.Anime.Add(effect, new Engine.Anime.AnimeEffect[]
 								{
@@ -89,7 +89,7 @@ namespace App
 		}
 		public static void PlayStarAEffect(Sprite kitty)
 		{
-			AnimatedSprite animatedSprite = AdventureScene.Instance.backLayer.AddAnimatedSprite("effect/effect", "");
+			AnimatedSprite animatedSprite = AdventureScene.Instance.backLayer.AddTexture("effect/effect", "");
 			animatedSprite.SetAnimation("STAR_A").Move(kitty).Move(0f, 30f);
 			EffectPlayer.AddEffectAnime(animatedSprite);
 		}
@@ -99,7 +99,7 @@ namespace App
 		/// </summary>
 		public static void PlayStarBEffect(Sprite kitty)
 		{
-			AnimatedSprite animatedSprite = AdventureScene.Instance.backLayer.AddAnimatedSprite("effect/effect", "");
+			AnimatedSprite animatedSprite = AdventureScene.Instance.backLayer.AddTexture("effect/effect", "");
 			animatedSprite.SetAnimation("STAR_B").Move(kitty).Move(0f, 0f);
 		}
 		/// <summary>

@@ -345,7 +345,7 @@ public override void Update(Microsoft.Xna.Framework.GameTime gameTime, bool othe
     // OnMarketConnectFinish runs only one time per request.
     if (this.connect != null && this.connect.IsLoadSucceeded())
     {
-    this.connect.Leave();
+    this.connect.ExitScreen();
     this.connect = null;
     this.OnMarketConnectFinish();
     }
@@ -1025,7 +1025,7 @@ private int GetMoneyAll()
     {
     if (this.partySlots[i].panel == PossessionScreen.PanelKind.Kitty)
     {
-        total += GameState.GetCharacterStatusByGid(this.partySlots[i].global_id).SalePrice;
+        total += GameState.GetCharacterStatusByGid(this.partySlots[i].global_id).SaleMoney;
     }
     if (this.partySlots[i].panel == PossessionScreen.PanelKind.Item || this.partySlots[i].panel == PossessionScreen.PanelKind.Sal)
     {

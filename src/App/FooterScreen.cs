@@ -167,9 +167,9 @@ namespace App
             base.LoadContent();
 
             // The header is named so SetHeaderVisible can find it through SpriteGroup.Search.
-            SpriteGroup.AddSprite( "header/header_bg", 0, 0 ).SetName( "header" ).SetSize( ScreenInfo.ｻ(), 0 ).MoveToTop();
+            SpriteGroup.AddSprite( "header/header_bg", 0, 0 ).SetName( "header" ).SetSize( ScreenInfo.GetAdjustedWidth(), 0 ).MoveToTop();
 
-            footer = Sprite.CreateFromPath("footer/footer_bg", 0, 0).SetSize(ScreenInfo.ｻ(), 0).MoveToBottom();
+            footer = Sprite.CreateFromPath("footer/footer_bg", 0, 0).SetSize(ScreenInfo.GetAdjustedWidth(), 0).MoveToBottom();
             Tex = Tex_;
 
             // 切り分け
@@ -187,13 +187,13 @@ namespace App
             backButton = SpriteGroup.AddSprite("header/header_button_back", 0, 0).Move(Sprite.Anchor.TopLeft).Move(4,0).SetVisible(false);
 
             // ひんと
-            shint = SpriteGroup.AddSprite("footer/ticker_bg", 0, 0).SetName( "hint" ).MultiplyAlpha(255).SetSize(ScreenInfo.ｻ(), 25).MoveToBottom().Move(0, -Buttons[0].H-12).SetVisible(false);
+            shint = SpriteGroup.AddSprite("footer/ticker_bg", 0, 0).SetName( "hint" ).MultiplyAlpha(255).SetSize(ScreenInfo.GetAdjustedWidth(), 25).MoveToBottom().Move(0, -Buttons[0].H-12).SetVisible(false);
             // The ticker text is anchored middle-left, so its x is the left edge of the text that
             // Update scrolls.
             shintt = (TextLabel)SpriteGroup.AddText("aaaa", 0, 0).Move(shint).Move(0, 3).SetColor(Color.White).SetScale(0.8f, 0.8f).MoveToLeft().SetOrigin(Sprite.Anchor.MiddleLeft).Move(0, 0).SetVisible(false);
 
             // ﾛﾌぶらっくぱねる
-            blackoutSprite = Sprite.CreateFromPath("blackpanel", 0, 0).MultiplyAlpha(192).SetSize(ScreenInfo.ｻ(), -Buttons[0].H).MoveToBottom().SetVisible(false).SetLayer(9);
+            blackoutSprite = Sprite.CreateFromPath("blackpanel", 0, 0).MultiplyAlpha(192).SetSize(ScreenInfo.GetAdjustedWidth(), -Buttons[0].H).MoveToBottom().SetVisible(false).SetLayer(9);
 
             // 全編黒く
             fullblack = Sprite.CreateFromPath("blackpanel", 0, 0);
@@ -202,8 +202,8 @@ namespace App
             fullblack.SetScale(30).SetVisible(false).MultiplyAlpha(192);
 
             // ポップアップ枠と閉じるボタン
-            popupWindow = Sprite.CreateFromPath( "common/popupwindow_05", 0, 0).SetSize((int)(ScreenInfo.ｻ() * 0.8f), (int)(ScreenInfo.ﾁ * 0.8f)).SetVisible(false);
-            closeButton = Sprite.CreateFromPath( "common/button_cross", 0, 0 ).Move( ( int )( ScreenInfo.ｻ() / 2 * 0.8 ), ( int )( -ScreenInfo.ﾁ / 2 * 0.8 ) ).SetVisible( false );
+            popupWindow = Sprite.CreateFromPath( "common/popupwindow_05", 0, 0).SetSize((int)(ScreenInfo.GetAdjustedWidth() * 0.8f), (int)(ScreenInfo.BaseHeight * 0.8f)).SetVisible(false);
+            closeButton = Sprite.CreateFromPath( "common/button_cross", 0, 0 ).Move( ( int )( ScreenInfo.GetAdjustedWidth() / 2 * 0.8 ), ( int )( -ScreenInfo.BaseHeight / 2 * 0.8 ) ).SetVisible( false );
             // The close button is fully transparent, but its visibility still controls hit tests,
             // IsTouchBlocked and Draw.
             closeButton.SetAlpha( 0 );
@@ -249,7 +249,7 @@ namespace App
             // reported as blocked.
             if (backButton.visible || closeButton.visible)
             {
-                if (MainGame.GetInstance().ResumePending) return true;
+                if (Engine.MainGame.GetInstance().ResumePending) return true;
             }
             // A tap counts only if it is a quick tap with threshold 36, the same test Touch and
             // DrawHelp use.
@@ -445,9 +445,9 @@ namespace App
             // Wrap-around happens once the text's right end passes the left screen edge; it
             // restarts at the right edge. For example, with ﾀ = 640 and text 300 wide, x moves 2
             // per frame from 320 down to -620, then jumps back to 320.
-            if (ticker_x <= -ScreenInfo.ﾀ / 2 - wx)
+            if (ticker_x <= -ScreenInfo.BaseWidth / 2 - wx)
             {
-                ticker_x = ScreenInfo.ﾀ / 2;
+                ticker_x = ScreenInfo.BaseWidth / 2;
             }
             shintt.x = ticker_x;
         }
@@ -724,8 +724,8 @@ namespace App
 				TextId = "HELPLIST_ROOMDECO_03";
                 // This window shifts left by half the gap between ｻ() and ﾀ. For example, with ｻ()
                 // = 720 and ﾀ = 640, it moves -40.
-                WindowPos = new Point(-( ScreenInfo.ｻ() - ScreenInfo.ﾀ ) / 2, 0);
-				HelpNextPos = new Point(-( ( ScreenInfo.ｻ() - ScreenInfo.ﾀ ) / 2), 115);
+                WindowPos = new Point(-( ScreenInfo.GetAdjustedWidth() - ScreenInfo.BaseWidth ) / 2, 0);
+				HelpNextPos = new Point(-( ( ScreenInfo.GetAdjustedWidth() - ScreenInfo.BaseWidth ) / 2), 115);
 				break;
 			case HELPLIST.RoomDecoHelp4:
                 WindowSprite = "popup/004";

@@ -236,7 +236,7 @@ namespace App
         #region Touch
         public override void Touch(Engine.TouchPoint tl,int Count)
         {
-            if( Manager.IsActiveScreen( typeof( LoadingScreen ) ) ){
+            if( Manager.ContainsScreenOfType( typeof( LoadingScreen ) ) ){
                 return;
             }
             if(inputBlocked){
@@ -405,7 +405,7 @@ namespace App
                     look_id = 1234;
                     // Only IDs of exactly 10 characters, as counted by GetIdLength, are sent to
                     // the server; anything else shows INVALID_ID without a request.
-                    if (Engine.Utility.GetIdLength(str_id) != 10)
+                    if (Engine.Utility.GetDisplayWidth(str_id) != 10)
                     {
                         dlg_result(GameState.TextProvider.GetText("INVALID_ID"));
                     }
@@ -543,7 +543,7 @@ namespace App
             bData.newStageCount = GameState.HasPendingFriendRequests() ? 1 : 0;
             FooterScreen.GetInstance().SetTitleSprite("header/header_title_friends");
             FooterScreen.GetInstance().SetHintFormatted(true, "HINT_FRIEND");
-            subMenu = new FriendsStageScreen(bData, FriendsStageScreen.ScMode.Top, FriendsStageScreen.MenuId.Widget_00Friends);
+            subMenu = new FriendsStageScreen(bData, 0, 0);
             Manager.AddScreen(subMenu);
             FooterScreen.GetInstance().SetBackButtonVisible(false);
             // Input is released once the menu exists; list_start sets it again while a list view
@@ -693,9 +693,9 @@ namespace App
 
             if (cstate == ApiRequestBase.状態.通信終了)
             {
-                string code = connectlibhandler.GetResponseCode();
+                string code = connectlibhandler.GetResultCode();
                 string msg = connectlibhandler.GetErrorMessage();
-                connectlibhandler.Leave();
+                connectlibhandler.ExitScreen();
                 connectlibhandler = null;
 
                 // Response code "0" is success; 47 and 49 have their own messages, and any other
@@ -704,7 +704,7 @@ namespace App
                 {
                     // The search response is kept in user_idresponse because look_fa(3) builds the
                     // profile from it instead of from the list view.
-                    user_idresponse = IdSearchTask.GetResponseData();
+                    user_idresponse = IdSearchTask.GetResponse();
                     look_id = user_idresponse.userId;
                     look_fa(3);
                     startCreateTop(ST_WINDOW);
@@ -742,9 +742,9 @@ namespace App
 
             if (cstate == ApiRequestBase.状態.通信終了)
             {
-                string code = connectlibhandler.GetResponseCode();
+                string code = connectlibhandler.GetResultCode();
                 string msg = connectlibhandler.GetErrorMessage();
-                connectlibhandler.Leave();
+                connectlibhandler.ExitScreen();
                 connectlibhandler = null;
 
                 // Every outcome of an accept, success or failure, removes the request from the
@@ -798,9 +798,9 @@ namespace App
 
             if (cstate == ApiRequestBase.状態.通信終了)
             {
-                string code = connectlibhandler.GetResponseCode();
+                string code = connectlibhandler.GetResultCode();
                 string msg = connectlibhandler.GetErrorMessage();
-                connectlibhandler.Leave();
+                connectlibhandler.ExitScreen();
                 connectlibhandler = null;
 
                 if (code.Equals("0"))
@@ -832,9 +832,9 @@ namespace App
             
             if (cstate == ApiRequestBase.状態.通信終了)
             {
-                string code = connectlibhandler.GetResponseCode();
+                string code = connectlibhandler.GetResultCode();
                 string msg = connectlibhandler.GetErrorMessage();
-                connectlibhandler.Leave();
+                connectlibhandler.ExitScreen();
                 connectlibhandler = null;
 
                 if (code.Equals("0"))
@@ -961,18 +961,18 @@ namespace App
 
             // Only slots 0 to 11 of the 13 are filled; delete_askwindow passes every slot,
             // including the unused one, to Remove.
-            mistake_si[0] = SpriteGroup.AddImage("common/popupwindow_01", 0, 0).Move(0, 0).SetLayer( depth);
+            mistake_si[0] = SpriteGroup.AddSprite("common/popupwindow_01", 0, 0).Move(0, 0).SetLayer( depth);
             mistake_si[1] = SpriteGroup.AddText(title_text, 0, 0).Move(0, -130).SetLayer( depth + 0.09f);
             mistake_si[2] = SpriteGroup.AddText(msg_text, 0, 0).Move(0, 50).SetScale(0.7f).SetLayer( depth + 0.03f);
 
             firstrank = -30;
-            mistake_si[3] = SpriteGroup.AddImage("common/kittylist_bg", 0, 0).Move(0, firstrank).SetLayer( depth + 0.01f);
+            mistake_si[3] = SpriteGroup.AddSprite("common/kittylist_bg", 0, 0).Move(0, firstrank).SetLayer( depth + 0.01f);
             mistake_si[4] = SpriteGroup.Add(new Engine.TextSprite(di.name, 256 , 32, Engine.TextSprite.FONTSIZE.MINI )).Move( first+50, firstrank -16).SetLayer( depth +0.02f);
             mistake_si[5] = SpriteGroup.AddText(GameState.TextProvider.GetText("RANK_DRAW", di.rank), 0, 0).SetOrigin(Engine.Sprite.Anchor.TopLeft).Move( first - 65, firstrank - 5).SetScale(.55f).SetColor(new Color(255, 251, 149, 255)).SetLayer(depth + 0.02f);
 
             
             // Elapsed time since last login is measured against the game's JST clock.
-            System.TimeSpan t = Engine.Utility.GetJstTime() - di.lastlogin;
+            System.TimeSpan t = Engine.Utility.GetRegionalTime() - di.lastlogin;
             mistake_si[6] = SpriteGroup.AddText(GameState.TextProvider.GetText("LAST_PLAY", GameState.FormatElapsedText(t)), 0, 0).SetOrigin(Engine.Sprite.Anchor.TopLeft).Move(first - 65, firstrank + 10).SetScale(.55f).SetColor(new Color(LAST_PLAY_COLOR_R, 239, 255, 255)).SetLayer(depth + 0.03f);
 
             mistake_si[7] = SpriteGroup.Add(GameState.CreateItemSprite(di.job_id, di.screw)).Move(first - 126, firstrank - 18).SetScale(1f).SetLayer(depth + 0.04f);
@@ -983,11 +983,11 @@ namespace App
             {
                 lvsize -= 15;
             }
-            mistake_si[8] = SpriteGroup.AddImage("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvsize, firstrank + 26).SetLayer(depth + 0.05f);
-            mistake_si[9] = SpriteGroup.AddNumberLabel("kittybox_txt_lv", string.Format("" + di.level), 0, 0).SetPosition(lvsize + 34, firstrank + 34).SetLayer(depth + 0.05f);
+            mistake_si[8] = SpriteGroup.AddSprite("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvsize, firstrank + 26).SetLayer(depth + 0.05f);
+            mistake_si[9] = SpriteGroup.AddFontText("kittybox_txt_lv", string.Format("" + di.level), 0, 0).SetPosition(lvsize + 34, firstrank + 34).SetLayer(depth + 0.05f);
 
-            mistake_si[10] = SpriteGroup.AddImage("common/button_yes", 0, 0).Move(-130, 118).SetLayer(depth + 0.06f).SetName("askWindowButtonYes").SetButton(true);
-            mistake_si[11] = SpriteGroup.AddImage("common/button_no", 0, 0).Move(130, 118).SetLayer(depth + 0.06f).SetName("askWindowButtonNo").SetButton(true);
+            mistake_si[10] = SpriteGroup.AddSprite("common/button_yes", 0, 0).Move(-130, 118).SetLayer(depth + 0.06f).SetName("askWindowButtonYes").SetButton(true);
+            mistake_si[11] = SpriteGroup.AddSprite("common/button_no", 0, 0).Move(130, 118).SetLayer(depth + 0.06f).SetName("askWindowButtonNo").SetButton(true);
         }
 
         void delete_pending_friendlist(int f_id)
@@ -1049,7 +1049,7 @@ namespace App
             float depth = 0.75f;
             int askheight = TOP_MARGIN;
             FooterScreen.GetInstance().SetTitleSprite("header/header_title_searchid");
-            copys[0] = SpriteGroup.AddImage("common/popupwindow_3", 0, 0).Move(0, askheight - 8).SetLayer(depth);
+            copys[0] = SpriteGroup.AddSprite("common/popupwindow_3", 0, 0).Move(0, askheight - 8).SetLayer(depth);
             copys[1] = SpriteGroup.AddText( GameState.TextProvider.GetText( "ID_SEARCH" ), 0, 0 ).Move(0, askheight - 98).SetScale(0.8f).SetLayer( depth + 0.001f);
 
 
@@ -1062,7 +1062,7 @@ namespace App
                 Engine.NativeTextInput.Show(0, 1, -10);
             }
             copys[2] = SpriteGroup.AddText(GameState.TextProvider.GetText("FRIEND_ID_INPUT"), 0, 0).Move(0, askheight + 10).SetScale(0.8f).SetLayer(depth + 0.003f);
-            copys[3] = SpriteGroup.AddImage("idsearch/id_button_search", 0, 0).Move(0, askheight + 70).SetLayer(depth + 0.004f).SetName("kensakuButton").SetButton(true);
+            copys[3] = SpriteGroup.AddSprite("idsearch/id_button_search", 0, 0).Move(0, askheight + 70).SetLayer(depth + 0.004f).SetName("kensakuButton").SetButton(true);
         }
 
         void delete_idsearch()
@@ -1085,11 +1085,11 @@ namespace App
             FooterScreen.GetInstance().SetBackButtonVisible(true);
             FooterScreen.GetInstance().SetTitleSprite("header/header_title_myid");
             FooterScreen.GetInstance().SetHintFormatted(true, "HINT_MYID");
-            copys[0] = SpriteGroup.AddImage("common/popupwindow_3", 0, 0).Move(0, askheight - 8).SetLayer(depth);
+            copys[0] = SpriteGroup.AddSprite("common/popupwindow_3", 0, 0).Move(0, askheight - 8).SetLayer(depth);
             copys[1] = SpriteGroup.AddText(GameState.TextProvider.GetText("YOUR_ID"), 0, 0).Move(0, askheight - 98).SetScale(0.8f).SetLayer(depth + 0.001f);
-            copys[2] = SpriteGroup.AddStretchedImage("idsearch/id_view_bg", 300, 40).Move(0, askheight - 28).SetLayer(depth + 0.002f);
+            copys[2] = SpriteGroup.AddWindow("idsearch/id_view_bg", 300, 40).Move(0, askheight - 28).SetLayer(depth + 0.002f);
             copys[3] = SpriteGroup.AddText(GameState.user.user.searchUserId, 0, 0).Move(0, askheight - 28).SetLayer(depth + 0.003f);
-            copys[4] = SpriteGroup.AddImage("idsearch/id_button_copy", 0, 0).Move(0, askheight + 70).SetLayer(depth + 0.004f).SetName("copyButton").SetButton(true);
+            copys[4] = SpriteGroup.AddSprite("idsearch/id_button_copy", 0, 0).Move(0, askheight + 70).SetLayer(depth + 0.004f).SetName("copyButton").SetButton(true);
         }
 
         void delete_myid()
@@ -1120,9 +1120,9 @@ namespace App
             
             if (cstate == ApiRequestBase.状態.通信終了)
             {
-                string code = connectlibhandler.GetResponseCode();
+                string code = connectlibhandler.GetResultCode();
                 string msg = connectlibhandler.GetErrorMessage();
-                connectlibhandler.Leave();
+                connectlibhandler.ExitScreen();
                 connectlibhandler = null;
 
                 if (code.Equals("0"))

@@ -56,8 +56,8 @@ namespace App
 					set.Sp = SealBoxScene.LoadSealSprite(set.ItemId, false);
 					sets.Add(set);
 				}
-				SealBoxScene.ExportRoomImage("friendbackground", DrawBackground.GetWallpaperName(Scene.responseDto.wallpaperId), sets);
-				DrawBackground.SetBackground("friendbackground");
+				SealBoxScene.ExportRoomImage("friendbackground", DrawBackground.GetMasterBackgroundPath(Scene.responseDto.wallpaperId), sets);
+				DrawBackground.LoadBackground("friendbackground");
 
 				Scene.statusPanel = Scene.BuildRoom();
 				Scene.CreateKitties();
@@ -92,7 +92,7 @@ namespace App
 				{
 					ShowHelp();
 				}
-				else if (StackIndex % 15 == 0 && FooterScreen.GetInstance().GetShowHelp() == HelpState.None)
+				else if (StackIndex % 15 == 0 && FooterScreen.GetInstance().GetShowHelp() == FooterScreen.HELPLIST.NULL)
 				{
 					ShowHelp();
 				}
@@ -196,12 +196,12 @@ namespace App
 					// Result code "54" is shown with the same RESULTCODE_54 text as a repeat like
 					// and does not set isLiked.
 					if (this.loadingScreen.Api.GetResultCode() == "54") {
-						this.loadingScreen.Leave();
+						this.loadingScreen.ExitScreen();
 						string str = GameState.TextProvider.GetText("RESULTCODE_54");
 						Scene.Add(new MessageState(str));
 						base.Exit();
 					} else {
-						this.loadingScreen.Leave();
+						this.loadingScreen.ExitScreen();
 						// The points gained are the user's friend points now minus the value saved
 						// when this state was created.
 						string str = GameState.TextProvider.GetText("GET_FRIEND_POINT_LIKE", GameState.user.userFriendPoint.friendPoint - this.previousFriendPoint, GameState.user.userFriendPoint.friendPoint);
@@ -263,7 +263,7 @@ namespace App
 				if (this.loadingScreen.GetState() == ApiRequestBase.状態.通信終了)
 				{
 					string str = this.loadingScreen.GetResultCode();
-					this.loadingScreen.Leave();
+					this.loadingScreen.ExitScreen();
 					Scene.Add(new MessageState(StageClearScreen.GetFriendErrorKey(str)));
 					base.Exit();
 				}
@@ -314,7 +314,7 @@ namespace App
 				Scene.UpdateKitties();
 				if (this.loadingScreen.IsLoadSucceeded())
 				{
-					this.loadingScreen.Leave();
+					this.loadingScreen.ExitScreen();
 					// Set before loading the next room so this scene's UnloadContent leaves the
 					// background in place.
 					Scene.isMovingToNextRoom = true;
@@ -444,7 +444,7 @@ namespace App
 				if (loadingScreen.IsLoadSucceeded())
 				{
 					Scene.responseDto = api.Get();
-					loadingScreen.Leave();
+					loadingScreen.ExitScreen();
 					// A null user name is replaced so the Trim and Replace calls below have a
 					// string to work on.
 					if (Scene.responseDto.userName == null)
@@ -457,7 +457,7 @@ namespace App
 					Scene.headerText = new TextSprite(text2, 512, 64, TextSprite.FONTSIZE.BIG);
 					// The header is shifted left by 7 units per character of its length, so a
 					// longer header starts further left.
-					Scene.headerText.Move(250, -201).Move((float)(-7 * Utility.GetTextLength(text2)), 0f);
+					Scene.headerText.Move(250, -201).Move((float)(-7 * Utility.GetDisplayWidth(text2)), 0f);
 					FooterScreen.GetInstance().AddSprite(Scene.headerText);
 					// Room setup needs responseDto, so it is added only after the load has
 					// succeeded.
@@ -614,7 +614,7 @@ namespace App
 						this.SpriteGroup.Add(this.partSprites[this.kitties.Count]);
 						this.SpriteGroup.Add(this.subPartSprites[this.kitties.Count]);
 						AnimatedSprite item = this.SpriteGroup.AddTexture(MasterDataCache.FindCharacter(this.responseDto.roomCharacterList[i].characterId).imageName, null);
-						item.Move(Utility.GetRandom(-300, 300), 55 + num2 * 8);
+						item.Move(Utility.Random(-300, 300), 55 + num2 * 8);
 						this.kittySprites.Add(item);
 						this.partSprites[this.kitties.Count].SetParent(item, -25, 45);
 						this.partSprites[this.kitties.Count].SetScale(0.7f, 0.7f);
@@ -662,7 +662,7 @@ namespace App
 			// exports and sets its own "friendbackground".
 			if (!this.isMovingToNextRoom)
 			{
-				DrawBackground.SetBackground(null);
+				DrawBackground.LoadBackground(null);
 			}
 			if (this.invisibleButton != null)
 			{

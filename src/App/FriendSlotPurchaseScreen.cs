@@ -65,7 +65,7 @@ namespace App
 				Manager.AddScreen(nopayment);
 				return;
 			}
-			supportButton = SpriteGroup.CreateSprite("common/button_blank_yellow_large", 0, 0).SetPosition(-180, -165);
+			supportButton = SpriteGroup.AddSprite("common/button_blank_yellow_large", 0, 0).SetPosition(-180, -165);
 			if (CONST.SkipTutorialFlag) supportButton.visible = false;
 
 			#region マスタの値を参照
@@ -117,7 +117,7 @@ namespace App
 				// STATE_REQUESTING with no dialog shown; only result "0", or "1" on the ticket
 				// path, moves it to STATE_DONE.
 				if (connection.GetState() == ApiRequestBase.状態.通信終了 && connection.GetResultCode() == "0") {
-					connection.Leave();
+					connection.ExitScreen();
 					connection = null;
 
 					// The completion text was already set to MARKET_28 when the request started,
@@ -126,7 +126,7 @@ namespace App
 					
 					state = STATE_DONE;
 				} else if (CONST.SkipTutorialFlag && connection.GetResultCode() == "1") {
-					connection.Leave();
+					connection.ExitScreen();
 					connection = null;
 
 					dialogs[0].SetLocalizedText("MARKET_38");

@@ -73,7 +73,7 @@ namespace App {
 						.SetLayer(0.50f)
 						.SetVisible(false)
 			;
-			popupWindow.SetSize((int) (ScreenInfo.Width * 0.6), popupWindow.H);
+			popupWindow.SetSize((int) (ScreenInfo.GetAdjustedWidth() * 0.6), popupWindow.H);
 			
 			// If both lists are empty, a blank sprite is used so later Move and SetLayer calls
 			// still have a target.
@@ -263,7 +263,7 @@ namespace App {
 			public override void Update() {
 				if (loading.IsLoadSucceeded()) {
 					SaveCache.GetInstance().isStageGatyaClear = true;
-					loading.Leave();
+					loading.ExitScreen();
 
 					if(openType == OpenTypeTicket){
 						// Stored only for ticket opens.
@@ -662,7 +662,7 @@ namespace App {
 
 			public override void Update(){
 				if (loading.IsLoadSucceeded()) {
-					loading.Leave();
+					loading.ExitScreen();
 					Scene.UpdateTexts();
 					Exit();
 					Scene.Add(new GachaScene.OpenRequestState(OpenTypeTicket));

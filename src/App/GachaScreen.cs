@@ -73,14 +73,14 @@ namespace App
 		{
 			base.LoadContent();
 
-			Manager.ﾐｺｲ(FooterScreen.CreateInstance(this));
-			supportButton = SpriteGroup.ｵﾔ("common/button_blank_yellow_large", 0, 0).SetPosition(-180, -165).SetVisible(false);
+			Manager.AddScreen(FooterScreen.CreateInstance(this));
+			supportButton = SpriteGroup.AddSprite("common/button_blank_yellow_large", 0, 0).SetPosition(-180, -165).SetVisible(false);
 			FooterScreen.GetInstance().SetHintFormatted(true, "HINT_GACHA");
 			FooterScreen.GetInstance().SetTitleSprite("header/header_title_gasha");
 
-			gachaWindows[0] = SpriteGroup.ｵﾔ("gasha/gasha_win_frend", 0, 0).SetPosition(-3, -20).SetLayer(0.4f).SetVisible(false);
-			gachaWindows[1] = SpriteGroup.ｵﾔ("gasha/gasha_win_code", 0, 0).SetPosition(209, -20).SetLayer(0.4f).SetVisible(false);
-			gachaWindows[2] = SpriteGroup.ｵﾔ("gasha/gasha_win_rea", 0, 0).SetPosition(-215, -20).SetLayer(0.4f).SetVisible(false);
+			gachaWindows[0] = SpriteGroup.AddSprite("gasha/gasha_win_frend", 0, 0).SetPosition(-3, -20).SetLayer(0.4f).SetVisible(false);
+			gachaWindows[1] = SpriteGroup.AddSprite("gasha/gasha_win_code", 0, 0).SetPosition(209, -20).SetLayer(0.4f).SetVisible(false);
+			gachaWindows[2] = SpriteGroup.AddSprite("gasha/gasha_win_rea", 0, 0).SetPosition(-215, -20).SetLayer(0.4f).SetVisible(false);
 
 			if(MasterDataCache.FindGacha(1).imageName == null || MasterDataCache.FindGacha(1).imageName.Length < 2)
 			{
@@ -102,9 +102,9 @@ namespace App
 			// Slot mapping used throughout: window 0 is gacha 1 (friend), window 1 is gacha 4, and
 			// window 2 is gacha 2 (rare). connect_start and ShowFriendPopup rely on the same
 			// mapping.
-			gachaBanners[0] = SpriteGroup.ｵﾔ(MasterDataCache.FindGacha(1).imageName, 0, 0).SetPosition(-3, -45).SetLayer(0.45f).SetVisible(false);
-			gachaBanners[1] = SpriteGroup.ｵﾔ(MasterDataCache.FindGacha(4).imageName, 0, 0).SetPosition(209, -45).SetLayer(0.45f).SetVisible(false);
-			gachaBanners[2] = SpriteGroup.ｵﾔ(MasterDataCache.FindGacha(2).imageName, 0, 0).SetPosition(-215, -45).SetLayer(0.45f).SetVisible(false);
+			gachaBanners[0] = SpriteGroup.AddSprite(MasterDataCache.FindGacha(1).imageName, 0, 0).SetPosition(-3, -45).SetLayer(0.45f).SetVisible(false);
+			gachaBanners[1] = SpriteGroup.AddSprite(MasterDataCache.FindGacha(4).imageName, 0, 0).SetPosition(209, -45).SetLayer(0.45f).SetVisible(false);
+			gachaBanners[2] = SpriteGroup.AddSprite(MasterDataCache.FindGacha(2).imageName, 0, 0).SetPosition(-215, -45).SetLayer(0.45f).SetVisible(false);
 
 			// Outside Japanese builds the rare slot is swapped for a blank sprite rather than
 			// nulled, so loops over all three entries still find a sprite. Slots 0 and 1 shift
@@ -113,11 +113,11 @@ namespace App
 			if(!Engine.Environment.IsJapanese())
 			{
 				SpriteGroup.Remove(gachaWindows[2]);
-				gachaWindows[2] = SpriteGroup.ｵﾔ("anywhay/blank", 0, 0);
+				gachaWindows[2] = SpriteGroup.AddSprite("anywhay/blank", 0, 0);
 				gachaWindows[0].Move(-140, 0);
 				gachaWindows[1].Move(-70, 0);
 				SpriteGroup.Remove(gachaBanners[2]);
-				gachaBanners[2] = SpriteGroup.ｵﾔ("anywhay/blank", 0, 0);
+				gachaBanners[2] = SpriteGroup.AddSprite("anywhay/blank", 0, 0);
 				gachaBanners[0].Move(-140, 0);
 				gachaBanners[1].Move(-70, 0);
 			}
@@ -135,7 +135,7 @@ namespace App
 		{
 			base.OnFirstFrame();
 
-			Manager.ｺﾀｲ(FooterScreen.CreateInstance(this));
+			Manager.BringToFront(FooterScreen.CreateInstance(this));
 		}
 
 		public override void UnloadContent()
@@ -202,7 +202,7 @@ namespace App
 				{
 					HideWindow();
 					ExitScreen();
-					Manager.ﾐｺｲ(new MyPageScene(false));
+					Manager.AddScreen(new MyPageScene(false));
 					return;
 				}
 			}
@@ -335,7 +335,7 @@ namespace App
 		{
 			// No touch is handled while a LoadingScreen is on the stack, so a draw cannot be
 			// started twice mid-request.
-			if (Manager.ｼﾀｲ(typeof(LoadingScreen)))
+			if (Manager.ContainsScreenOfType(typeof(LoadingScreen)))
 			{
 				return;
 			}
@@ -611,7 +611,7 @@ namespace App
 							{
 								openMarketOnClose = false;
 								ExitScreen();
-								Manager.ﾐｺｲ(MarketScene.Create(MarketScene.MODE.NORMAL, 2));
+								Manager.AddScreen(MarketScene.Create(MarketScene.MODE.NORMAL, 2));
 								return;
 							}
 							else
@@ -703,16 +703,16 @@ namespace App
 
 			// The names "window11_0".."window11_2" are what HandleTouch searches for, so they must
 			// stay in step with the index mapping.
-			startButtons[0] = SpriteGroup.ｵﾔ("gasha/gasha_btn_start", 0, 0).SetName("window11_" + 0).SetPosition(-3, 105).SetLayer(0.5f).SetButton(true);
-			startButtons[1] = SpriteGroup.ｵﾔ("gasha/gasha_btn_start", 0, 0).SetName("window11_" + 1).SetPosition(209, 105).SetLayer(0.5f).SetButton(true);
-			startButtons[2] = SpriteGroup.ｵﾔ("gasha/gasha_btn_start", 0, 0).SetName("window11_" + 2).SetPosition(-215, 105).SetLayer(0.5f).SetButton(true);
+			startButtons[0] = SpriteGroup.AddSprite("gasha/gasha_btn_start", 0, 0).SetName("window11_" + 0).SetPosition(-3, 105).SetLayer(0.5f).SetButton(true);
+			startButtons[1] = SpriteGroup.AddSprite("gasha/gasha_btn_start", 0, 0).SetName("window11_" + 1).SetPosition(209, 105).SetLayer(0.5f).SetButton(true);
+			startButtons[2] = SpriteGroup.AddSprite("gasha/gasha_btn_start", 0, 0).SetName("window11_" + 2).SetPosition(-215, 105).SetLayer(0.5f).SetButton(true);
 
 			// Each full-view area is placed on its start button, sized 180x120, then raised by the
 			// button height plus 105; e.g. with H 40 it sits 145 above. Alpha 0 and hidden keeps
 			// it off screen while HitTouchPoint still tests it.
-			fullViewButtons[0] = SpriteGroup.ｵﾔ("gasha/gasha_btn_fullview", 0, 0).Move(startButtons[0]).SetSize(180, 120).Move(0, -(startButtons[0].H + 5) - 100).SetAlpha(0).SetVisible(false);
-			fullViewButtons[1] = SpriteGroup.ｵﾔ("gasha/gasha_btn_fullview", 0, 0).Move(startButtons[1]).SetSize(180, 120).Move(0, -(startButtons[1].H + 5) - 100).SetAlpha(0).SetVisible(false);
-			fullViewButtons[2] = SpriteGroup.ｵﾔ("gasha/gasha_btn_fullview", 0, 0).Move(startButtons[2]).SetSize(180, 120).Move(0, -(startButtons[2].H + 5) - 100).SetAlpha(0).SetVisible(false);
+			fullViewButtons[0] = SpriteGroup.AddSprite("gasha/gasha_btn_fullview", 0, 0).Move(startButtons[0]).SetSize(180, 120).Move(0, -(startButtons[0].H + 5) - 100).SetAlpha(0).SetVisible(false);
+			fullViewButtons[1] = SpriteGroup.AddSprite("gasha/gasha_btn_fullview", 0, 0).Move(startButtons[1]).SetSize(180, 120).Move(0, -(startButtons[1].H + 5) - 100).SetAlpha(0).SetVisible(false);
+			fullViewButtons[2] = SpriteGroup.AddSprite("gasha/gasha_btn_fullview", 0, 0).Move(startButtons[2]).SetSize(180, 120).Move(0, -(startButtons[2].H + 5) - 100).SetAlpha(0).SetVisible(false);
 
 			if(!Engine.Environment.IsJapanese())
 			{
@@ -793,10 +793,10 @@ namespace App
 				{
 					connect_fr = new NormalGachaTask(4);
 				}
-				loadingScreen = new LoadingScreen(connect_ra, null, false);
+				loadingScreen = new LoadingScreen(connect_fr, null, false);
 			}
 
-			Manager.ﾐｺｲ(loadingScreen);
+			Manager.AddScreen(loadingScreen);
 			ChangeState(STATE.ConnectStart);
 		}
 
@@ -810,9 +810,9 @@ namespace App
 			// message in an OK dialog. loadingScreen is nulled either way so polling stops.
 			if(loadingScreen.GetState() == ApiRequestBase.状態.通信終了)
 			{
-				string resultCode = loadingScreen.ﾒｸ();
+				string resultCode = loadingScreen.GetResultCode();
 				string errorMsg = loadingScreen.GetErrorMessage();
-				loadingScreen.Leave();
+				loadingScreen.ExitScreen();
 				loadingScreen = null;
 				if(resultCode.Equals("0"))
 				{
@@ -1079,35 +1079,35 @@ namespace App
 			isNewKitty = false;
 			if(scMode == MODE.FRIEND)
 			{
-				if(connect_fr.ｹﾀ().Count > 0)
+				if(connect_fr.GetCharacters().Count > 0)
 				{
 					isItemResult = false;
-					gachaname = connect_fr.ｹﾀ()[0].characterId;
-					isNewKitty = connect_fr.ｹﾀ()[0].newFlag;
+					gachaname = connect_fr.GetCharacters()[0].characterId;
+					isNewKitty = connect_fr.GetCharacters()[0].newFlag;
 				}
 				else
 				{
 					isItemResult = true;
 					//なんか空っぽの時あるよね
 					//予備データ
-					if(connect_fr.ｺﾀ()[0] != null)
+					if(connect_fr.GetItems()[0] != null)
 					{
-						gachaname = connect_fr.ｺﾀ()[0].itemId;
+						gachaname = connect_fr.GetItems()[0].itemId;
 					}
 				}
 			}
 			else if(scMode == MODE.RARE)
 			{
-				if(connect_ra.ｹﾀ().Count > 0)
+				if(connect_ra.GetCharacters().Count > 0)
 				{
 					isItemResult = false;
-					gachaname = connect_ra.ｹﾀ()[0].characterId;
-					isNewKitty = connect_ra.ｹﾀ()[0].newFlag;
+					gachaname = connect_ra.GetCharacters()[0].characterId;
+					isNewKitty = connect_ra.GetCharacters()[0].newFlag;
 				}
 				else
 				{
 					isItemResult = true;
-					gachaname = connect_ra.ｺﾀ()[0].itemId;
+					gachaname = connect_ra.GetItems()[0].itemId;
 				}
 			}
 			else if(scMode == MODE.TICKET)
@@ -1260,18 +1260,18 @@ namespace App
 					FooterScreen.GetInstance().SetBackButtonVisible(true);
 					if(scMode == MODE.FRIEND)
 					{
-						if(connect_fr.ｹﾀ().Count > 0)
+						if(connect_fr.GetCharacters().Count > 0)
 						{
-							detailScreen = new KittyDetailScreen(connect_fr.ｹﾀ()[0]);
-							Manager.ﾐｺｲ(detailScreen);
+							detailScreen = new KittyDetailScreen(connect_fr.GetCharacters()[0]);
+							Manager.AddScreen(detailScreen);
 						}
 					}
 					else if(scMode == MODE.RARE)
 					{
-						if(connect_ra.ｹﾀ().Count > 0)
+						if(connect_ra.GetCharacters().Count > 0)
 						{
-							detailScreen = new KittyDetailScreen(connect_ra.ｹﾀ()[0]);
-							Manager.ﾐｺｲ(detailScreen);
+							detailScreen = new KittyDetailScreen(connect_ra.GetCharacters()[0]);
+							Manager.AddScreen(detailScreen);
 						}
 					}
 					else if(scMode == MODE.TICKET)
@@ -1279,7 +1279,7 @@ namespace App
 						if(connect_ti.GetKittys().Count > 0)
 						{
 							detailScreen = new KittyDetailScreen(connect_ti.GetKittys()[0]);
-							Manager.ﾐｺｲ(detailScreen);
+							Manager.AddScreen(detailScreen);
 						}
 					}
 					break;
@@ -1361,21 +1361,21 @@ namespace App
 				if(msgbox_.IsButtonPressed(PopupDialog.Button.GOUSEI))
 				{
 					Sound.QueueSe(1);
-					Manager.ﾐｺｲ(new KittyMixScreen());
+					Manager.AddScreen(new KittyMixScreen());
 					FooterScreen.GetInstance().SetHintFormatted(false, string.Empty);
 					ExitScreen();
 				}
 				if(msgbox_.IsButtonPressed(PopupDialog.Button.SELL))
 				{
 					Sound.QueueSe(1);
-					Manager.ﾐｺｲ(new ExchangeScreen());
+					Manager.AddScreen(new ExchangeScreen());
 					FooterScreen.GetInstance().SetHintFormatted(false, string.Empty);
 					ExitScreen();
 				}
 				if(msgbox_.IsButtonPressed(PopupDialog.Button.Expansion))
 				{
 					Sound.QueueSe(1);
-					Manager.ﾐｺｲ(new KittyBoxScene2());
+					Manager.AddScreen(new KittyBoxScene2());
 					FooterScreen.GetInstance().SetHintFormatted(false, string.Empty);
 					ExitScreen();
 				}
@@ -1405,8 +1405,8 @@ namespace App
 			int num2 = 0;
 			float num3 = 1f;
 
-			popupSprites[0] = SpriteGroup.ｵﾔ("kittybox/item_detailwindow", 0, 0).Move(num, num2).SetLayer(num3);
-			popupSprites[1] = SpriteGroup.ｲﾔ(item.description, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 144 - 42, num2 - 4).SetScale(0.8f).SetLayer(num3 + 0.01f);
+			popupSprites[0] = SpriteGroup.AddSprite("kittybox/item_detailwindow", 0, 0).Move(num, num2).SetLayer(num3);
+			popupSprites[1] = SpriteGroup.AddText(item.description, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 144 - 42, num2 - 4).SetScale(0.8f).SetLayer(num3 + 0.01f);
 
 			if(item.itemCategoryId == 8)//Item
 			{
@@ -1414,16 +1414,16 @@ namespace App
 			}
 			else if(item.itemCategoryId == 11)//Seal
 			{
-				popupSprites[4] = SpriteGroup.ｵﾔ("sealthumbnail/" + item.imageName, 0, 0).Move(num - 100 - 46, num2 - 68).SetLayer(num3 + 0.03f).SetSize(80, 80);
+				popupSprites[4] = SpriteGroup.AddSprite("sealthumbnail/" + item.imageName, 0, 0).Move(num - 100 - 46, num2 - 68).SetLayer(num3 + 0.03f).SetSize(80, 80);
 			}
 			else if(item.itemCategoryId == 13)//Back
 			{
-				popupSprites[4] = SpriteGroup.ｵﾔ("wallpaperthumbnail/" + item.imageName, 0, 0).Move(num - 100 - 46, num2 - 68).SetLayer(num3 + 0.03f).SetSize(80, 80);
+				popupSprites[4] = SpriteGroup.AddSprite("wallpaperthumbnail/" + item.imageName, 0, 0).Move(num - 100 - 46, num2 - 68).SetLayer(num3 + 0.03f).SetSize(80, 80);
 			}
 
-			popupSprites[6] = SpriteGroup.ｲﾔ(item.name, 0, 0).SetOrigin(Sprite.Anchor.MiddleLeft).Move(num - 50 - 50, num2 - 85).SetScale(0.8f).SetColor(new Color(194,255,140)).SetLayer(num3 + 0.01f);
+			popupSprites[6] = SpriteGroup.AddText(item.name, 0, 0).SetOrigin(Sprite.Anchor.MiddleLeft).Move(num - 50 - 50, num2 - 85).SetScale(0.8f).SetColor(new Color(194,255,140)).SetLayer(num3 + 0.01f);
 
-			popupSprites[9] = SpriteGroup.ｵﾔ("common/button_ok", 0, 0).Move(num, num2 + 96).SetLayer(num3 + 0.5f).SetName("btn_ok").SetButton(true);
+			popupSprites[9] = SpriteGroup.AddSprite("common/button_ok", 0, 0).Move(num, num2 + 96).SetLayer(num3 + 0.5f).SetName("btn_ok").SetButton(true);
 
 			ClearTopMenu();
 		}
@@ -1456,9 +1456,9 @@ namespace App
 			int num2 = 0;
 			float num3 = 1f;
 
-			popupSprites[0] = SpriteGroup.ｵﾔ("common/popupwindow_02", 0, 0).Move(num, num2).SetLayer(num3);
-			popupSprites[1] = SpriteGroup.ｵﾔ("gasha/btn_gems", 0, 0).Move(num - 80, num2 + 102).SetName("btn_gems").SetLayer(num3 + 0.01f).SetButton(true);
-			popupSprites[2] = SpriteGroup.ｵﾔ("gasha/btn_ticket", 0, 0).Move(num + 80, num2 + 102).SetName("btn_ticket").SetLayer(num3 + 0.01f).SetButton(true);
+			popupSprites[0] = SpriteGroup.AddSprite("common/popupwindow_02", 0, 0).Move(num, num2).SetLayer(num3);
+			popupSprites[1] = SpriteGroup.AddSprite("gasha/btn_gems", 0, 0).Move(num - 80, num2 + 102).SetName("btn_gems").SetLayer(num3 + 0.01f).SetButton(true);
+			popupSprites[2] = SpriteGroup.AddSprite("gasha/btn_ticket", 0, 0).Move(num + 80, num2 + 102).SetName("btn_ticket").SetLayer(num3 + 0.01f).SetButton(true);
 
 			if(isLocked == true)
 			{
@@ -1469,9 +1469,9 @@ namespace App
 				Anime.Add(popupSprites[2], new Anime.無限(new Anime.ColorFlash(15, Color.White), new Anime.ColorFlash(15, Color.Black)));
 			}
 
-			popupSprites[3] = SpriteGroup.ｲﾔ(GameState.TextProvider.GetText("GACHA_RARE_TEXT"), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 124, num2 - 112).SetScale(0.8f).SetLayer(num3 + 0.01f);
-			popupSprites[4] = SpriteGroup.ｲﾔ(GameState.TextProvider.GetText(GameState.WWTicketString("GACHA_RARE"), MasterDataCache.FindGacha(2).amount, GameState.user.user.chargeMoney), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 64 - 30, num2 - 42 - 5).SetScale(0.8f).SetColor(new Color(111,190,248)).SetLayer(num3 + 0.01f);
-			popupSprites[5] = SpriteGroup.ｲﾔ(GameState.TextProvider.GetText("GACHA_RARE_TICKET", new object[] { GameState.CountItemsId7() }), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 64 - 30, num2 + 8).SetScale(0.8f).SetColor(new Color(142,253,170)).SetLayer(num3 + 0.01f);
+			popupSprites[3] = SpriteGroup.AddText(GameState.TextProvider.GetText("GACHA_RARE_TEXT"), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 124, num2 - 112).SetScale(0.8f).SetLayer(num3 + 0.01f);
+			popupSprites[4] = SpriteGroup.AddText(GameState.TextProvider.GetText(GameState.WWTicketString("GACHA_RARE"), MasterDataCache.FindGacha(2).amount, GameState.user.user.chargeMoney), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 64 - 30, num2 - 42 - 5).SetScale(0.8f).SetColor(new Color(111,190,248)).SetLayer(num3 + 0.01f);
+			popupSprites[5] = SpriteGroup.AddText(GameState.TextProvider.GetText("GACHA_RARE_TICKET", new object[] { GameState.CountItemsId7() }), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 64 - 30, num2 + 8).SetScale(0.8f).SetColor(new Color(142,253,170)).SetLayer(num3 + 0.01f);
 
 			// stat is set directly rather than through ChangeState, so the popup's buttons respond
 			// from the next touch without waiting a frame.
@@ -1492,22 +1492,22 @@ namespace App
 			int num2 = 0;
 			float num3 = 1f;
 
-			popupSprites[0] = SpriteGroup.ｵﾔ("common/popupwindow_02", 0, 0).Move(num, num2).SetLayer(num3);
-			popupSprites[1] = SpriteGroup.ｵﾔ("gasha/btn_friend_point_p", 0, 0).Move(num, num2 + 102).SetName("btn_friend_point").SetLayer(num3 + 0.01f).SetButton(true);
+			popupSprites[0] = SpriteGroup.AddSprite("common/popupwindow_02", 0, 0).Move(num, num2).SetLayer(num3);
+			popupSprites[1] = SpriteGroup.AddSprite("gasha/btn_friend_point_p", 0, 0).Move(num, num2 + 102).SetName("btn_friend_point").SetLayer(num3 + 0.01f).SetButton(true);
 
 			string text = "GACHA_FRIEND1";
 			if(1 == selectedWindow)
 			{
 				text = "GACHA_FRIEND3";
 			}
-			popupSprites[3] = SpriteGroup.ｲﾔ(GameState.TextProvider.GetText(text), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 144, num2 - 112).SetScale(0.8f).SetLayer(num3 + 0.01f);
+			popupSprites[3] = SpriteGroup.AddText(GameState.TextProvider.GetText(text), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 144, num2 - 112).SetScale(0.8f).SetLayer(num3 + 0.01f);
 			if(1 == selectedWindow)
 			{
-				popupSprites[4] = SpriteGroup.ｲﾔ(GameState.TextProvider.GetText("GACHA_FRIEND2", new object[] { MasterDataCache.FindGacha(4).amount, GameState.user.userFriendPoint.friendPoint }), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 90 - 50, num2 - 42).SetScale(0.8f).SetColor(new Color(245,90,151)).SetLayer(num3 + 0.01f);
+				popupSprites[4] = SpriteGroup.AddText(GameState.TextProvider.GetText("GACHA_FRIEND2", new object[] { MasterDataCache.FindGacha(4).amount, GameState.user.userFriendPoint.friendPoint }), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 90 - 50, num2 - 42).SetScale(0.8f).SetColor(new Color(245,90,151)).SetLayer(num3 + 0.01f);
 			}
 			else
 			{
-				popupSprites[4] = SpriteGroup.ｲﾔ(GameState.TextProvider.GetText("GACHA_FRIEND2", new object[] { MasterDataCache.FindGacha(1).amount, GameState.user.userFriendPoint.friendPoint }), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 90 - 50, num2 - 42).SetScale(0.8f).SetColor(new Color(245,90,151)).SetLayer(num3 + 0.01f);
+				popupSprites[4] = SpriteGroup.AddText(GameState.TextProvider.GetText("GACHA_FRIEND2", new object[] { MasterDataCache.FindGacha(1).amount, GameState.user.userFriendPoint.friendPoint }), 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 90 - 50, num2 - 42).SetScale(0.8f).SetColor(new Color(245,90,151)).SetLayer(num3 + 0.01f);
 
 			}
 

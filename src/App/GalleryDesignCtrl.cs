@@ -103,8 +103,8 @@ SpriteGroup.Remove(images[i]);
 if(i<bData.count-page*6){
 // The half-cell and 1.5-row shifts centre the grid on bData.x/bData.y: with 300x80 buttons and a
 // space of 10, the columns sit at -155 and +155 and the rows at -135, -45 and +45.
-buttons[i]=SpriteGroup.AddPanel("anywhay/blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space)*xOffset-(buttonWidth+space)/2,bData.y+(buttonHeight+space)*yOffset-(buttonHeight+space)*3/2).SetLayer(0.5f);
-images[i]=SpriteGroup.AddImage(bData.itemNames[i+page*6],0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.51f);
+buttons[i]=SpriteGroup.AddWindow("anywhay/blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space)*xOffset-(buttonWidth+space)/2,bData.y+(buttonHeight+space)*yOffset-(buttonHeight+space)*3/2).SetLayer(0.5f);
+images[i]=SpriteGroup.AddSprite(bData.itemNames[i+page*6],0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.51f);
 labels[i]=SpriteGroup.AddText(bData.subtitles[i+page*6],0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.52f);
 // Disabled items are tinted DarkGray; the tutorial step below reads this tint to pick the slots
 // that should flash.
@@ -114,8 +114,8 @@ labels[i].SetColor(Color.DarkGray);
 }
 }
 else{
-buttons[i]=SpriteGroup.AddPanel("anywhay/blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space)*xOffset,bData.y+(buttonHeight+space)*yOffset).SetLayer(0.5f).SetVisible(false);
-images[i]=SpriteGroup.AddImage("anywhay/blank",0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.51f).SetVisible(false);
+buttons[i]=SpriteGroup.AddWindow("anywhay/blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space)*xOffset,bData.y+(buttonHeight+space)*yOffset).SetLayer(0.5f).SetVisible(false);
+images[i]=SpriteGroup.AddSprite("anywhay/blank",0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.51f).SetVisible(false);
 labels[i]=SpriteGroup.AddText(string.Empty,0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.52f).SetVisible(false);
 }
 if(buttons[i]!=null)buttons[i].SetButton(true);
@@ -150,15 +150,15 @@ Anime.Add(labels[i],new Anime.AnimeEffect[]{new Anime.無限(new Anime.AnimeEffe
 }
 if(page==0){
 if(bData.newStageCount>0){
-spr_stage_new=SpriteGroup.AddImage("stage/stage_txt_new",0,0).Move(-270,-74).SetLayer(1);
+spr_stage_new=SpriteGroup.AddSprite("stage/stage_txt_new",0,0).Move(-270,-74).SetLayer(1);
 }
 if(bData.present){
-spr_friends_new=SpriteGroup.AddImage("stage/stage_txt_new",0,0).Move(39,-164).SetLayer(1);
+spr_friends_new=SpriteGroup.AddSprite("stage/stage_txt_new",0,0).Move(39,-164).SetLayer(1);
 }
 }
 // Every sprite in the group is moved by Position, including any that were not recreated in this
 // call.
-foreach(Sprite sp in SpriteGroup.Items){
+foreach(Sprite sp in SpriteGroup.Sprites){
 sp.Move(Position.X,Position.Y);
 }
 }
@@ -234,7 +234,7 @@ LayoutPage(0,bData);
 // The payment-page button exists only when bData.hide is set; SetHideButtonVisible does nothing
 // otherwise.
 if(bData.hide){
-hideButton=SpriteGroup.AddImage("common/button_blank_yellow_large2",0,0).SetPosition(-180,-165);
+hideButton=SpriteGroup.AddSprite("common/button_blank_yellow_large2",0,0).SetPosition(-180,-165);
 }
 }
 public void SetHideButtonVisible(bool value){
@@ -306,19 +306,19 @@ SpriteGroup.Remove(badges[i]);
 if(i<bData.count-page*pageSize){
 // itemNames is used as the panel image only in this style.
 if(bData.ImageStyle==IMAGE_STYLE.MARKET_ENGLISH){
-buttons[i]=SpriteGroup.AddPanel(bData.itemNames[i+page*pageSize],buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space_x)*xOffset-(buttonWidth+space_x)/2+xAdd,bData.y+(buttonHeight+space_y)*yOffset-(buttonHeight+space_y)*3/2+yAdd).SetLayer(0.5f);
+buttons[i]=SpriteGroup.AddWindow(bData.itemNames[i+page*pageSize],buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space_x)*xOffset-(buttonWidth+space_x)/2+xAdd,bData.y+(buttonHeight+space_y)*yOffset-(buttonHeight+space_y)*3/2+yAdd).SetLayer(0.5f);
 nameLabels[i]=SpriteGroup.AddText(bData.nameTexts[i+page*pageSize],0,0).SetScale(0.7f).SetPosition(buttons[i].x+43+20,buttons[i].y-10).SetLayer(0.51f).SetOrigin(Sprite.Anchor.MiddleRight).SetColor(nameColor);
 priceLabels[i]=SpriteGroup.AddText(bData.priceTexts[i+page*pageSize],0,0).SetPosition(buttons[i].x+95,buttons[i].y+16).SetLayer(0.51f).SetOrigin(Sprite.Anchor.MiddleRight).SetColor(priceColor).SetScale(0.7f);
-iconBackgrounds[i]=SpriteGroup.AddImage(bData.bg_fl[0],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+10,buttons[i].y).SetLayer(0.52f).SetSize(100,100);
+iconBackgrounds[i]=SpriteGroup.AddSprite(bData.bg_fl[0],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+10,buttons[i].y).SetLayer(0.52f).SetSize(100,100);
 string icon_image="anywhay/blank";
-icons[i]=SpriteGroup.AddImage(icon_image,0,0).SetPosition(buttons[i].x-buttons[i].W/2+40,buttons[i].y).SetLayer(0.521f);
-iconFrames[i]=SpriteGroup.AddImage(bData.bg_fl[1],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+10,buttons[i].y).SetLayer(0.522f).SetSize(100,100);
-badges[i]=SpriteGroup.AddImage(bData.badgeText,0,0).SetPosition(buttons[i].x-45+30,buttons[i].y+10).SetLayer(0.531f);
+icons[i]=SpriteGroup.AddSprite(icon_image,0,0).SetPosition(buttons[i].x-buttons[i].W/2+40,buttons[i].y).SetLayer(0.521f);
+iconFrames[i]=SpriteGroup.AddSprite(bData.bg_fl[1],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+10,buttons[i].y).SetLayer(0.522f).SetSize(100,100);
+badges[i]=SpriteGroup.AddSprite(bData.badgeText,0,0).SetPosition(buttons[i].x-45+30,buttons[i].y+10).SetLayer(0.531f);
 //	overdraw
 string name_grp=bData.buttonGrpOverDraw[i+page * pageSize];
 if (name_grp != null && name_grp.Length > 1)
 {
-	nameGrapOverDraw[i] = SpriteGroup.AddImage(name_grp, 0, 0).SetPosition(buttons[i].x - buttons[i].W / 2 + 40, buttons[i].y).SetLayer(0.62100005f);
+	nameGrapOverDraw[i] = SpriteGroup.AddSprite(name_grp, 0, 0).SetPosition(buttons[i].x - buttons[i].W / 2 + 40, buttons[i].y).SetLayer(0.62100005f);
 }
 else
 {
@@ -326,41 +326,41 @@ else
 }
 }
 else if(bData.ImageStyle==IMAGE_STYLE.MARKET_JAPANESE){
-buttons[i]=SpriteGroup.AddPanel("common/button_menu_blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space_x)*xOffset-(buttonWidth+space_x)/2+xAdd,bData.y+(buttonHeight+space_y)*yOffset-(buttonHeight+space_y)*3/2+yAdd).SetLayer(0.5f);
+buttons[i]=SpriteGroup.AddWindow("common/button_menu_blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space_x)*xOffset-(buttonWidth+space_x)/2+xAdd,bData.y+(buttonHeight+space_y)*yOffset-(buttonHeight+space_y)*3/2+yAdd).SetLayer(0.5f);
 nameLabels[i]=SpriteGroup.AddText(bData.nameTexts[i+page*pageSize],0,0).SetScale(0.7f).SetPosition(buttons[i].x+43,buttons[i].y-10).SetLayer(0.51f).SetOrigin(Sprite.Anchor.MiddleRight).SetColor(nameColor);
 priceLabels[i]=SpriteGroup.AddText(bData.priceTexts[i+page*pageSize],0,0).SetPosition(buttons[i].x+95,buttons[i].y+16).SetLayer(0.51f).SetOrigin(Sprite.Anchor.MiddleRight).SetColor(priceColor).SetScale(0.7f);
-iconBackgrounds[i]=SpriteGroup.AddImage(bData.bg_fl[0],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+10,buttons[i].y).SetLayer(0.52f).SetSize(100,100);
+iconBackgrounds[i]=SpriteGroup.AddSprite(bData.bg_fl[0],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+10,buttons[i].y).SetLayer(0.52f).SetSize(100,100);
 // The icon name is built from the item id.
 string icon_image="common/icon_gems_"+bData.itemid[i+page*pageSize];
 if(Environment.os==Environment.OS.IPHONE){
 icon_image="common/icon_gems_"+(bData.itemid[i+page*pageSize]-9);
 }
-icons[i]=SpriteGroup.AddImage(icon_image,0,0).SetScale(0.8f).SetPosition(buttons[i].x-buttons[i].W/2+40,buttons[i].y).SetLayer(0.521f);
-iconFrames[i]=SpriteGroup.AddImage(bData.bg_fl[1],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+10,buttons[i].y).SetLayer(0.522f).SetSize(100,100);
-badges[i]=SpriteGroup.AddImage(bData.badgeText,0,0).SetPosition(buttons[i].x-45,buttons[i].y+10).SetLayer(0.531f);
+icons[i]=SpriteGroup.AddSprite(icon_image,0,0).SetScale(0.8f).SetPosition(buttons[i].x-buttons[i].W/2+40,buttons[i].y).SetLayer(0.521f);
+iconFrames[i]=SpriteGroup.AddSprite(bData.bg_fl[1],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+10,buttons[i].y).SetLayer(0.522f).SetSize(100,100);
+badges[i]=SpriteGroup.AddSprite(bData.badgeText,0,0).SetPosition(buttons[i].x-45,buttons[i].y+10).SetLayer(0.531f);
 }
 else{
 // This style moves the button up by 26; the icon offsets add that 26 back, so the icon lines up
 // with the unshifted row.
-buttons[i]=SpriteGroup.AddPanel("common/button_menu_blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space_x)*xOffset-(buttonWidth+space_x)/2+xAdd,bData.y+(buttonHeight+space_y)*yOffset-(buttonHeight+space_y)*3/2+yAdd-26).SetLayer(0.5f);
+buttons[i]=SpriteGroup.AddWindow("common/button_menu_blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space_x)*xOffset-(buttonWidth+space_x)/2+xAdd,bData.y+(buttonHeight+space_y)*yOffset-(buttonHeight+space_y)*3/2+yAdd-26).SetLayer(0.5f);
 nameLabels[i]=SpriteGroup.AddText(bData.nameTexts[i+page*pageSize],0,0).SetScale(0.8f).SetPosition(buttons[i].x-30,buttons[i].y-15).SetLayer(0.51f).SetOrigin(Sprite.Anchor.MiddleLeft).SetColor(nameColor);
 // The price text is turned into a number and drawn with group separators, e.g. "1234567" becomes
 // "1,234,567".
-priceLabels[i]=(NumberLabel)SpriteGroup.AddNumber("skynum13",string.Format("{0:#,0}",Utility.ToNumber(bData.priceTexts[i+page*pageSize])),0,0).SetPosition(buttons[i].x+110,buttons[i].y+3+26).SetLayer(0.51f).SetOrigin(Sprite.Anchor.MiddleRight).SetColor(priceColor);
-iconBackgrounds[i]=SpriteGroup.AddImage(bData.bg_fl[0],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+16,buttons[i].y-26+26).SetLayer(0.52f).SetSize(89,89);
+priceLabels[i]=(NumberLabel)SpriteGroup.AddFontText("skynum13",string.Format("{0:#,0}",Utility.ParseInt(bData.priceTexts[i+page*pageSize])),0,0).SetPosition(buttons[i].x+110,buttons[i].y+3+26).SetLayer(0.51f).SetOrigin(Sprite.Anchor.MiddleRight).SetColor(priceColor);
+iconBackgrounds[i]=SpriteGroup.AddSprite(bData.bg_fl[0],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+16,buttons[i].y-26+26).SetLayer(0.52f).SetSize(89,89);
 icons[i]=SpriteGroup.Add(GameState.GetItemSprite(bData.itemid[i+page*pageSize],0,0,0,0)).SetPosition(buttons[i].x-buttons[i].W/2+40+14,buttons[i].y-26+26+1).SetLayer(0.521f).SetSize(80,80);
-iconFrames[i]=SpriteGroup.AddImage(bData.bg_fl[1],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+14,buttons[i].y-26+26+1).SetLayer(0.522f).SetSize(94,94);
-badges[i]=SpriteGroup.AddImage(bData.badgeText,0,0).SetPosition(buttons[i].x-15,buttons[i].y-9+26).SetLayer(0.531f);
+iconFrames[i]=SpriteGroup.AddSprite(bData.bg_fl[1],0,0).SetPosition(buttons[i].x-buttons[i].W/2+40+14,buttons[i].y-26+26+1).SetLayer(0.522f).SetSize(94,94);
+badges[i]=SpriteGroup.AddSprite(bData.badgeText,0,0).SetPosition(buttons[i].x-15,buttons[i].y-9+26).SetLayer(0.531f);
 }
 }
 else{
 // Hidden slots are placed without the centring shift because they are never drawn.
-buttons[i]=SpriteGroup.AddPanel("common/button_menu_blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space_x)*xOffset+xAdd,bData.y+(buttonHeight+space_y)*yOffset+yAdd).SetLayer(0.5f).SetVisible(false);
+buttons[i]=SpriteGroup.AddWindow("common/button_menu_blank",buttonWidth,buttonHeight).SetPosition(bData.x+(buttonWidth+space_x)*xOffset+xAdd,bData.y+(buttonHeight+space_y)*yOffset+yAdd).SetLayer(0.5f).SetVisible(false);
 nameLabels[i]=SpriteGroup.AddText(string.Empty,0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.51f).SetVisible(false);
 priceLabels[i]=SpriteGroup.AddText(string.Empty,0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.51f).SetVisible(false);
-icons[i]=SpriteGroup.AddImage("anywhay/blank",0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.52f).SetVisible(false);
-nameGrapOverDraw[i] = SpriteGroup.AddImage("anywhay/blank", 0, 0).SetPosition(buttons[i].x, buttons[i].y).SetLayer(0.52f).SetVisible(false);
-badges[i]=SpriteGroup.AddImage("anywhay/blank",0,0).SetPosition(buttons[i].x-40,buttons[i].y+15).SetLayer(0.53f).SetVisible(false);
+icons[i]=SpriteGroup.AddSprite("anywhay/blank",0,0).SetPosition(buttons[i].x,buttons[i].y).SetLayer(0.52f).SetVisible(false);
+nameGrapOverDraw[i] = SpriteGroup.AddSprite("anywhay/blank", 0, 0).SetPosition(buttons[i].x, buttons[i].y).SetLayer(0.52f).SetVisible(false);
+badges[i]=SpriteGroup.AddSprite("anywhay/blank",0,0).SetPosition(buttons[i].x-40,buttons[i].y+15).SetLayer(0.53f).SetVisible(false);
 }
 xOffset++;
 if(xOffset>=2){
@@ -480,7 +480,7 @@ for(int i=0;i<num;i++){
 SpriteGroup.Remove(markers[idx]);
 // Dot sprites are created only in marker mode; in pager mode the markers stay null.
 if(!pageMode){
-markers[idx]=SpriteGroup.AddImage("common/pagectrl_off",0,0).SetSize(18,18).SetPosition(_x,_y);
+markers[idx]=SpriteGroup.AddSprite("common/pagectrl_off",0,0).SetSize(18,18).SetPosition(_x,_y);
 }
 _x+=18+space;
 idx++;
@@ -496,11 +496,11 @@ break;
 }
 if(pageMode){
 SpriteGroup.Remove(pagerBackground);
-pagerBackground=SpriteGroup.AddPanel("kittybox/kittybox_pager_bg",164,24).SetPosition(x,y);
+pagerBackground=SpriteGroup.AddWindow("kittybox/kittybox_pager_bg",164,24).SetPosition(x,y);
 SpriteGroup.Remove(arrowSprites[0]);
-arrowSprites[0]=SpriteGroup.AddImage("common/arrow_left",0,0).SetPosition((float)pagerBackground.x-135,y).SetLayer(0.5f).SetButton(true);
+arrowSprites[0]=SpriteGroup.AddSprite("common/arrow_left",0,0).SetPosition((float)pagerBackground.x-135,y).SetLayer(0.5f).SetButton(true);
 SpriteGroup.Remove(arrowSprites[1]);
-arrowSprites[1]=SpriteGroup.AddImage("common/arrow_right",0,0).SetPosition((float)pagerBackground.x+135,y).SetLayer(0.5f).SetButton(true);
+arrowSprites[1]=SpriteGroup.AddSprite("common/arrow_right",0,0).SetPosition((float)pagerBackground.x+135,y).SetLayer(0.5f).SetButton(true);
 if (pageCount > 0){
 // With no pages the label still reads "1 / 1".
 pageLabel= (TextLabel)SpriteGroup.AddText(""+(page+1)+" / "+(pageCount),0,0).SetPosition(pagerBackground.x,pagerBackground.y+3).SetScale(.8f,.8f).SetColor(Color.SaddleBrown);
@@ -519,11 +519,11 @@ num_x1=-270;
 num_x2=270;
 }
 SpriteGroup.Remove(arrowSprites[0]);
-arrowSprites[0]=SpriteGroup.AddImage("common/arrow_left",0,0).SetPosition(num_x1,y).SetLayer(0.5f).SetButton(true);
+arrowSprites[0]=SpriteGroup.AddSprite("common/arrow_left",0,0).SetPosition(num_x1,y).SetLayer(0.5f).SetButton(true);
 SpriteGroup.Remove(arrowSprites[1]);
-arrowSprites[1]=SpriteGroup.AddImage("common/arrow_right",0,0).SetPosition(num_x2,y).SetLayer(0.5f).SetButton(true);
+arrowSprites[1]=SpriteGroup.AddSprite("common/arrow_right",0,0).SetPosition(num_x2,y).SetLayer(0.5f).SetButton(true);
 SpriteGroup.Remove(currentMarker);
-currentMarker=SpriteGroup.AddImage("common/pagectrl_on",0,0).SetSize(18,18).SetPosition(markers[page].x,markers[page].y);
+currentMarker=SpriteGroup.AddSprite("common/pagectrl_on",0,0).SetSize(18,18).SetPosition(markers[page].x,markers[page].y);
 }
 // With a single page every pager element is hidden.
 if (pageCount == 1){

@@ -550,7 +550,7 @@ namespace App
 
 		public static TimeSpan GetRemainingTime()
 		{
-			return EndTime - Engine.Utility.Now();
+			return EndTime - Engine.Utility.GetRegionalTime();
 		}
 
 		/// <summary>
@@ -1099,7 +1099,7 @@ namespace App
 						if (! IsMailInList(mail.mailList[i].userMailId, ml))
 						{
 							Net.Mail.MailResponseDto mt = mail.mailList[i];
-							mt.date = Engine.Utility.Now().ToString();
+							mt.date = Engine.Utility.GetRegionalTime().ToString();
 							// Inserting at the front keeps the newest mail at index 0, which the
 							// tail trimming below depends on.
 							ml.Insert(0, mt);

@@ -45,6 +45,16 @@ namespace App
 			}
 		}
 		
+		/// <summary>
+		/// Writes the save, so the account switched to by Request is the one the restart loads;
+		/// the restart then checks the save file again.
+		/// </summary>
+		public static void ApplyResult()
+		{
+			MainGame.CacheChecked = false;
+			SaveCache.Save();
+		}
+		
 		private static InheritResultResponseDto responseDto;
 	}
 }

@@ -41,21 +41,21 @@ internal class ItemDetailScreen:Engine.TouchScreen{
 		
 		// Every sprite sits relative to x, y and above layer z, so moving the window means
 		// changing only these locals.
-		sprites[0]=SpriteGroup.ｵﾔ("kittybox/item_detailwindow",0,0).Move((float)x,(float)y).SetLayer(z);
-		sprites[1]=SpriteGroup.ｲﾔ(masterItemResponseDto.description,0,0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x-144),(float)(y-4)).SetScale(0.7f).SetLayer(z+0.01f);
-		sprites[2]=SpriteGroup.ｵﾔ("common/button_close",0,0).Move((float)x,(float)(y+90)).SetName("btn_close").SetLayer(z+0.1f).SetButton(true);
+		sprites[0]=SpriteGroup.AddSprite("kittybox/item_detailwindow",0,0).Move((float)x,(float)y).SetLayer(z);
+		sprites[1]=SpriteGroup.AddText(masterItemResponseDto.description,0,0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x-144),(float)(y-4)).SetScale(0.7f).SetLayer(z+0.01f);
+		sprites[2]=SpriteGroup.AddSprite("common/button_close",0,0).Move((float)x,(float)(y+90)).SetName("btn_close").SetLayer(z+0.1f).SetButton(true);
 		
 		// Category 11 and 13 thumbnails come from their own texture folders by imageName; every
 		// other category asks GameState for the item's sprite.
 		if(masterItemResponseDto.itemCategoryId==11){
-			sprites[4]=SpriteGroup.ｵﾔ("sealthumbnail/"+masterItemResponseDto.imageName,0,0).Move((float)(x-100),(float)(y-68)).SetLayer(z+0.03f).SetSize(80,80);
+			sprites[4]=SpriteGroup.AddSprite("sealthumbnail/"+masterItemResponseDto.imageName,0,0).Move((float)(x-100),(float)(y-68)).SetLayer(z+0.03f).SetSize(80,80);
 		}else if(masterItemResponseDto.itemCategoryId==13){
-			sprites[4]=SpriteGroup.ｵﾔ("wallpaperthumbnail/"+masterItemResponseDto.imageName,0,0).Move((float)(x-100),(float)(y-68)).SetLayer(z+0.03f).SetSize(80,80);
+			sprites[4]=SpriteGroup.AddSprite("wallpaperthumbnail/"+masterItemResponseDto.imageName,0,0).Move((float)(x-100),(float)(y-68)).SetLayer(z+0.03f).SetSize(80,80);
 		}else{
 			sprites[4]=SpriteGroup.Add(GameState.GetItemSprite(itemId,0,0,0,0)).Move((float)(x-100),(float)(y-68)).SetLayer(z+0.03f).SetSize(80,80);
 		}
 		
-		sprites[6]=SpriteGroup.ｲﾔ(masterItemResponseDto.name,0,0).SetOrigin(Sprite.Anchor.MiddleLeft).Move((float)(x-60),(float)(y-85)).SetScale(0.7f).SetColor(new Color(194,255,140)).SetLayer(z+0.01f);
+		sprites[6]=SpriteGroup.AddText(masterItemResponseDto.name,0,0).SetOrigin(Sprite.Anchor.MiddleLeft).Move((float)(x-60),(float)(y-85)).SetScale(0.7f).SetColor(new Color(194,255,140)).SetLayer(z+0.01f);
 		// Second shift applied after placement nudges description, thumbnail and name left
 		// together, keeping their spacing.
 		sprites[1].Move(-40f,2f);
@@ -74,7 +74,7 @@ internal class ItemDetailScreen:Engine.TouchScreen{
 		float y=tl.GetY();
 		
 		// A pending resume closes the popup on any touch, before the close button is checked.
-		if(MainGame.GetInstance().ResumePending){
+		if(Engine.MainGame.GetInstance().ResumePending){
 			Close();
 		}else if(tl.IsReleased()){
 			Sprite sprite=SpriteGroup.Search("btn_close");

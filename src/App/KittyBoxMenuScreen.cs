@@ -127,7 +127,7 @@ internal class KittyBoxMenuScreen:TouchScreen{
 	
 	public override void LoadContent(){
 		base.LoadContent();
-		Manager.ﾐｺｲ(FooterScreen.CreateInstance(this));
+		Manager.AddScreen(FooterScreen.CreateInstance(this));
 		FooterScreen.GetInstance().SetTitleSprite("header/header_title_kittybox");
 		FooterScreen.GetInstance().SetHintFormatted(true,"HINT_KITTYBOX_TOP");
 		FooterScreen.GetInstance().SetHintPosition(false);
@@ -160,14 +160,14 @@ internal class KittyBoxMenuScreen:TouchScreen{
 		// The button list is built only after bData is complete, since it reads enabledFlags and
 		// counts at construction.
 		menuList=new FriendsStageScreen(bData,0,0);
-		Manager.ﾐｺｲ(menuList);
+		Manager.AddScreen(menuList);
 		Tutorial.Begin(this);
 		Tutorial.Run();
 	}
 	
 	public override void OnFirstFrame(){
 		base.OnFirstFrame();
-		Manager.ｺﾀｲ(FooterScreen.CreateInstance(this));
+		Manager.BringToFront(FooterScreen.CreateInstance(this));
 	}
 	
 	public override void UnloadContent(){
@@ -194,7 +194,7 @@ internal class KittyBoxMenuScreen:TouchScreen{
 			if(Tutorial.exec()){
 				menuList.ExitScreen();
 				ExitScreen();
-				Manager.ﾐｺｲ(new MyPageScene(false));
+				Manager.AddScreen(new MyPageScene(false));
 			}else{
 				if(ServerRequestHandler.IsMessageBoxExiting()){
 					ServerRequestHandler.CloseMessageBox();
@@ -209,7 +209,7 @@ internal class KittyBoxMenuScreen:TouchScreen{
 	
 	public override void Touch(TouchPoint tl,int Count){
 		// No input while a LoadingScreen is up.
-		if(Manager.ｼﾀｲ(typeof(LoadingScreen))){
+		if(Manager.ContainsScreenOfType(typeof(LoadingScreen))){
 			return;
 		}
 		// While a tutorial script runs, taps are swallowed except in the two wait states that
@@ -221,7 +221,7 @@ internal class KittyBoxMenuScreen:TouchScreen{
 		if(state==0){
 			
 			// FrameCount > 5 keeps a resume from firing on the screen's very first frames.
-			if(MainGame.GetInstance().ResumePending&&FrameCount>5){
+			if(Engine.MainGame.GetInstance().ResumePending&&FrameCount>5){
 				FooterScreen.GetInstance().ChangeScreen(new MyPageScene(true));
 				return;
 			}
@@ -244,20 +244,20 @@ internal class KittyBoxMenuScreen:TouchScreen{
 						Tutorial.ClosePopup();
 						GameState.IntSlotB=12;
 					}
-					Manager.ﾐｺｲ(new PartyScreen());
+					Manager.AddScreen(new PartyScreen());
 				}else if(num==1){
-					Manager.ﾐｺｲ(new ExchangeScreen());
+					Manager.AddScreen(new ExchangeScreen());
 				}else if(num==2){
 					// Same for mix: its wait state advances the step to 7.
 					if(Tutorial.CanRunTutorial()&&Tutorial.GetWaitState()==38979){
 						Tutorial.ClosePopup();
 						GameState.IntSlotB=7;
 					}
-					Manager.ﾐｺｲ(new KittyMixScreen());
+					Manager.AddScreen(new KittyMixScreen());
 				}else if(num==3){
-					Manager.ﾐｺｲ(new EvoMixScreen());
+					Manager.AddScreen(new EvoMixScreen());
 				}else if(num==4){
-					Manager.ﾐｺｲ(new PossessionScreen());
+					Manager.AddScreen(new PossessionScreen());
 				}
                 
 				// The list and this menu close only after the next screen is queued, so there is

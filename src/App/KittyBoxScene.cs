@@ -259,7 +259,7 @@ namespace App
 			}
 			// Only quick taps count as taps here, except when a resume is pending, which goes
 			// through as a back action.
-			if (tl.IsQuickTap(36) || MainGame.GetInstance().ResumePending)
+			if (tl.IsQuickTap(36) || Engine.MainGame.GetInstance().ResumePending)
 			{
 				HandleTouch(tl);
 			}
@@ -296,7 +296,7 @@ namespace App
 			}
 			// A back press, from a resume or from the header area, closes the detail panel if it
 			// is open, and otherwise leaves the list with ActionCancel.
-			if (MainGame.GetInstance().ResumePending || (y < HeaderAreaY && FooterScreen.GetInstance().IsTouchBlocked(tl)))
+			if (Engine.MainGame.GetInstance().ResumePending || (y < HeaderAreaY && FooterScreen.GetInstance().IsTouchBlocked(tl)))
 			{
 				Sound.QueueSe(2);
 				if (isPickupOpen)
@@ -318,7 +318,7 @@ namespace App
 			// the dialog was raised through dlg_result.
 			if (dlg != null)
 			{
-				if (MainGame.GetInstance().ResumePending || dlg.IsButtonPressed(PopupDialog.Button.OK))
+				if (Engine.MainGame.GetInstance().ResumePending || dlg.IsButtonPressed(PopupDialog.Button.OK))
 				{
 					SpriteGroup.Remove(dlg);
 					dlg = null;
@@ -640,7 +640,7 @@ namespace App
 			{
 				string result = connector.GetResultCode();
 				string message = connector.GetErrorMessage();
-				connector.Leave();
+				connector.ExitScreen();
 				// Any result code other than "0" shows the error and retries the whole request
 				// after OK.
 				if (!result.Equals("0"))
@@ -755,7 +755,7 @@ namespace App
 			{
 				int sx = 436;
 				int sy = -156;
-				sortButton = SpriteGroup.AddImage("kittybox/button_view_level", 0, 0).MoveToLeft().Move((float)sx, (float)sy).SetLayer(0.5f);
+				sortButton = SpriteGroup.AddSprite("kittybox/button_view_level", 0, 0).MoveToLeft().Move((float)sx, (float)sy).SetLayer(0.5f);
 				sort_mode_remake2();
 			}
 			else
@@ -764,24 +764,24 @@ namespace App
 				int hy = -156;
 				if (scMode == ModeVisitor)
 				{
-					countLabelSprite = SpriteGroup.AddImage("kittybox/button_view_visitornum", 0, 0).MoveToLeft().Move((float)hx, (float)hy).SetLayer(0.5f);
+					countLabelSprite = SpriteGroup.AddSprite("kittybox/button_view_visitornum", 0, 0).MoveToLeft().Move((float)hx, (float)hy).SetLayer(0.5f);
 					countTextSprite = SpriteGroup.AddText(string.Format("{0,3}", numWin), 0, 0).MoveToLeft().Move((float)(hx + 32 - 8), (float)(hy + 12)).SetScale(0.7f).SetLayer(0.51f);
 				}
 				else if (scMode != ModeApprove)
 				{
 					if (scMode != ModeHelper)
 					{
-						countLabelSprite = SpriteGroup.AddImage("kittybox/button_view_friendsnum", 0, 0).MoveToLeft().Move((float)hx, (float)hy).SetLayer(0.5f);
+						countLabelSprite = SpriteGroup.AddSprite("kittybox/button_view_friendsnum", 0, 0).MoveToLeft().Move((float)hx, (float)hy).SetLayer(0.5f);
 						countTextSprite = SpriteGroup.AddText(string.Format("{0,3}/{1,3}", numWin, GameState.GetMaxFriendCount()), 0, 0).MoveToLeft().Move((float)(hx + 32), (float)(hy + 12)).SetScale(0.7f).SetLayer(0.51f);
 					}
 				}
 				else
 				{
-					countLabelSprite = SpriteGroup.AddImage("kittybox/button_view_waitingapp", 0, 0).MoveToLeft().Move((float)hx, (float)hy).SetLayer(0.5f);
+					countLabelSprite = SpriteGroup.AddSprite("kittybox/button_view_waitingapp", 0, 0).MoveToLeft().Move((float)hx, (float)hy).SetLayer(0.5f);
 					countTextSprite = SpriteGroup.AddText(string.Format("{0,3}", numWin), 0, 0).MoveToLeft().Move((float)(hx + 128), (float)(hy + 12)).SetScale(0.7f).SetLayer(0.51f);
 				}
 				hx = 436;
-				sortButton = SpriteGroup.AddImage("kittybox/button_view_sort", 0, 0).MoveToLeft().Move((float)hx, (float)hy).SetLayer(0.5f);
+				sortButton = SpriteGroup.AddSprite("kittybox/button_view_sort", 0, 0).MoveToLeft().Move((float)hx, (float)hy).SetLayer(0.5f);
 				sort_mode_remake();
 			}
 			ktylst.Clear();
@@ -811,7 +811,7 @@ namespace App
 
 		private void ShuffleHelpers(int trialcount = 100)
 		{
-			Random random = new Random();
+			System.Random random = new System.Random();
 			for (int trial = 0; trial < trialcount; trial++)
 			{
 				int n = GameState.helper.helpList.Count;
@@ -882,7 +882,7 @@ namespace App
 				}
 				catch (Exception)
 				{
-					entry.datetime = Utility.GetNow();
+					entry.datetime = Utility.GetRegionalTime();
 				}
 				ktylst.Add(entry);
 			}
@@ -930,7 +930,7 @@ namespace App
 				}
 				catch (Exception)
 				{
-					entry.datetime = Utility.GetNow();
+					entry.datetime = Utility.GetRegionalTime();
 				}
 				ktylst.Add(entry);
 			}
@@ -975,11 +975,11 @@ namespace App
 				}
 				try
 				{
-					entry.datetime = Utility.GetNow();
+					entry.datetime = Utility.GetRegionalTime();
 				}
 				catch (Exception)
 				{
-					entry.datetime = Utility.GetNow();
+					entry.datetime = Utility.GetRegionalTime();
 				}
 				entry.fav = false;
 				ktylst.Add(entry);
@@ -1026,7 +1026,7 @@ namespace App
 				}
 				catch (Exception)
 				{
-					entry.datetime = Utility.GetNow();
+					entry.datetime = Utility.GetRegionalTime();
 				}
 				entry.fav = false;
 				ktylst.Add(entry);
@@ -1102,7 +1102,7 @@ namespace App
 				}
 				catch (Exception)
 				{
-					entry.datetime = Utility.GetNow();
+					entry.datetime = Utility.GetRegionalTime();
 				}
 				entry.fav = false;
 				ktylst.Add(entry);
@@ -1158,9 +1158,9 @@ namespace App
 				switch (scMode)
 				{
 					case FRIEND_LIST:
-						f.win = SpriteGroup.AddImage("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
+						f.win = SpriteGroup.AddSprite("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
 						f.Decoration4 = SpriteGroup.Add(GameState.CreateItemSprite(entry.job_id, entry.screw)).Move((float)(x - 102 - 8), (float)(y - 15)).SetScale(1f).SetLayer(0.52f);
-						f.Decoration7 = SpriteGroup.AddImage("kittybox/kittybox_txt_favo", 0, 0).Move((float)(x - 102), (float)(y - 40)).SetLayer(0.54f);
+						f.Decoration7 = SpriteGroup.AddSprite("kittybox/kittybox_txt_favo", 0, 0).Move((float)(x - 102), (float)(y - 40)).SetLayer(0.54f);
 						f.Decoration7.visible = entry.fav;
 						lvX = x - ColumnOffsetX;
 						// Two-digit levels move the level label 15 left to make room for the wider
@@ -1169,17 +1169,17 @@ namespace App
 						{
 							lvX -= 15;
 						}
-						f.spMsg = SpriteGroup.AddImage("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvX, y + 28).SetLayer(0.55f);
-						f.Decoration2 = SpriteGroup.AddNumber("kittybox_txt_lv", string.Format(string.Empty + entry.level), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).SetPosition(x - 62, y + 36).SetLayer(0.55f);
+						f.spMsg = SpriteGroup.AddSprite("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvX, y + 28).SetLayer(0.55f);
+						f.Decoration2 = SpriteGroup.AddFontText("kittybox_txt_lv", string.Format(string.Empty + entry.level), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).SetPosition(x - 62, y + 36).SetLayer(0.55f);
 						f.spName = SpriteGroup.Add(new TextSprite(entry.name, 256, 32, TextSprite.FONTSIZE.MINI)).Move((float)(x + 78 - 10), (float)(y - 16)).SetLayer(0.51f);
 						text = GameState.TextProvider.GetText("RANK_DRAW", new object[] { entry.rank });
 						f.spRank = SpriteGroup.AddText(text, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x - 40), (float)(y - 6)).SetScale(0.7f).SetColor(new Microsoft.Xna.Framework.Color(255, 251, 149, 255)).SetLayer(0.51f);
-						elapsed = Utility.GetNow() - entry.datetime;
+						elapsed = Utility.GetRegionalTime() - entry.datetime;
 						text = GameState.TextProvider.GetText("LAST_PLAY", new object[] { GameState.FormatElapsedText(elapsed) });
 						f.Decoration1 = SpriteGroup.AddText(text, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x - 40), (float)(y + 14)).SetScale(0.65f).SetColor(new Microsoft.Xna.Framework.Color(InfoColorRed, 239, 255, 255)).SetLayer(0.51f);
 						break;
 					case ModeHelper:
-						f.win = SpriteGroup.AddImage("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
+						f.win = SpriteGroup.AddSprite("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
 						// This layer adds a small per-id offset so overlapping enlarged helper
 						// icons have a definite draw order.
 						f.Decoration4 = SpriteGroup.Add(GameState.CreateItemSprite(entry.job_id, entry.screw)).Move((float)(x - 102 - 8), (float)(y - 15 - 22)).SetScale(1.5f).SetLayer(0.525f + 0.0001f * entry.id);
@@ -1188,8 +1188,8 @@ namespace App
 						{
 							lvX -= 15;
 						}
-						f.Decoration6 = SpriteGroup.AddImage("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvX, y + 28).SetLayer(0.55f);
-						f.Decoration1 = SpriteGroup.AddNumber("kittybox_txt_lv", string.Format(string.Empty + entry.level), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).SetPosition(x - 62, y + 36).SetLayer(0.55f);
+						f.Decoration6 = SpriteGroup.AddSprite("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvX, y + 28).SetLayer(0.55f);
+						f.Decoration1 = SpriteGroup.AddFontText("kittybox_txt_lv", string.Format(string.Empty + entry.level), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).SetPosition(x - 62, y + 36).SetLayer(0.55f);
 						// A blank or whitespace name is replaced with a placeholder so the text
 						// sprite is not empty. This changes the stored entry too.
 						if (entry.name.Trim().Length == 0)
@@ -1210,56 +1210,56 @@ namespace App
 						f.spMsg = SpriteGroup.AddText(text, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x - 40), (float)(y + 14)).SetScale(0.7f).SetColor(new Microsoft.Xna.Framework.Color(197, 255, 165, 255)).SetLayer(0.51f);
 						break;
 					case ModeApprove:
-						f.win = SpriteGroup.AddImage("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
+						f.win = SpriteGroup.AddSprite("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
 						f.Decoration4 = SpriteGroup.Add(GameState.CreateItemSprite(entry.job_id, entry.screw)).Move((float)(x - 102 - 8), (float)(y - 15)).SetScale(1f).SetLayer(0.52f);
 						lvX = x - ColumnOffsetX;
 						if (entry.level >= LevelTwoDigits)
 						{
 							lvX -= 15;
 						}
-						f.Decoration5 = SpriteGroup.AddImage("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvX, y + 28).SetLayer(0.55f);
-						f.Decoration6 = SpriteGroup.AddNumber("kittybox_txt_lv", string.Format(string.Empty + entry.level), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).SetPosition(x - 62, y + 36).SetLayer(0.55f);
+						f.Decoration5 = SpriteGroup.AddSprite("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvX, y + 28).SetLayer(0.55f);
+						f.Decoration6 = SpriteGroup.AddFontText("kittybox_txt_lv", string.Format(string.Empty + entry.level), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).SetPosition(x - 62, y + 36).SetLayer(0.55f);
 						f.spName = SpriteGroup.Add(new TextSprite(entry.name, 256, 32, TextSprite.FONTSIZE.MINI)).Move((float)(x + 78 - 10), (float)(y - 16)).SetLayer(0.51f);
 						text = GameState.TextProvider.GetText("RANK_DRAW", new object[] { entry.rank });
 						f.spRank = SpriteGroup.AddText(text, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x - 55), (float)(y - 7)).SetScale(0.55f).SetColor(new Microsoft.Xna.Framework.Color(255, 251, 149, 255)).SetLayer(0.51f);
-						elapsed = Utility.GetNow() - entry.datetime;
+						elapsed = Utility.GetRegionalTime() - entry.datetime;
 						text = GameState.FormatElapsedText(elapsed);
 						f.Decoration1 = SpriteGroup.AddText(text, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x - 55), (float)(y + 13)).SetColor(new Microsoft.Xna.Framework.Color(InfoColorRed, 239, 255, 255)).SetScale(0.55f).SetLayer(0.51f);
-						f.Decoration2 = SpriteGroup.AddImage("common/button_app", 0, 0).Move((float)(x + 57 - 24), (float)(y + 24 - 10)).SetLayer(0.53f).SetButton(true);
-						f.Decoration3 = SpriteGroup.AddImage("common/button_refusal", 0, 0).Move((float)(x + 115 + 24), (float)(y + 24 - 10)).SetLayer(0.53f).SetButton(true);
+						f.Decoration2 = SpriteGroup.AddSprite("common/button_app", 0, 0).Move((float)(x + 57 - 24), (float)(y + 24 - 10)).SetLayer(0.53f).SetButton(true);
+						f.Decoration3 = SpriteGroup.AddSprite("common/button_refusal", 0, 0).Move((float)(x + 115 + 24), (float)(y + 24 - 10)).SetLayer(0.53f).SetButton(true);
 						break;
 					case ModePresentBox:
-						f.win = SpriteGroup.AddImage("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
-						f.Decoration4 = SpriteGroup.AddImage("friends/pboxicon", 0, 0).Move((float)(x - 102 - 8), (float)y).SetLayer(0.51f);
+						f.win = SpriteGroup.AddSprite("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
+						f.Decoration4 = SpriteGroup.AddSprite("friends/pboxicon", 0, 0).Move((float)(x - 102 - 8), (float)y).SetLayer(0.51f);
 						f.spName = SpriteGroup.Add(new TextSprite(GameState.TextProvider.GetText("FROM_MANAGEMENT", new object[0]), 256, 32, TextSprite.FONTSIZE.MINI)).Move((float)(x + 86 - 10), (float)(y - 20)).SetLayer(0.51f);
 						f.spMsg = SpriteGroup.AddText(entry.name, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x - 40), (float)(y - 8)).SetScale(0.55f).SetColor(new Microsoft.Xna.Framework.Color(255, 251, 149, 255)).SetLayer(0.51f);
-						elapsed = Utility.GetNow() - entry.datetime;
+						elapsed = Utility.GetRegionalTime() - entry.datetime;
 						text = GameState.FormatElapsedText(elapsed);
 						f.Decoration1 = SpriteGroup.AddText(text, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x - 40), (float)(y + 15)).SetScale(0.55f).SetColor(new Microsoft.Xna.Framework.Color(InfoColorRed, 239, 255, 255)).SetScale(0.55f).SetLayer(0.51f);
 						if (entry.status == 1)
 						{
-							f.Decoration2 = SpriteGroup.AddImage("common/button_receive", 0, 0).Move((float)(x + 115 - 5), (float)(y + 24 - 10)).SetLayer(0.53f).SetButton(true);
-							f.Decoration5 = SpriteGroup.AddImage("stage/stage_txt_new", 0, 0).SetPosition(x - 120, y - 40).SetLayer(0.55f);
+							f.Decoration2 = SpriteGroup.AddSprite("common/button_receive", 0, 0).Move((float)(x + 115 - 5), (float)(y + 24 - 10)).SetLayer(0.53f).SetButton(true);
+							f.Decoration5 = SpriteGroup.AddSprite("stage/stage_txt_new", 0, 0).SetPosition(x - 120, y - 40).SetLayer(0.55f);
 						}
 						else
 						{
-							f.Decoration2 = SpriteGroup.AddImage("common/button_conf", 0, 0).Move((float)(x + 115 - 5), (float)(y + 24 - 10)).SetLayer(0.53f).SetButton(true);
+							f.Decoration2 = SpriteGroup.AddSprite("common/button_conf", 0, 0).Move((float)(x + 115 - 5), (float)(y + 24 - 10)).SetLayer(0.53f).SetButton(true);
 						}
 						break;
 					case ModeVisitor:
-						f.win = SpriteGroup.AddImage("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
+						f.win = SpriteGroup.AddSprite("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
 						f.Decoration4 = SpriteGroup.Add(GameState.CreateItemSprite(entry.job_id, entry.screw)).Move((float)(x - 102 - 8), (float)(y - 15)).SetScale(1f).SetLayer(0.52f);
 						lvX = x - ColumnOffsetX;
 						if (entry.level >= LevelTwoDigits)
 						{
 							lvX -= 15;
 						}
-						f.spMsg = SpriteGroup.AddImage("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvX, y + 28).SetLayer(0.55f);
-						f.Decoration2 = SpriteGroup.AddNumber("kittybox_txt_lv", string.Format(string.Empty + entry.level), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).SetPosition(x - 62, y + 36).SetLayer(0.55f);
+						f.spMsg = SpriteGroup.AddSprite("kittybox/kittybox_txt_lv", 0, 0).SetPosition(lvX, y + 28).SetLayer(0.55f);
+						f.Decoration2 = SpriteGroup.AddFontText("kittybox_txt_lv", string.Format(string.Empty + entry.level), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).SetPosition(x - 62, y + 36).SetLayer(0.55f);
 						f.spName = SpriteGroup.Add(new TextSprite(entry.name, 256, 32, TextSprite.FONTSIZE.MINI)).Move((float)(x + 78 - 10), (float)(y - 16)).SetLayer(0.51f);
 						text = GameState.TextProvider.GetText("RANK_DRAW", new object[] { entry.rank });
 						f.spRank = SpriteGroup.AddText(text, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x - 40), (float)(y - 6)).SetScale(0.7f).SetColor(new Microsoft.Xna.Framework.Color(255, 251, 149, 255)).SetLayer(0.51f);
-						elapsed = Utility.GetNow() - entry.datetime;
+						elapsed = Utility.GetRegionalTime() - entry.datetime;
 						text = GameState.TextProvider.GetText("LAST_PLAY", new object[] { GameState.FormatElapsedText(elapsed) });
 						f.Decoration1 = SpriteGroup.AddText(text, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x - 40), (float)(y + 14)).SetScale(0.65f).SetColor(new Microsoft.Xna.Framework.Color(InfoColorRed, 239, 255, 255)).SetLayer(0.51f);
 						break;
@@ -1281,12 +1281,12 @@ namespace App
 
 		private void sort_mode_remake()
 		{
-			sortText = SpriteGroup.AddImage(sSort[(int)prm_sort], 0, 0).SetPosition(sortButton.x, sortButton.y + 11f).SetLayer(0.71f);
+			sortText = SpriteGroup.AddSprite(sSort[(int)prm_sort], 0, 0).SetPosition(sortButton.x, sortButton.y + 11f).SetLayer(0.71f);
 		}
 
 		private void sort_mode_remake2()
 		{
-			sortText = SpriteGroup.AddImage(sSort2[prm_sort2], 0, 0).SetPosition(sortButton.x, sortButton.y + 11f).SetLayer(0.71f);
+			sortText = SpriteGroup.AddSprite(sSort2[prm_sort2], 0, 0).SetPosition(sortButton.x, sortButton.y + 11f).SetLayer(0.71f);
 		}
 
 		/// <summary>
@@ -1443,56 +1443,56 @@ namespace App
 			GameState.CharacterStatus status = GameState.BuildCharacterStatus(character);
 			// The detail panel is drawn from layer 1 upward, above the list, which stays below
 			// 0.6.
-			detailSprites[0] = SpriteGroup.AddImage("blackpanel", 0, 0).SetSize(ScreenInfo.GetWidth(), ScreenInfo.Height).Move(0f, 0f).SetLayer(layer).MultiplyAlpha(80);
-			detailSprites[1] = SpriteGroup.AddImage("kittybox/kittybox_detail_window", 0, 0).Move((float)x, (float)(y + 18)).SetLayer(layer + 0.001f);
+			detailSprites[0] = SpriteGroup.AddSprite("blackpanel", 0, 0).SetSize(ScreenInfo.GetAdjustedWidth(), ScreenInfo.BaseHeight).Move(0f, 0f).SetLayer(layer).MultiplyAlpha(80);
+			detailSprites[1] = SpriteGroup.AddSprite("kittybox/kittybox_detail_window", 0, 0).Move((float)x, (float)(y + 18)).SetLayer(layer + 0.001f);
 			int iconX = x - 180;
 			int iconY = y - 90;
 			detailSprites[3] = SpriteGroup.Add(GameState.CreateItemSprite(profile.job_id, profile.screw)).Move((float)iconX, (float)(iconY - 12)).SetScale(1.5f).SetLayer(layer + 0.003f);
 			if (profile.fav)
 			{
-				detailSprites[5] = SpriteGroup.AddImage("kittybox/kittybox_txt_favo", 0, 0).Move((float)(iconX - 5), (float)(iconY - FavoriteIconOffsetY)).SetLayer(layer + 0.005f);
+				detailSprites[5] = SpriteGroup.AddSprite("kittybox/kittybox_txt_favo", 0, 0).Move((float)(iconX - 5), (float)(iconY - FavoriteIconOffsetY)).SetLayer(layer + 0.005f);
 			}
 			detailSprites[6] = SpriteGroup.AddText(master.name, 0, 0).SetOrigin(Sprite.Anchor.TopLeft).Move((float)(x + DetailLeftX + 15), (float)(y - 130)).SetScale(0.9f).SetLayer(layer + 0.005f);
 			int starX = x + 110;
-			detailSprites[39] = SpriteGroup.AddImage("kittybox/kittybox_detail_txt_rare", 0, 0).Move((float)(starX + 15), (float)(y - 135)).SetLayer(layer + 0.005f).SetOrigin(Sprite.Anchor.MiddleLeft);
+			detailSprites[39] = SpriteGroup.AddSprite("kittybox/kittybox_detail_txt_rare", 0, 0).Move((float)(starX + 15), (float)(y - 135)).SetLayer(layer + 0.005f).SetOrigin(Sprite.Anchor.MiddleLeft);
 			for (int i = 0; i < master.rarityId; i++)
 			{
-				detailSprites[7 + i] = SpriteGroup.AddImage("kittybox/icon_star", 0, 0).Move((float)(starX + 25), (float)(y - 110)).SetLayer(layer + 0.005f);
+				detailSprites[7 + i] = SpriteGroup.AddSprite("kittybox/icon_star", 0, 0).Move((float)(starX + 25), (float)(y - 110)).SetLayer(layer + 0.005f);
 				starX += StarSpacing;
 			}
-			detailSprites[17] = SpriteGroup.AddImage("kittybox/kittybox_detail_txt_lv", 0, 0).Move((float)(x - 90), (float)(y - 78)).SetLayer(layer + 0.005f);
-			detailSprites[18] = SpriteGroup.AddNumber("grennum18", string.Format("{0,3}/{1,3}", profile.level, maxLevel), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 45), (float)(y - 70)).SetLayer(layer + 0.005f);
-			detailSprites[26] = SpriteGroup.AddImage("kittybox/kittybox_detail_txt_cost", 0, 0).Move((float)(x + ColumnOffsetX), (float)(y - 79)).SetLayer(layer + 0.005f);
-			detailSprites[27] = SpriteGroup.AddNumber("yellnum18", master.cost.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 208), (float)(y - 70)).SetLayer(layer + 0.005f);
-			detailSprites[20] = SpriteGroup.AddImage("kittybox/icon_hp", 0, 0).Move((float)(x - 86), (float)(y - 44)).SetLayer(layer + 0.005f);
-			detailSprites[21] = SpriteGroup.AddNumber("spinknum18", status.HitPoints.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 2), (float)(y - 36)).SetLayer(layer + 0.005f);
-			detailSprites[22] = SpriteGroup.AddImage("kittybox/icon_strange", 0, 0).Move((float)(x + 18), (float)(y - 44)).SetLayer(layer + 0.005f);
-			detailSprites[23] = SpriteGroup.AddNumber("bluenum18", status.attack.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 104), (float)(y - 36)).SetLayer(layer + 0.005f);
-			detailSprites[24] = SpriteGroup.AddImage("kittybox/icon_magic", 0, 0).Move((float)(x + 122), (float)(y - 44)).SetLayer(layer + 0.005f);
-			detailSprites[25] = SpriteGroup.AddNumber("orannum18", status.magic.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 209), (float)(y - 36)).SetLayer(layer + 0.005f);
+			detailSprites[17] = SpriteGroup.AddSprite("kittybox/kittybox_detail_txt_lv", 0, 0).Move((float)(x - 90), (float)(y - 78)).SetLayer(layer + 0.005f);
+			detailSprites[18] = SpriteGroup.AddFontText("grennum18", string.Format("{0,3}/{1,3}", profile.level, maxLevel), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 45), (float)(y - 70)).SetLayer(layer + 0.005f);
+			detailSprites[26] = SpriteGroup.AddSprite("kittybox/kittybox_detail_txt_cost", 0, 0).Move((float)(x + ColumnOffsetX), (float)(y - 79)).SetLayer(layer + 0.005f);
+			detailSprites[27] = SpriteGroup.AddFontText("yellnum18", master.cost.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 208), (float)(y - 70)).SetLayer(layer + 0.005f);
+			detailSprites[20] = SpriteGroup.AddSprite("kittybox/icon_hp", 0, 0).Move((float)(x - 86), (float)(y - 44)).SetLayer(layer + 0.005f);
+			detailSprites[21] = SpriteGroup.AddFontText("spinknum18", status.HitPoints.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 2), (float)(y - 36)).SetLayer(layer + 0.005f);
+			detailSprites[22] = SpriteGroup.AddSprite("kittybox/icon_strange", 0, 0).Move((float)(x + 18), (float)(y - 44)).SetLayer(layer + 0.005f);
+			detailSprites[23] = SpriteGroup.AddFontText("bluenum18", status.attack.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 104), (float)(y - 36)).SetLayer(layer + 0.005f);
+			detailSprites[24] = SpriteGroup.AddSprite("kittybox/icon_magic", 0, 0).Move((float)(x + 122), (float)(y - 44)).SetLayer(layer + 0.005f);
+			detailSprites[25] = SpriteGroup.AddFontText("orannum18", status.magic.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move((float)(x + 209), (float)(y - 36)).SetLayer(layer + 0.005f);
 			detailSprites[32] = SpriteGroup.AddText(supportSkill.name, 0, 0).SetOrigin(Sprite.Anchor.MiddleLeft).SetScale(0.7f).Move((float)(x - 50), (float)(y + 5)).SetLayer(layer + 0.01f);
 			detailSprites[33] = SpriteGroup.AddText(supportSkill.description, 0, 0).SetOrigin(Sprite.Anchor.MiddleLeft).SetScale(0.7f).Move((float)(x - 220), (float)(y + 31)).SetLayer(layer + 0.01f);
 			detailSprites[34] = SpriteGroup.AddText(skill.name, 0, 0).SetOrigin(Sprite.Anchor.MiddleLeft).SetScale(0.7f).Move((float)(x - 50), (float)(y + 77)).SetLayer(layer + 0.01f);
 			detailSprites[35] = SpriteGroup.AddText(skill.description, 0, 0).SetOrigin(Sprite.Anchor.MiddleLeft).SetScale(0.7f).Move((float)(x - 220), (float)(y + 103)).SetLayer(layer + 0.01f);
 			if (scMode == ModeHelper)
 			{
-				detailSprites[36] = SpriteGroup.AddImage("common/button_select", 0, 0).Move((float)(x - ColumnOffsetX), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonSelect").SetButton(true);
-				detailSprites[37] = SpriteGroup.AddImage("common/button_close", 0, 0).Move((float)(x + ColumnOffsetX), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonBack").SetButton(true);
+				detailSprites[36] = SpriteGroup.AddSprite("common/button_select", 0, 0).Move((float)(x - ColumnOffsetX), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonSelect").SetButton(true);
+				detailSprites[37] = SpriteGroup.AddSprite("common/button_close", 0, 0).Move((float)(x + ColumnOffsetX), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonBack").SetButton(true);
 			}
 			else if (scMode == ModeVisitor)
 			{
-				detailSprites[37] = SpriteGroup.AddImage("common/button_close", 0, 0).Move((float)(x + ColumnOffsetX), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonBack").SetButton(true);
-				detailSprites[38] = SpriteGroup.AddImage("common/button_friendroom", 0, 0).Move((float)(x + 5 - ColumnOffsetX), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonFriend").SetButton(true);
+				detailSprites[37] = SpriteGroup.AddSprite("common/button_close", 0, 0).Move((float)(x + ColumnOffsetX), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonBack").SetButton(true);
+				detailSprites[38] = SpriteGroup.AddSprite("common/button_friendroom", 0, 0).Move((float)(x + 5 - ColumnOffsetX), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonFriend").SetButton(true);
 			}
 			else
 			{
-				detailSprites[36] = SpriteGroup.AddImage(!profile.fav ? "common/button_addfavo" : "common/button_erasefavo", 0, 0).Move((float)(x - 155), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupFavoriteButton").SetButton(true);
-				detailSprites[37] = SpriteGroup.AddImage("common/button_delete", 0, 0).Move((float)(x + 160), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonDelete").SetButton(true);
+				detailSprites[36] = SpriteGroup.AddSprite(!profile.fav ? "common/button_addfavo" : "common/button_erasefavo", 0, 0).Move((float)(x - 155), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupFavoriteButton").SetButton(true);
+				detailSprites[37] = SpriteGroup.AddSprite("common/button_delete", 0, 0).Move((float)(x + 160), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonDelete").SetButton(true);
 				if (profile.fav)
 				{
 					detailSprites[37].SetColor(Microsoft.Xna.Framework.Color.DarkGray);
 				}
-				detailSprites[38] = SpriteGroup.AddImage("common/button_friendroom", 0, 0).Move((float)(x + 5), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonFriend").SetButton(true);
+				detailSprites[38] = SpriteGroup.AddSprite("common/button_friendroom", 0, 0).Move((float)(x + 5), (float)(y + 150)).SetLayer(layer + 0.01f).SetName("pickupButtonFriend").SetButton(true);
 				if (profile.fav)
 				{
 					detailSprites[38].Move(7f, 0f);
@@ -1603,7 +1603,7 @@ namespace App
 				case SortMode.PlayTime:
 					for (int i = 0; i < count; i++)
 					{
-						TimeSpan elapsed = Utility.GetNow() - ktylst[i].datetime;
+						TimeSpan elapsed = Utility.GetRegionalTime() - ktylst[i].datetime;
 						int seconds = ToSortSeconds(elapsed);
 						if (ktylst[i].fav)
 						{
@@ -1635,7 +1635,7 @@ namespace App
 				case SortMode.ELEMENT:
 					for (int i = 0; i < count; i++)
 					{
-						TimeSpan elapsed = Utility.GetNow() - ktylst[i].datetime;
+						TimeSpan elapsed = Utility.GetRegionalTime() - ktylst[i].datetime;
 						int seconds = ToSortSeconds(elapsed);
 						// The element is multiplied by 2^44 so it outranks elapsed time
 						// completely: element 2 with 10 seconds gives 2*2^44+10, which sorts after

@@ -334,7 +334,7 @@ namespace App
                 TabButtons[0].SetPosition(boxBG.x - boxBG.W / 2 + TabButtons[0].W / 2, boxBG.y - boxBG.H / 2 - TabButtons[0].H / 2).SetLayer(0.502f);
                 TabIcons[0] = SpriteGroup.AddSprite("common/icon_kitty", 0, 0).SetPosition(TabButtons[0].x - 40f, TabButtons[0].y).SetLayer(0.503f);
 
-                tabTexts[0] = SpriteGroup.AddText(tab.kty + "/" + tab.ktyMax, 0, 0).SetPosition((int)TabButtons[0].x + 20, (int)TabButtons[0].y).SetScale(0.7f, 0.7f).SetLayer(0.503f);
+                tabTexts[0] = (TextLabel)SpriteGroup.AddText(tab.kty + "/" + tab.ktyMax, 0, 0).SetPosition((int)TabButtons[0].x + 20, (int)TabButtons[0].y).SetScale(0.7f, 0.7f).SetLayer(0.503f);
                 if (tab.kty >= tab.ktyMax && screenMode != 5 && screenMode != 7 && screenMode != 8 && screenMode != 9 && screenMode != 1) {
                     tabTexts[0].SetColor(Color.Red);
                 } else {
@@ -346,7 +346,7 @@ namespace App
                 TabButtons[1].SetPosition(TabButtons[0].x + TabButtons[0].W, boxBG.y - boxBG.H / 2 - TabButtons[1].H / 2).SetLayer(0.501f);
                 TabIcons[1] = SpriteGroup.AddSprite("common/icon_candy", 0, 0).SetPosition(TabButtons[1].x - 40f, TabButtons[1].y).SetLayer(0.503f);
 
-                tabTexts[1] = SpriteGroup.AddText(tab.item + "/" + tab.exchangeCount, 0, 0).SetPosition((int)TabButtons[1].x + 20, (int)TabButtons[1].y).SetScale(0.7f, 0.7f).SetLayer(0.503f);
+                tabTexts[1] = (TextLabel)SpriteGroup.AddText(tab.item + "/" + tab.exchangeCount, 0, 0).SetPosition((int)TabButtons[1].x + 20, (int)TabButtons[1].y).SetScale(0.7f, 0.7f).SetLayer(0.503f);
                 if (tab.item >= tab.exchangeCount) {
                     tabTexts[1].SetColor(Color.Red);
                 } else {
@@ -358,7 +358,7 @@ namespace App
                 TabButtons[2].SetPosition(TabButtons[1].x + TabButtons[1].W, boxBG.y - boxBG.H / 2 - TabButtons[2].H / 2).SetLayer(0.501f);
                 TabIcons[2] = SpriteGroup.AddSprite("common/icon_sticker", 0, 0).SetPosition(TabButtons[2].x - 40f, TabButtons[2].y).SetLayer(0.503f);
 
-                tabTexts[2] = SpriteGroup.AddText(tab.seal + "/" + tab.evoCount, 0, 0).SetPosition((int)TabButtons[2].x + 20, (int)TabButtons[1].y).SetScale(0.7f, 0.7f).SetLayer(0.503f);
+                tabTexts[2] = (TextLabel)SpriteGroup.AddText(tab.seal + "/" + tab.evoCount, 0, 0).SetPosition((int)TabButtons[2].x + 20, (int)TabButtons[1].y).SetScale(0.7f, 0.7f).SetLayer(0.503f);
                 if (tab.seal >= tab.evoCount) {
                     tabTexts[2].SetColor(Color.Red);
                 }
@@ -376,18 +376,18 @@ namespace App
             // The pager sits below the last icon row. Its offset comes from the icon height plus
             // spacingY for each row, measured from the top of the board.
             pagerPos[1] = iconSizes[0][3] + (iconSizes[0][3] + spacingY) * rows + (int)boxBG.y - boxBG.H / 2 - iconSizes[0][3] / 2 - 40;
-            pagerBg = SpriteGroup.AddSpriteSized("kittybox/kittybox_pager_bg", 164, 24).SetPosition(pagerPos[0], pagerPos[1] + 15);
+            pagerBg = SpriteGroup.AddWindow("kittybox/kittybox_pager_bg", 164, 24).SetPosition(pagerPos[0], pagerPos[1] + 15);
             pagerLeft = SpriteGroup.AddSprite("kittybox/kittybox_pager_arrow_left", 0, 0).SetPosition(pagerBg.x - 130f, pagerBg.y).SetScale(0.9f, 0.9f).SetButton(true);
 			pagerRight = SpriteGroup.AddSprite("kittybox/kittybox_pager_arrow_right", 0, 0).SetPosition(pagerBg.x + 130f, pagerBg.y).SetScale(0.9f, 0.9f).SetButton(true);
 
             // With no items, the pager reads "1 / 1" instead of "1 / 0".
             if (pageCount > 0)
             {
-                pagerFontPic = SpriteGroup.AddText(string.Empty + (currentPage + 1) + " / " + pageCount, 0, 0).SetPosition(pagerBg.x, pagerBg.y + 3f).SetScale(0.8f, 0.8f).SetColor(Color.SaddleBrown);
+                pagerFontPic = (TextLabel)SpriteGroup.AddText(string.Empty + (currentPage + 1) + " / " + pageCount, 0, 0).SetPosition(pagerBg.x, pagerBg.y + 3f).SetScale(0.8f, 0.8f).SetColor(Color.SaddleBrown);
             }
             else
             {
-                pagerFontPic = SpriteGroup.AddText(string.Empty + (currentPage + 1) + " / " + 1, 0, 0).SetPosition(pagerBg.x, pagerBg.y + 3f).SetScale(0.8f, 0.8f).SetColor(Color.SaddleBrown);
+                pagerFontPic = (TextLabel)SpriteGroup.AddText(string.Empty + (currentPage + 1) + " / " + 1, 0, 0).SetPosition(pagerBg.x, pagerBg.y + 3f).SetScale(0.8f, 0.8f).SetColor(Color.SaddleBrown);
             }
             
             if (screenMode == ModeSubBox)
@@ -416,8 +416,8 @@ namespace App
                 frameSprites[0] = SpriteGroup.AddSprite("kittybox/kittybox_haveappleframe", 0, 0).SetPosition(215f, -30f);
 
                 //所持数フォント
-                moneyNumbers[0] = SpriteGroup.AddNumber("skynum13", string.Format("{0:#,0}", MasterDataCache.ClampMoney(GameState.user.user.gameMoney)), 0, 0).SetPosition(frameSprites[0].x + 90f, frameSprites[0].y - 5f).SetOrigin(Sprite.Anchor.MiddleRight);
-                moneyNumbers[1] = SpriteGroup.AddNumber("skynum13", string.Format("{0:#,0}", 0), 0, 0).SetPosition(frameSprites[0].x + 90f, frameSprites[0].y + 25f).SetOrigin(Sprite.Anchor.MiddleRight);
+                moneyNumbers[0] = (NumberLabel)SpriteGroup.AddFontText("skynum13", string.Format("{0:#,0}", MasterDataCache.ClampMoney(GameState.user.user.gameMoney)), 0, 0).SetPosition(frameSprites[0].x + 90f, frameSprites[0].y - 5f).SetOrigin(Sprite.Anchor.MiddleRight);
+                moneyNumbers[1] = (NumberLabel)SpriteGroup.AddFontText("skynum13", string.Format("{0:#,0}", 0), 0, 0).SetPosition(frameSprites[0].x + 90f, frameSprites[0].y + 25f).SetOrigin(Sprite.Anchor.MiddleRight);
 
                 if (screenMode == 4)
                 {
@@ -430,25 +430,25 @@ namespace App
 
                     expLabel = SpriteGroup.AddSprite("kittybox/kittytraybord_shorttxt_exp", 0, 0).SetPosition(250f, -173f).SetScale(0.8f);
                     expNext = SpriteGroup.AddSprite("kittybox/mypage_txt_next", 0, 0).SetPosition(250f, -140f);
-                    moneyNumbers[2] = SpriteGroup.AddNumber("skynum13", string.Format(string.Empty + (expNow + (int)expGain)), 0, 0);
-                    moneyNumbers[3] = SpriteGroup.AddNumber("skynum13", string.Format(string.Empty + expMax), 0, 0);
+                    moneyNumbers[2] = SpriteGroup.AddFontText("skynum13", string.Format(string.Empty + (expNow + (int)expGain)), 0, 0);
+                    moneyNumbers[3] = SpriteGroup.AddFontText("skynum13", string.Format(string.Empty + expMax), 0, 0);
                 }
                 if (screenMode == 1)
                 {
                     evoFrame = SpriteGroup.AddSprite("kittybox/kittytraybord_shorttxt_evo", 0, 0).SetPosition(270f, -160f);
-                    evoNameText = SpriteGroup.AddText(string.Empty + evoName, 0, 0).SetPosition(frameSprites[0].x + 25f, frameSprites[0].y - 80f).SetScale(0.8f, 0.8f);
+                    evoNameText = (TextLabel)SpriteGroup.AddText(string.Empty + evoName, 0, 0).SetPosition(frameSprites[0].x + 25f, frameSprites[0].y - 80f).SetScale(0.8f, 0.8f);
                 }
             }
             if (screenMode == 6)
             {
                 frameSprites[0] = SpriteGroup.AddSprite("kittybox/kittybox_sellappleframe", 0, 0).SetPosition(sortButton.x, sortButton.y - 130f + 60f);
-                moneyNumbers[0] = SpriteGroup.AddNumber("skynum13", string.Format("{0:#,0}", MasterDataCache.ClampMoney(GameState.user.user.gameMoney)), 0, 0).SetPosition(frameSprites[0].x + 90f, frameSprites[0].y - 5f).SetOrigin(Sprite.Anchor.MiddleRight);
-                moneyNumbers[1] = SpriteGroup.AddNumber("skynum13", string.Format("{0:#,0}", sellTotal), 0, 0).SetPosition(frameSprites[0].x + 90f, frameSprites[0].y + 25f).SetOrigin(Sprite.Anchor.MiddleRight);
+                moneyNumbers[0] = (NumberLabel)SpriteGroup.AddFontText("skynum13", string.Format("{0:#,0}", MasterDataCache.ClampMoney(GameState.user.user.gameMoney)), 0, 0).SetPosition(frameSprites[0].x + 90f, frameSprites[0].y - 5f).SetOrigin(Sprite.Anchor.MiddleRight);
+                moneyNumbers[1] = (NumberLabel)SpriteGroup.AddFontText("skynum13", string.Format("{0:#,0}", sellTotal), 0, 0).SetPosition(frameSprites[0].x + 90f, frameSprites[0].y + 25f).SetOrigin(Sprite.Anchor.MiddleRight);
             }
             if (screenMode == 2)
             {
                 frameSprites[0] = SpriteGroup.AddSprite("kittybox/button_view_cost", 0, 0).SetPosition(sortButton.x, sortButton.y - 130f + 65f);
-                moneyNumbers[0] = SpriteGroup.AddNumber("num18", 0 + "/" + GameState.GetUserMasterRank().maxCharacterCost, 0, 0).SetPosition(frameSprites[0].x + 20f, frameSprites[0].y + 20f);
+                moneyNumbers[0] = (NumberLabel)SpriteGroup.AddFontText("num18", 0 + "/" + GameState.GetUserMasterRank().maxCharacterCost, 0, 0).SetPosition(frameSprites[0].x + 20f, frameSprites[0].y + 20f);
             }
 
             if (screenMode == 3 || screenMode == 8 || screenMode == 7)
@@ -645,7 +645,7 @@ namespace App
             {
                 return;
             }
-            if (Manager.HasScreen(typeof(KittyDetailScreen)) || Manager.HasScreen(typeof(ItemDetailScreen)))
+            if (Manager.ContainsScreenOfType(typeof(KittyDetailScreen)) || Manager.ContainsScreenOfType(typeof(ItemDetailScreen)))
             {
                 return;
             }
@@ -855,7 +855,7 @@ namespace App
 								{
 									if (sortMode == 7)
 									{
-										numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_cost", string.Format(string.Empty + pd_[index].eval), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
+										numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_cost", string.Format(string.Empty + pd_[index].eval), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
 									}
 									else if (sortMode == 0)
 									{
@@ -866,21 +866,21 @@ namespace App
 											{
 												level = GameState.FindCharacterByDbId(pld[index].global_id).characterLevelNum;
 											}
-											numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_lv", string.Format(string.Empty + level), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
+											numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", string.Format(string.Empty + level), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
 										}
 										else
 										{
-											numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_lv", "0", 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight).SetVisible(false);
+											numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", "0", 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight).SetVisible(false);
 											showLabel = false;
 										}
 									}
 									else if (sortMode == 5)
 									{
-										numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_id", string.Format(string.Empty + pd_[index].eval), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
+										numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_id", string.Format(string.Empty + pd_[index].eval), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
 									}
 									else
 									{
-										numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_lv", string.Format(string.Empty + pd_[index].eval), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
+										numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", string.Format(string.Empty + pd_[index].eval), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
 									}
 									if (showLabel)
 									{
@@ -896,7 +896,7 @@ namespace App
 								}
 								else
 								{
-									numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_lv", "0", 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight).SetVisible(false);
+									numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", "0", 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight).SetVisible(false);
 									conditionFonts[e] = SpriteGroup.AddSprite(ItemLabelPaths[sortMode], 0, 0).SetVisible(false);
 									if (sortMode == 3)
 									{
@@ -926,7 +926,7 @@ namespace App
 								KittySprites[e][0] = SpriteGroup.AddSprite("anywhay/blankpanel", 0, 0).SetSize(iconSizes[0][2], iconSizes[0][3]).SetLayer(0.51f).SetName("ｿｵｱ" + e).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
 								KittySprites[e][1] = SpriteGroup.Add(GameState.GetItemSprite(pd_[index].id, 0, 0, 0, 0)).SetScale(iconSizes[2][2] / 100f, iconSizes[2][3] / 100f).SetLayer(0.511f).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
 								KittySprites[e][2] = SpriteGroup.AddSprite("anywhay/blankpanel", 0, 0).SetSize(iconSizes[0][2], iconSizes[0][3]).SetLayer(0.512f).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
-								numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
+								numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
 								conditionFonts[e] = SpriteGroup.AddSprite(ItemLabelPaths[sortMode], 0, 0).SetVisible(false);
 							}
 							else if (pd_[index].panel == PossessionScreen.PanelKind.Sal)
@@ -934,7 +934,7 @@ namespace App
 								KittySprites[e][0] = SpriteGroup.AddSprite("anywhay/blankpanel", 0, 0).SetSize(iconSizes[0][2], iconSizes[0][3]).SetLayer(0.51f).SetName("ｿｵｱ" + e).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
 								KittySprites[e][1] = SpriteGroup.AddSprite("sealthumbnail/" + MasterDataCache.FindDecosealByItemId(pd_[index].id).imageName, 0, 0).SetScale(iconSizes[2][2] / 100f, iconSizes[2][3] / 100f).SetLayer(0.511f).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
 								KittySprites[e][2] = SpriteGroup.AddSprite("anywhay/blankpanel", 0, 0).SetSize(iconSizes[0][2], iconSizes[0][3]).SetLayer(0.512f).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
-								numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
+								numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
 								conditionFonts[e] = SpriteGroup.AddSprite(ItemLabelPaths[sortMode], 0, 0).SetVisible(false);
 							}
 							else if (pd_[index].panel == PossessionScreen.PanelKind.Extra2)
@@ -942,7 +942,7 @@ namespace App
 								KittySprites[e][0] = SpriteGroup.AddSprite("anywhay/blankpanel", 0, 0).SetSize(iconSizes[0][2], iconSizes[0][3]).SetLayer(0.51f).SetName("ｿｵｱ" + e).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
 								KittySprites[e][1] = SpriteGroup.AddSprite("wallpaperthumbnail/" + MasterDataCache.Item(pd_[index].id).imageName, 0, 0).SetScale(iconSizes[2][2] / 100f, iconSizes[2][3] / 100f).SetLayer(0.511f).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
 								KittySprites[e][2] = SpriteGroup.AddSprite("anywhay/blankpanel", 0, 0).SetSize(iconSizes[0][2], iconSizes[0][3]).SetLayer(0.512f).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
-								numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
+								numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
 								conditionFonts[e] = SpriteGroup.AddSprite(ItemLabelPaths[sortMode], 0, 0).SetVisible(false);
 							}
 							if (pd_[index].silhouette)
@@ -1040,13 +1040,13 @@ namespace App
 								KittySprites[e][3] = KittySprites[e][1].SetVisible(false);
 								if (screenMode == 5)
 								{
-									numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_id", string.Format(string.Empty + pd_[index].eval), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
+									numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_id", string.Format(string.Empty + pd_[index].eval), 0, 0).SetLayer(0.513f).SetPosition(KittyPositions[e][0] + 45, KittyPositions[e][1] + 40).SetOrigin(Sprite.Anchor.MiddleRight);
 									conditionFonts[e] = SpriteGroup.AddSprite(ItemLabelPaths[5], 0, 0);
 									conditionFonts[e].SetPosition(numFonts[e].x - numFonts[e].W - conditionFonts[e].W, numFonts[e].y - numFonts[e].H / 2).SetLayer(0.513f);
 								}
 								else
 								{
-									numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
+									numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
 									conditionFonts[e] = SpriteGroup.AddSprite(ItemLabelPaths[sortMode], 0, 0).SetVisible(false);
 								}
 							}
@@ -1057,7 +1057,7 @@ namespace App
 							KittySprites[e][1] = SpriteGroup.AddSprite("anywhay/blank", 0, 0).SetSize(iconSizes[1][2], iconSizes[1][3]).SetLayer(0.511f).SetPosition(KittyPositions[e][0], KittyPositions[e][1] - 10);
 							KittySprites[e][2] = SpriteGroup.AddSprite("anywhay/blank", 0, 0).SetSize(iconSizes[0][2], iconSizes[0][3]).SetLayer(0.512f).SetPosition(KittyPositions[e][0], KittyPositions[e][1]);
 							KittySprites[e][3] = KittySprites[e][1].SetVisible(false);
-							numFonts[e] = SpriteGroup.AddNumber("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
+							numFonts[e] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", "0", 0, 0).SetVisible(false);
 							conditionFonts[e] = SpriteGroup.AddSprite(ItemLabelPaths[sortMode], 0, 0).SetVisible(false);
 						}
 					}

@@ -200,7 +200,7 @@ namespace App
 			// of 50 draws as " 12/ 50".
 			int lv = MasterDataCache.GetMaxCharacterLevel(kittyid).levelNum;
 
-			sprites[1] = SpriteGroup.AddImage("kittybox/kittybox_detail_window", 0, 0).Move(xx, yy + 18).SetLayer(z + 0.001f);
+			sprites[1] = SpriteGroup.AddSprite("kittybox/kittybox_detail_window", 0, 0).Move(xx, yy + 18).SetLayer(z + 0.001f);
 
 			int px = xx - 180;
 			int py = yy - 85;
@@ -212,24 +212,24 @@ namespace App
 
 			px = xx + 110;
 			// The rarity label's x offset reuses TouchWaitFrames, which is 15.
-			sprites[39] = SpriteGroup.AddImage("kittybox/kittybox_detail_txt_rare", 0, 0).Move(px + TouchWaitFrames, yy - 135).SetLayer(z + 0.005f).SetOrigin(Sprite.Anchor.MiddleLeft);
+			sprites[39] = SpriteGroup.AddSprite("kittybox/kittybox_detail_txt_rare", 0, 0).Move(px + TouchWaitFrames, yy - 135).SetLayer(z + 0.005f).SetOrigin(Sprite.Anchor.MiddleLeft);
 			for (int i = 0; i < cr.rarityId; i++)
 			{
-				sprites[9 + i] = SpriteGroup.AddImage("kittybox/icon_star", 0, 0).Move(px + 25, yy - 110).SetLayer(z + 0.005f);
+				sprites[9 + i] = SpriteGroup.AddSprite("kittybox/icon_star", 0, 0).Move(px + 25, yy - 110).SetLayer(z + 0.005f);
 				px += 22;
 			}
-			sprites[30] = SpriteGroup.AddImage("kittybox/kittytraybord_shorttxt_lv", 0, 0).Move(xx - 90, yy - 78).SetLayer(z + 0.005f);
-			sprites[31] = SpriteGroup.AddNumber("skynum18", string.Format("{0,3}/{1,3}", kitty.characterLevelNum, lv), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 46, yy - 70).SetLayer(z + 0.005f);
+			sprites[30] = SpriteGroup.AddSprite("kittybox/kittytraybord_shorttxt_lv", 0, 0).Move(xx - 90, yy - 78).SetLayer(z + 0.005f);
+			sprites[31] = SpriteGroup.AddFontText("skynum18", string.Format("{0,3}/{1,3}", kitty.characterLevelNum, lv), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 46, yy - 70).SetLayer(z + 0.005f);
 
-			sprites[26] = SpriteGroup.AddImage("kittybox/kittybox_detail_txt_cost", 0, 0).Move(xx + 100, yy - 79).SetLayer(z + 0.005f);
-			sprites[27] = SpriteGroup.AddNumber("yellnum18", cr.cost.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 208, yy - 70).SetLayer(z + 0.005f);
+			sprites[26] = SpriteGroup.AddSprite("kittybox/kittybox_detail_txt_cost", 0, 0).Move(xx + 100, yy - 79).SetLayer(z + 0.005f);
+			sprites[27] = SpriteGroup.AddFontText("yellnum18", cr.cost.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 208, yy - 70).SetLayer(z + 0.005f);
 
-			sprites[20] = SpriteGroup.AddImage("kittybox/icon_hp", 0, 0).Move(xx - 86, yy - 44).SetLayer(z + 0.005f);
-			sprites[21] = SpriteGroup.AddNumber("spinknum18", stats.HitPoints.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 2, yy - 36).SetLayer(z + 0.005f);
-			sprites[22] = SpriteGroup.AddImage("kittybox/icon_strange", 0, 0).Move(xx + 18, yy - 44).SetLayer(z + 0.005f);
-			sprites[23] = SpriteGroup.AddNumber("bluenum18", stats.attack.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 104, yy - 36).SetLayer(z + 0.005f);
-			sprites[24] = SpriteGroup.AddImage("kittybox/icon_magic", 0, 0).Move(xx + 122, yy - 44).SetLayer(z + 0.005f);
-			sprites[25] = SpriteGroup.AddNumber("orannum18", stats.magic.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 209, yy - 36).SetLayer(z + 0.005f);
+			sprites[20] = SpriteGroup.AddSprite("kittybox/icon_hp", 0, 0).Move(xx - 86, yy - 44).SetLayer(z + 0.005f);
+			sprites[21] = SpriteGroup.AddFontText("spinknum18", stats.HitPoints.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 2, yy - 36).SetLayer(z + 0.005f);
+			sprites[22] = SpriteGroup.AddSprite("kittybox/icon_strange", 0, 0).Move(xx + 18, yy - 44).SetLayer(z + 0.005f);
+			sprites[23] = SpriteGroup.AddFontText("bluenum18", stats.attack.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 104, yy - 36).SetLayer(z + 0.005f);
+			sprites[24] = SpriteGroup.AddSprite("kittybox/icon_magic", 0, 0).Move(xx + 122, yy - 44).SetLayer(z + 0.005f);
+			sprites[25] = SpriteGroup.AddFontText("orannum18", stats.magic.ToString(), 0, 0).SetOrigin(Sprite.Anchor.MiddleRight).Move(xx + 209, yy - 36).SetLayer(z + 0.005f);
 
 			sprites[32] = SpriteGroup.AddText(crSupportSkill.name, 0, 0).SetOrigin(Sprite.Anchor.MiddleLeft).SetScale(0.7f).Move(xx - 50, yy + 5).SetLayer(z + 0.010f);
 			sprites[33] = SpriteGroup.AddText(crSupportSkill.description, 0, 0).SetOrigin(Sprite.Anchor.MiddleLeft).SetScale(0.7f).Move(xx - 220, yy + 31).SetLayer(z + 0.010f);
@@ -253,30 +253,30 @@ namespace App
 			// is set, a single centred close button is shown.
 			if (closeMode)
 			{
-				sprites[37] = SpriteGroup.AddImage("common/button_close", 0, 0).Move(xx + 100, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
+				sprites[37] = SpriteGroup.AddSprite("common/button_close", 0, 0).Move(xx + 100, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
 				var isFavo = GameState.IsKittyFavorite(this.kitty.id);
-				sprites[38] = SpriteGroup.AddImage(!isFavo ? "common/button_addfavo" : "common/button_erasefavo", 0, 0).Move(xx - 100, yy + 150).SetLayer(z + 0.010f).SetName(FavButton).SetButton(true);
+				sprites[38] = SpriteGroup.AddSprite(!isFavo ? "common/button_addfavo" : "common/button_erasefavo", 0, 0).Move(xx - 100, yy + 150).SetLayer(z + 0.010f).SetName(FavButton).SetButton(true);
 			}
 			else if (cancelMode)
 			{
-				sprites[37] = SpriteGroup.AddImage("common/button_cancell", 0, 0).Move(xx + 72, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
-				sprites[38] = SpriteGroup.AddImage(choose, 0, 0).Move(xx - 72, yy + 150).SetLayer(z + 0.010f).SetName(SelectButton).SetButton(true);
+				sprites[37] = SpriteGroup.AddSprite("common/button_cancell", 0, 0).Move(xx + 72, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
+				sprites[38] = SpriteGroup.AddSprite(choose, 0, 0).Move(xx - 72, yy + 150).SetLayer(z + 0.010f).SetName(SelectButton).SetButton(true);
 			}
 			else if (addMode)
 			{
-				sprites[37] = SpriteGroup.AddImage("common/button_cancell", 0, 0).Move(xx + 72, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
-				sprites[38] = SpriteGroup.AddImage(choose, 0, 0).Move(xx - 72, yy + 150).SetLayer(z + 0.010f).SetName(AddButton).SetButton(true);
+				sprites[37] = SpriteGroup.AddSprite("common/button_cancell", 0, 0).Move(xx + 72, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
+				sprites[38] = SpriteGroup.AddSprite(choose, 0, 0).Move(xx - 72, yy + 150).SetLayer(z + 0.010f).SetName(AddButton).SetButton(true);
 			}
 			else if (removeMode)
 			{
-				sprites[37] = SpriteGroup.AddImage("common/button_cancell", 0, 0).Move(xx + 72, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
+				sprites[37] = SpriteGroup.AddSprite("common/button_cancell", 0, 0).Move(xx + 72, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
 				// Remove mode reuses the AddButton name, so callers tell add from remove by the
 				// mode they set, not by the button name.
-				sprites[38] = SpriteGroup.AddImage("common/button_select_hazusu", 0, 0).Move(xx - 72, yy + 150).SetLayer(z + 0.010f).SetName(AddButton).SetButton(true);
+				sprites[38] = SpriteGroup.AddSprite("common/button_select_hazusu", 0, 0).Move(xx - 72, yy + 150).SetLayer(z + 0.010f).SetName(AddButton).SetButton(true);
 			}
 			else
 			{
-				sprites[37] = SpriteGroup.AddImage("common/button_close", 0, 0).Move(xx, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
+				sprites[37] = SpriteGroup.AddSprite("common/button_close", 0, 0).Move(xx, yy + 150).SetLayer(z + 0.010f).SetName(CloseButton).SetButton(true);
 			}
 		}
 

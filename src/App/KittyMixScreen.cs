@@ -94,7 +94,7 @@ namespace App
         readonly List<WeakReference> Garbages = new List<WeakReference>();
 
         int[] rainbow_phase = new int[8];
-        UserCharacterResponseDto mix_kitty = new UserCharacterResponseDto();
+        Net.User.UserCharacterResponseDto mix_kitty = new Net.User.UserCharacterResponseDto();
         GameState.CharacterStatus old_status = new GameState.CharacterStatus();
         GameState.CharacterStatus new_status = new GameState.CharacterStatus();
 
@@ -842,7 +842,7 @@ namespace App
         {
             mode = MODE.Select;
             Tutorial.Run();
-            UserCharacterResponseDto netdata = GameState.FindCharacterByDbId(gid);
+            Net.User.UserCharacterResponseDto netdata = GameState.FindCharacterByDbId(gid);
             MasterCharacterResponseDto mcrdto = MasterDataCache.FindCharacter(netdata.characterId);
             setSlots[4].attribute = mcrdto.attributeId;
             setSlots[4].dark = false;
@@ -1730,7 +1730,7 @@ namespace App
 
         void SynthesisRun()
         {
-            UserCharacterResponseDto netdata = GameState.FindCharacterByDbId(setSlots[4].global_id);
+            Net.User.UserCharacterResponseDto netdata = GameState.FindCharacterByDbId(setSlots[4].global_id);
             List<SynthesisResultCharacterRequestDto> characters = new List<SynthesisResultCharacterRequestDto>();
             for (int i = 0; i < 4; i++)
             {
@@ -1738,7 +1738,7 @@ namespace App
                 {
                     // Only character slots 0 to 3 are sent as materials; slot 4 is passed
                     // separately as the base id.
-                    UserCharacterResponseDto material = GameState.FindCharacterByDbId(setSlots[i].global_id);
+                    Net.User.UserCharacterResponseDto material = GameState.FindCharacterByDbId(setSlots[i].global_id);
                     SynthesisResultCharacterRequestDto request = new SynthesisResultCharacterRequestDto();
                     request.userCharacterId = material.id;
                     characters.Add(request);
@@ -1768,7 +1768,7 @@ namespace App
 
         void MixRun()
         {
-            UserCharacterResponseDto netdata = GameState.FindCharacterByDbId(setSlots[4].global_id);
+            Net.User.UserCharacterResponseDto netdata = GameState.FindCharacterByDbId(setSlots[4].global_id);
             MasterCharacterResponseDto mcrdto = MasterDataCache.FindCharacter(netdata.characterId);
             GameState.CharacterStatus mio = GameState.GetCharacterStatusByGid(netdata.id);
 
@@ -1817,7 +1817,7 @@ namespace App
                 int keyframe = 3 + i * 3;
                 if (setSlots[i].panel == PanelKind.Kitty)
                 {
-                    UserCharacterResponseDto nkm = GameState.FindCharacterByDbId(setSlots[i].global_id);
+                    Net.User.UserCharacterResponseDto nkm = GameState.FindCharacterByDbId(setSlots[i].global_id);
                     MasterCharacterResponseDto nmkm = MasterDataCache.FindCharacter(nkm.characterId);
                     xfl.SetTexture(keyframe, ScrewSprite.GetImageName(nmkm.id));
                     xfl.SetTexture(keyframe + 1, "anywhay/blankpanel");
@@ -1857,7 +1857,7 @@ namespace App
             {
                 if (setSlots[i].panel == PanelKind.Kitty)
                 {
-                    UserCharacterResponseDto nkm = GameState.FindCharacterByDbId(setSlots[i].global_id);
+                    Net.User.UserCharacterResponseDto nkm = GameState.FindCharacterByDbId(setSlots[i].global_id);
                     xfl.SetTextureFromSheet(17 + i, "item/item", MasterDataCache.Item(nkm.characterPartsId).imageName);
                 }
                 else
@@ -1951,7 +1951,7 @@ namespace App
             int total = 0;
             for (int i = 0; i < (setSlots.Length - 1); i++)
             {
-                UserCharacterResponseDto netdata = GameState.FindCharacterByDbId(setSlots[i].global_id);
+                Net.User.UserCharacterResponseDto netdata = GameState.FindCharacterByDbId(setSlots[i].global_id);
                 if (netdata != null)
                 {
                     MasterCharacterResponseDto mcrdto = MasterDataCache.FindCharacter(netdata.characterId);

@@ -23,7 +23,7 @@ namespace App
         /// Starts far enough in the past that the first master check is already due; the interval
         /// test compares against TickCount, so the two must stay in the same unit.
         /// </summary>
-        private static long lastMasterCheckTick = Environment.TickCount - (3000 * 1000);
+        private static long lastMasterCheckTick = System.Environment.TickCount - (3000 * 1000);
         /// <summary>
         /// Master data is rechecked at most once per this many milliseconds (300 000 ms, five
         /// minutes).
@@ -123,9 +123,9 @@ namespace App
         {
             base.LoadContent();
 
-            Engine.Ui.Dialog.SetText(string.Empty);
-            Engine.Ui.Dialog.ConfigureButtons(PopupDialog.DialogType.NULL);
-            Manager.MoveToTop(this);
+            Engine.Ui.MessageWindow.SetText(string.Empty);
+            Engine.Ui.MessageWindow.ConfigureButtons(PopupDialog.DialogType.NULL);
+            Manager.BringToFront(this);
 
             gauge = GaugeBar.Create(
                 "mypage/mypage_rankgauge_bg",
@@ -297,7 +297,7 @@ namespace App
                 //通信エラー、またはマスターデータが変更されていたら
                 if (checkres == null || checkres.resultCode.Equals("0"))
                 {
-                    Manager.MoveToTop(this);
+                    Manager.BringToFront(this);
 
                     lock (syncRoot)
                     {
@@ -348,7 +348,7 @@ namespace App
 
                 // Recorded only after success; the catch leaves the old tick so the next run
                 // checks again.
-                lastMasterCheckTick = Environment.TickCount;
+                lastMasterCheckTick = System.Environment.TickCount;
             }
             catch (Exception)
             {
@@ -389,7 +389,7 @@ namespace App
         {
             // Subtracting TickCount values stays correct across one wraparound because both sides
             // are longs taken from the same int counter.
-            return ((Environment.TickCount - lastMasterCheckTick) > MasterCheckInterval);
+            return ((System.Environment.TickCount - lastMasterCheckTick) > MasterCheckInterval);
         }
 
         private static void ShowBlackout()
@@ -427,7 +427,7 @@ namespace App
 
             if (LockInput)
             {
-                Ui.InputLocked = true;
+                Ui.ShowRequested = true;
             }
             
             if (loadState == LoadState.None)
@@ -476,15 +476,15 @@ namespace App
                         ErrorDialog();
                         // Input is unlocked so the maintenance web view and the close button can
                         // be touched.
-                        Ui.InputLocked = false;
+                        Ui.ShowRequested = false;
                         Engine.WebViewBridge.OpenWebView(0, Engine.WebViewBridge.WebViewPosition.FULL, CONST.MaintenanceUrl, null, true);
                         fullblack = Engine.Sprite.CreateFromPath("blackpanel", 0, 0);
                         fullblack.SetScale(30).MultiplyAlpha(192);
-                        popupWindow = Engine.Sprite.CreateFromPath("common/popupwindow_05", 0, 0).SetSize((int)((Engine.ScreenInfo.Width()) * 0.8f), (int)((Engine.ScreenInfo.Height) * 0.8f));
+                        popupWindow = Engine.Sprite.CreateFromPath("common/popupwindow_05", 0, 0).SetSize((int)((Engine.ScreenInfo.GetAdjustedWidth()) * 0.8f), (int)((Engine.ScreenInfo.BaseHeight) * 0.8f));
                         // Places the close button near the top-right corner of the 80% popup,
                         // measured from the screen centre.
-                        closeButton = Engine.Sprite.CreateFromPath("common/button_cross", 0, 0).Move((int)(((Engine.ScreenInfo.Width()) / 2) * 0.8), (int)(-((Engine.ScreenInfo.Height) / 2) * 0.8));
-                        Manager.MoveToTop(this);
+                        closeButton = Engine.Sprite.CreateFromPath("common/button_cross", 0, 0).Move((int)(((Engine.ScreenInfo.GetAdjustedWidth()) / 2) * 0.8), (int)(-((Engine.ScreenInfo.BaseHeight) / 2) * 0.8));
+                        Manager.BringToFront(this);
                     }
                 }
                 else
@@ -496,7 +496,7 @@ namespace App
             {
                 if (error == ERROR.Maintenance)
                 {
-                    Ui.InputLocked = false;
+                    Ui.ShowRequested = false;
                     // Once the web view is open, the game reloads from the start and this screen
                     // exits.
                     if (WebViewBridge.IsOpen)
@@ -556,15 +556,15 @@ namespace App
             }
              
 
-            if (Ui.Dialog.IsButtonPressed(PopupDialog.Button.OK))
+            if (Ui.MessageWindow.IsButtonPressed(PopupDialog.Button.OK))
             {
                 Engine.Sound.QueueSe(1);
                 if (error == ERROR.Congestion)
                 {
                     //サーバーエラー
                     //もう一度ページを読み込む
-                    Ui.Dialog.SetText(string.Empty);
-                    Ui.Dialog.ConfigureButtons(PopupDialog.DialogType.NULL);
+                    Ui.MessageWindow.SetText(string.Empty);
+                    Ui.MessageWindow.ConfigureButtons(PopupDialog.DialogType.NULL);
                     // A retry reruns CheckServer, which resets error and dialogState before
                     // connecting.
                     StartThread();
@@ -626,8 +626,8 @@ namespace App
         public override void UnloadContent()
         {
             HideBlackout();
-            Engine.Ui.Dialog.SetText(string.Empty);
-            Engine.Ui.Dialog.ConfigureButtons(PopupDialog.DialogType.NULL);
+            Engine.Ui.MessageWindow.SetText(string.Empty);
+            Engine.Ui.MessageWindow.ConfigureButtons(PopupDialog.DialogType.NULL);
             try
             {
                 // Aborts a worker still running when the screen is unloaded; any exception from
@@ -651,8 +651,8 @@ namespace App
 
         private void ErrorDialog()
         {
-            Engine.Ui.Dialog.ConfigureButtons(PopupDialog.DialogType.OK);
-            Engine.Ui.Dialog.SetText(GetErrorMessage());
+            Engine.Ui.MessageWindow.ConfigureButtons(PopupDialog.DialogType.OK);
+            Engine.Ui.MessageWindow.SetText(GetErrorMessage());
         }
 
         public string GetErrorMessage()

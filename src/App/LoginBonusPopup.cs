@@ -130,7 +130,7 @@ namespace App
                     .SetScale(1.0f).SetLayer(Z + 0.005f);
 
                 //	宝箱画像
-                sprites[4] = SpriteGroup.AddImage("adventure/ad_icon_chest_nomal", 0, 0).Move(iconX, iconY - 2 + 10)
+                sprites[4] = SpriteGroup.AddSprite("adventure/ad_icon_chest_nomal", 0, 0).Move(iconX, iconY - 2 + 10)
                     .SetScale(1.5f).SetLayer(Z + 0.003f);
             }
             else if (s_category == 1)
@@ -143,7 +143,7 @@ namespace App
                     .SetScale(1.0f).SetLayer(Z + 0.005f);
 
                 //	エサ画像
-                sprites[4] = SpriteGroup.AddImage("common/icon_apple", 0, 0).Move(iconX, iconY - 2 + 10)
+                sprites[4] = SpriteGroup.AddSprite("common/icon_apple", 0, 0).Move(iconX, iconY - 2 + 10)
                     .SetScale(1.5f).SetLayer(Z + 0.003f);
             }
             else if (s_category == 8)
@@ -163,7 +163,7 @@ namespace App
                     }
                 }
 
-                sprites[4] = SpriteGroup.AddImage("keyitem/" + MasterDataCache.ItemList()[key_item_position].imageName, 0, 0)
+                sprites[4] = SpriteGroup.AddSprite("keyitem/" + MasterDataCache.ItemList()[key_item_position].imageName, 0, 0)
                     .Move(iconX, iconY - 2 + 10)
                     .SetScale(1.0f).SetLayer(Z + 0.003f);
             }
@@ -188,7 +188,7 @@ namespace App
                     // Stars fill the last rarity slots of the 40-slot array, so slots 0 to 6 stay
                     // free; a rarity above 33 would overwrite them and one above 40 would index
                     // out of range.
-                    sprites[sprites.Length - rarity + i] = SpriteGroup.AddImage("kittybox/icon_star", 0, 0).Move(pos - 11 * rarity, Y + 10)
+                    sprites[sprites.Length - rarity + i] = SpriteGroup.AddSprite("kittybox/icon_star", 0, 0).Move(pos - 11 * rarity, Y + 10)
                         .SetLayer(Z + 0.005f);
                     pos += 22;
                 }

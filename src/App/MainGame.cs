@@ -260,25 +260,25 @@ namespace App
 				GameState.TextProvider = new TextManager( Environment.Language, "string" );
 				
 				// 背景
-				spt = Parent.SpriteGroup.AddImage("title",0,0);
+				spt = Parent.SpriteGroup.AddSprite("title",0,0);
 				// Scales the background so its height becomes 480; for example, a 960-pixel image
 				// gets a scale of 0.5.
 				spt.SetScale(480f/spt.H);
 				
 				// ボタン
-				start_btn = Parent.SpriteGroup.AddImage("common/button_title_start").Move(0,160).SetLayer(0.51f).SetButton();
+				start_btn = Parent.SpriteGroup.AddSprite("common/button_title_start").Move(0,160).SetLayer(0.51f).SetButton();
 				
-				transfer_btn = Parent.SpriteGroup.AddImage("common/button_title_transfer").SetScale(0.5f).SetButton().MoveToScreenRight().MoveToBottom().Move(-20,-40).SetLayer(0.52f);
+				transfer_btn = Parent.SpriteGroup.AddSprite("common/button_title_transfer").SetScale(0.5f).SetButton().MoveToScreenRight().MoveToBottom().Move(-20,-40).SetLayer(0.52f);
 				
 				// コピーライト
-				Parent.SpriteGroup.AddImage("common/txt_copyright").Move(0,225).SetLayer(0.51f);
+				Parent.SpriteGroup.AddSprite("common/txt_copyright").Move(0,225).SetLayer(0.51f);
 				
 				// バージョンチェック
 				DrawVersion();
 
 				DrawUserId();
 				
-				MasterDataCache m = MasterDataCache.data;
+				Net.Master.MasterDataListResponseDto m = MasterDataCache.data;
 				if(m != null)
 				{
 					string ss = m.masterDataHash;
@@ -288,7 +288,7 @@ namespace App
 				
 				// The blank image scaled by 10 acts as a screen-wide button; it only counts taps
 				// on the GT-N7000 device.
-				bt = Parent.SpriteGroup.AddImage("anywhay/blank",0,0).SetScale(10).SetButton();
+				bt = Parent.SpriteGroup.AddSprite("anywhay/blank",0,0).SetScale(10).SetButton();
 				Achievements.OnStart();
 				Achievements.RequestSignIn();
 				

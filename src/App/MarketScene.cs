@@ -120,7 +120,7 @@ namespace App
                 // succeeded, this state stays active and adds nothing.
                 if (loading.IsLoadSucceeded())
                 {
-                    loading.Leave();
+                    loading.ExitScreen();
 
                     // The server's config is checked first, so on every build kind this flag
                     // blocks the store before any signature check runs.

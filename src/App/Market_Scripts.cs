@@ -65,7 +65,7 @@ namespace App
 			{
 				moneyFrame = SpriteGroup.AddSprite("market/market_buyitem_haveappleframe").SetPosition(210f, -165f);
 				moneyIcon = SpriteGroup.AddSprite("common/icon_apple").SetPosition(moneyFrame.x - 35f, moneyFrame.y);
-				moneyLabel = (NumberLabel)SpriteGroup.AddNumberLabel("skynum13", $"{MasterDataCache.ClampMoney(GameState.user.user.gameMoney):#,0}", 0, 0).SetPosition(moneyFrame.x + 90f, moneyFrame.y + 10f).SetLayer(0.51f).SetOrigin(Sprite.Anchor.MiddleRight);
+				moneyLabel = (NumberLabel)SpriteGroup.AddFontText("skynum13", $"{MasterDataCache.ClampMoney(GameState.user.user.gameMoney):#,0}", 0, 0).SetPosition(moneyFrame.x + 90f, moneyFrame.y + 10f).SetLayer(0.51f).SetOrigin(Sprite.Anchor.MiddleRight);
 				ItemList = MasterDataCache.GetShops(4);
 				itemCount = ItemList.Count;
 				grph_ = new string[itemCount];
@@ -142,7 +142,7 @@ namespace App
 				{
 					string resultCode = connect.GetResultCode();
 					string errorMessage = connect.GetErrorMessage();
-					connect.Leave();
+					connect.ExitScreen();
 					BuyKeyItemResponseDto response = BuyKeyItemRequest.GetResponse();
 					connect = null;
 					// A result code of "0" means success and "12" shows the same shortage text as
@@ -183,7 +183,7 @@ namespace App
 			{
 				// A dialog press counts on a quick tap, or while a resume is pending, so a dialog
 				// left open across a resume can still be closed.
-				if ((!tl.IsQuickTap(36) && !MainGame.GetInstance().ResumePending) || dlg == null)
+				if ((!tl.IsQuickTap(36) && !Engine.MainGame.GetInstance().ResumePending) || dlg == null)
 				{
 					return;
 				}
@@ -268,7 +268,7 @@ namespace App
 			}
 			else if (state == 1)
 			{
-				if (!tl.IsQuickTap(36) && !MainGame.GetInstance().ResumePending)
+				if (!tl.IsQuickTap(36) && !Engine.MainGame.GetInstance().ResumePending)
 				{
 					return;
 				}
@@ -297,7 +297,7 @@ namespace App
 						// The state is set to buying before the request screen is added, so Update
 						// starts polling it on the next frame.
 						state = 2;
-						connect = new LoadingScreen(new BuyKeyItemRequest(ItemList[selectedIndex].id), null, Critical: true);
+						connect = new LoadingScreen(new BuyKeyItemRequest(ItemList[selectedIndex].id), null, autoclose: true);
 						Manager.AddScreen(connect);
 						return;
 					}
@@ -305,7 +305,7 @@ namespace App
 				sprite = SpriteGroup.Search("btn_no");
 				// The cancel button, like the dialogs, also acts while a resume is pending even
 				// when it is not hit.
-				if (sprite == null || (!sprite.Hit(tl) && !MainGame.GetInstance().ResumePending))
+				if (sprite == null || (!sprite.Hit(tl) && !Engine.MainGame.GetInstance().ResumePending))
 				{
 					return;
 				}
@@ -361,10 +361,10 @@ namespace App
 			detailSprites[1] = SpriteGroup.AddSprite("anywhay/blankpanel").Move(num3, num4).SetLayer(depth + 0.01f).SetSize(110, 110);
 			detailSprites[2] = SpriteGroup.AddSprite("keyitem/" + item.imageName).Move(num3 - 52, num4).SetLayer(depth + 0.02f).SetSize(89, 89);
 			detailSprites[3] = SpriteGroup.AddSprite("anywhay/blankpanel").Move(num3, num4).SetLayer(depth + 0.03f).SetSize(110, 110);
-			detailSprites[4] = SpriteGroup.AddTextLabel(Text(ItemList[selectedIndex].name)).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 30 - 52 - 15, num2 - 100).SetScale(0.8f).SetColor(new Color(194, 255, 140)).SetLayer(depth + 0.005f);
+			detailSprites[4] = SpriteGroup.AddText(Text(ItemList[selectedIndex].name)).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 30 - 52 - 15, num2 - 100).SetScale(0.8f).SetColor(new Color(194, 255, 140)).SetLayer(depth + 0.005f);
 			detailSprites[5] = SpriteGroup.AddSprite("common/icon_apple").Move(num - 14 - 52, num2 - 45).SetLayer(depth + 0.05f);
-			detailSprites[6] = SpriteGroup.AddNumberLabel("skynum13", $"{ItemList[selectedIndex].gameMoney:#,0}", 0, 0).Move(num + 108 - 52, num2 - 35).SetOrigin(Sprite.Anchor.MiddleRight).SetLayer(depth + 0.05f);
-			detailSprites[8] = SpriteGroup.AddTextLabel(item.description).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 140 - 45, num2).SetScale(0.7f).SetLayer(depth + 0.005f);
+			detailSprites[6] = SpriteGroup.AddFontText("skynum13", $"{ItemList[selectedIndex].gameMoney:#,0}", 0, 0).Move(num + 108 - 52, num2 - 35).SetOrigin(Sprite.Anchor.MiddleRight).SetLayer(depth + 0.05f);
+			detailSprites[8] = SpriteGroup.AddText(item.description).SetOrigin(Sprite.Anchor.TopLeft).Move(num - 140 - 45, num2).SetScale(0.7f).SetLayer(depth + 0.005f);
 			detailSprites[9] = SpriteGroup.AddSprite("common/button_buy").Move(num - 75, num2 + 85).SetLayer(depth + 0.5f).SetName("btn_ok")
 				.SetButton(toctouch: true);
 			detailSprites[10] = SpriteGroup.AddSprite("common/button_cancell").Move(num + 75, num2 + 85).SetLayer(depth + 0.5f).SetName("btn_no")
@@ -393,7 +393,7 @@ namespace App
 				{
 					flag = true;
 				}
-				if (flag || MainGame.GetInstance().ResumePending)
+				if (flag || Engine.MainGame.GetInstance().ResumePending)
 				{
 					if (msgbox_.IsButtonPressed(PopupDialog.Button.GOUSEI))
 					{
@@ -511,7 +511,7 @@ namespace App
 			// state at 3, with the OK dialog showing but no branch handling it.
 			if (nopayment == null && state == 3 && request.GetState() == ApiRequestBase.状態.通信終了 && request.GetResultCode() == "0")
 			{
-				request.Leave();
+				request.ExitScreen();
 				request = null;
 				state = 4;
 			}
@@ -580,7 +580,7 @@ namespace App
 						state = 3;
 						// The request screen is not critical. The state stays at 3 until Update
 						// sees the request succeed.
-						request = (LoadingScreen)Manager.AddScreen(new LoadingScreen(new ActionRecoverRequest(), null, Critical: false));
+						request = (LoadingScreen)Manager.AddScreen(new LoadingScreen(new ActionRecoverRequest(), null, autoclose: false));
 					}
 					else
 					{
@@ -612,7 +612,7 @@ namespace App
 						dialogs[0].visible = true;
 						dialogs[0].SetText(GetText("MARKET_39")).ConfigureButtons(PopupDialog.DialogType.OK);
 						state = 3;
-						request = (LoadingScreen)Manager.AddScreen(new LoadingScreen(new ActionRecoverRequest(), null, Critical: false));
+						request = (LoadingScreen)Manager.AddScreen(new LoadingScreen(new ActionRecoverRequest(), null, autoclose: false));
 					}
 				}
 				if (dialogs[1].IsButtonPressed(PopupDialog.Button.NO))
@@ -710,7 +710,7 @@ namespace App
 		{
 			// Dialogs of kind NONE ignore all touches. Only OK and FULLTOUCH dialogs can close
 			// this screen, so other kinds never close it through Touch.
-			if (msgbox.Kind == PopupDialog.DialogType.NONE)
+			if (msgbox.Kind == PopupDialog.DialogType.NULL)
 			{
 				return;
 			}

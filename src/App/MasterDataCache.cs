@@ -148,7 +148,7 @@ namespace App
 						DateTime dateTime2 = DateTime.Parse(item5.endDate);
 						// An area is delivered only if the current time lies within its start and
 						// end dates, both ends included.
-						if ((Utility.GetNow() < dateTime) || (Utility.GetNow() > dateTime2)) {
+						if ((Utility.GetRegionalTime() < dateTime) || (Utility.GetRegionalTime() > dateTime2)) {
 							Log.LogInfo("		↑配信条件と現在日時が異なるので除外");
 						} else {
 							DateTime dateTime3 = DateTime.Parse(item5.startTime);
@@ -156,9 +156,9 @@ namespace App
 							// The daily start and end times are moved onto today's date so that
 							// only their clock part is compared. For example, 10:00 to 12:00
 							// matches at 11:30 on any day in the date range.
-							dateTime3 = new DateTime(Utility.GetNow().Year, Utility.GetNow().Month, Utility.GetNow().Day, dateTime3.Hour, dateTime3.Minute, dateTime3.Second);
-							dateTime4 = new DateTime(Utility.GetNow().Year, Utility.GetNow().Month, Utility.GetNow().Day, dateTime4.Hour, dateTime4.Minute, dateTime4.Second);
-							if ((Utility.GetNow() < dateTime3) || (Utility.GetNow() > dateTime4)) {
+							dateTime3 = new DateTime(Utility.GetRegionalTime().Year, Utility.GetRegionalTime().Month, Utility.GetRegionalTime().Day, dateTime3.Hour, dateTime3.Minute, dateTime3.Second);
+							dateTime4 = new DateTime(Utility.GetRegionalTime().Year, Utility.GetRegionalTime().Month, Utility.GetRegionalTime().Day, dateTime4.Hour, dateTime4.Minute, dateTime4.Second);
+							if ((Utility.GetRegionalTime() < dateTime3) || (Utility.GetRegionalTime() > dateTime4)) {
 								Log.LogInfo("		↑配信時刻と現在時刻が異なるので除外");
 							} else {
 								bool flag = false;
@@ -167,25 +167,25 @@ namespace App
 								if (item5.weekId == 7) {
 									flag = true;
 								}
-								if ((Utility.GetNow().DayOfWeek == DayOfWeek.Monday) && (item5.weekId == 1)) {
+								if ((Utility.GetRegionalTime().DayOfWeek == DayOfWeek.Monday) && (item5.weekId == 1)) {
 									flag = true;
 								}
-								if ((Utility.GetNow().DayOfWeek == DayOfWeek.Tuesday) && (item5.weekId == 2)) {
+								if ((Utility.GetRegionalTime().DayOfWeek == DayOfWeek.Tuesday) && (item5.weekId == 2)) {
 									flag = true;
 								}
-								if ((Utility.GetNow().DayOfWeek == DayOfWeek.Wednesday) && (item5.weekId == 3)) {
+								if ((Utility.GetRegionalTime().DayOfWeek == DayOfWeek.Wednesday) && (item5.weekId == 3)) {
 									flag = true;
 								}
-								if ((Utility.GetNow().DayOfWeek == DayOfWeek.Thursday) && (item5.weekId == 4)) {
+								if ((Utility.GetRegionalTime().DayOfWeek == DayOfWeek.Thursday) && (item5.weekId == 4)) {
 									flag = true;
 								}
-								if ((Utility.GetNow().DayOfWeek == DayOfWeek.Friday) && (item5.weekId == 5)) {
+								if ((Utility.GetRegionalTime().DayOfWeek == DayOfWeek.Friday) && (item5.weekId == 5)) {
 									flag = true;
 								}
-								if ((Utility.GetNow().DayOfWeek == DayOfWeek.Saturday) && (item5.weekId == 6)) {
+								if ((Utility.GetRegionalTime().DayOfWeek == DayOfWeek.Saturday) && (item5.weekId == 6)) {
 									flag = true;
 								}
-								if ((Utility.GetNow().DayOfWeek == DayOfWeek.Sunday) && (item5.weekId == 0)) {
+								if ((Utility.GetRegionalTime().DayOfWeek == DayOfWeek.Sunday) && (item5.weekId == 0)) {
 									flag = true;
 								}
 								if (!flag) {
@@ -351,7 +351,7 @@ namespace App
 		/// Returns an empty level when no level list is loaded. It returns a level with levelNum 1
 		/// when the character's group has no entry for its current level.
 		/// </summary>
-		public static MasterCharacterLevelResponseDto FindCharacterLevelForUser(UserCharacterResponseDto kitty)
+		public static MasterCharacterLevelResponseDto FindCharacterLevelForUser(Net.User.UserCharacterResponseDto kitty)
 		{
 			if ((Data == null) || (Data.masterCharacterLevelList == null)) {
 				return new MasterCharacterLevelResponseDto();
@@ -588,7 +588,7 @@ namespace App
 		
 		public static MasterTimeBonusResponseDto FindTimeBonus(int a_areaID)
 		{
-			DateTime value = Utility.GetNow();
+			DateTime value = Utility.GetRegionalTime();
 			foreach (MasterTimeBonusResponseDto item in data.masterTimeBonusList) {
 				// The start and end times are parsed on every call, and both ends are inclusive.
 				// The first matching bonus for the area wins.

@@ -128,7 +128,7 @@ namespace  App
 			GameState.Optimize();
 			CheckMasterData();
 	
-			Manager.ﾐｺｲ(FooterScreen.CreateInstance(this));
+			Manager.AddScreen(FooterScreen.CreateInstance(this));
 			FooterScreen.GetInstance().SetTitleSprite("header/header_title_mypage");
 			Engine.AnimatedSprite.ﾂｺ =true;
 
@@ -287,7 +287,7 @@ namespace  App
 							GameState.IntSlotB =11;
 							// The scene exits and hands control to the kitty box screen. Returning
 							// here skips the script jump and kitty spawning.
-							Manager.ﾐｺｲ( new KittyBoxMenuScreen() );
+							Manager.AddScreen( new KittyBoxMenuScreen() );
 							ExitScreen();
 							return;
 
@@ -307,7 +307,7 @@ namespace  App
 
 					case  8:
 							GameState.IntSlotB =22;
-							Manager.ﾐｺｲ( new GachaScreen() );
+							Manager.AddScreen( new GachaScreen() );
 							ExitScreen();
 							break;
 
@@ -837,7 +837,7 @@ namespace  App
 					// through to Idle.
 					GameState.user.userMonthlyLoginBonuses = null; // clientに残らないので削除処理
 
-					Manager.ｺﾀｲ(this);
+					Manager.BringToFront(this);
 				}
 				else
 				{
@@ -901,7 +901,7 @@ namespace  App
 				// on a quick tap on that button.
 				if(Engine.TouchManager.GetFirstTouch().IsQuickTap(36) && InitGetTotalLoginCloseButton.HitTouchPoint(true))
 				{
-					Manager.ｺﾀｲ(FooterScreen.GetInstance());
+					Manager.BringToFront(FooterScreen.GetInstance());
 					SpriteGroup.SearchAndRemove(SpriteMonthly);
 					
 					SetState(MyPageScene.STATE.Idle);
@@ -1025,7 +1025,7 @@ namespace  App
 						ClearSprites();
 						ExitScreen();
 						System.GC.Collect();
-						Manager.ﾐｺｲ( new PresentBoxScreen(1) );
+						Manager.AddScreen( new PresentBoxScreen(1) );
 						
 						if(roomModeButton!=null)roomModeButton.SetVisible(false);
 						if(backButton!=null)backButton.SetVisible(false);
@@ -1045,7 +1045,7 @@ namespace  App
 					ClearSprites();
 					ExitScreen();
 					System.GC.Collect();
-					Manager.ﾐｺｲ( new FriendListScreen(1) );
+					Manager.AddScreen( new FriendListScreen(1) );
 					
 					if(roomModeButton!=null)roomModeButton.SetVisible(false);
 					if(backButton!=null)backButton.SetVisible(false);
@@ -1065,7 +1065,7 @@ namespace  App
 					ClearSprites();
 					ExitScreen();
 					System.GC.Collect();
-					Manager.ﾐｺｲ( new FriendListScreen(2));
+					Manager.AddScreen( new FriendListScreen(2));
 					
 					if(roomModeButton!=null)roomModeButton.SetVisible(false);
 					if(backButton!=null)backButton.SetVisible(false);
@@ -1185,7 +1185,7 @@ namespace  App
 			{
 			ClearSprites();
 			presentBox = new PresentBoxScreen(0);
-			Manager.ﾐｺｲ(presentBox);
+			Manager.AddScreen(presentBox);
 			isPopupOpen = false;
 			FooterScreen.GetInstance().SetTitleSprite("header/header_title_presentbox");
 			}
@@ -1278,7 +1278,7 @@ namespace  App
 			base.OnFirstFrame();
 			// The footer instance is made again here after the first frame, so it belongs to this
 			// scene.
-			Manager.ｺﾀｲ(FooterScreen.CreateInstance(this));
+			Manager.BringToFront(FooterScreen.CreateInstance(this));
 			}
 
 		/*----------------------------
@@ -1505,7 +1505,7 @@ namespace  App
 						// The x position is random between -300 and 300. The y position is 55 plus
 						// 8 per row step, and row steps are capped at 2, so y ranges from 55 to
 						// 71.
-						p.Move(Engine.Utility.ﾏﾋ( -300 , 300 ), 55 + highcnt * 8);
+						p.Move(Engine.Utility.Random( -300 , 300 ), 55 + highcnt * 8);
 						kittySprites.Add(p);
 						kittyPartSprites[walkingKitties.Count].SetParent(p, -25, +45);
 						kittyPartSprites[walkingKitties.Count].SetScale(  0.7f ,  0.7f);
@@ -1586,7 +1586,7 @@ namespace  App
 							{
 							// New mail is stamped with a date and inserted at the front, so the
 							// cached list runs newest first.
-							GameState.mail.mailList[r].date = Engine.Utility.ｲﾌ().ToString();
+							GameState.mail.mailList[r].date = Engine.Utility.GetRegionalTime().ToString();
 							xs.Insert(0 ,GameState.mail.mailList[r]);
 							// When the list holds more than 50, at most one oldest entry is
 							// removed per insert, and only if its status is 2.
@@ -1759,7 +1759,7 @@ namespace  App
 		private void ShowLoginBonus(int item_id_ = 100,int amount_ = 1,int catgry = 3, int next_day_ = 999 , int day_ = 0 , bool get_ = false)
 		{
 			loginBonusPopup = new LoginBonusPopup(item_id_,amount_,catgry,next_day_,day_,get_);
-			Manager.ﾐｺｲ(loginBonusPopup);
+			Manager.AddScreen(loginBonusPopup);
 		}
 
 		//私的メソッド

@@ -24,13 +24,13 @@ namespace App
 		{
 			base.LoadContent();
 			IsEnabled = false;
-			Engine.DrawBackground.SetBackground( "blackpanel");
-			SpriteGroup.AddImage( "blackpanel", 0, 0 ).SetScale( 30 ).Move( 0f, 0f ).SetLayer( 0f );
+			Engine.DrawBackground.LoadBackground( "blackpanel");
+			SpriteGroup.AddSprite( "blackpanel", 0, 0 ).SetScale( 30 ).Move( 0f, 0f ).SetLayer( 0f );
 			Init();
 			spText = SpriteGroup.AddText( msg_str, 0, 0).SetOrigin(Sprite.Anchor.MiddleLeft).SetScale(0.87f).SetLayer(0.6f);
 			spText.Move(-1 * (spText.W / 2), 220f);
 			spText.SetVisible(false);
-			button_close = SpriteGroup.AddImage("common/button_skip", 0, 0).Move( Sprite.Anchor.TopRight );
+			button_close = SpriteGroup.AddSprite("common/button_skip", 0, 0).Move( Sprite.Anchor.TopRight );
 			// Saving here means the opening has been reached before any of it plays.
 			SaveCache.Save();
 		}
@@ -117,7 +117,7 @@ namespace App
 			page = 0;
 			pic_bak = "anywhay/blank";
 			idx     = 0;
-			spPic[page] = SpriteGroup.AddImage( PictureScriptList[0].PictureFileName, 0, 0 ).MultiplyAlpha( 0 );
+			spPic[page] = SpriteGroup.AddSprite( PictureScriptList[0].PictureFileName, 0, 0 ).MultiplyAlpha( 0 );
 			spPic[page].SetScale( 0.9f );
 			Anime.Add( spPic[page], new Engine.Anime.AnimeWait( Utility.FPS( 0.5 ) ) );
 			msg_idx = 0;
@@ -146,7 +146,7 @@ namespace App
 				pic_bak = path;
 				Anime.Add( spPic[page], new Engine.Anime.AnimeFadeOut( Utility.FPS( 0.5 ) ), new Engine.Anime.削除() );
 				page ^= 1;
-				spPic[page] = SpriteGroup.AddImage( path, 0, 0 ).MultiplyAlpha( 0 );
+				spPic[page] = SpriteGroup.AddSprite( path, 0, 0 ).MultiplyAlpha( 0 );
 				spPic[page].SetScale( 0.9f );
 				Anime.Add( spPic[page], new Engine.Anime.AnimeWait( Utility.FPS( 0.5 ) ) );
 			}
@@ -161,7 +161,7 @@ namespace App
 			((TextLabel)spText).SetText( string.Empty );
 		}
 		private void Finish () {
-			Engine.DrawBackground.SetBackground( null );
+			Engine.DrawBackground.LoadBackground( null );
 			// Area type 1 opens stage select on tab 0. Any other type opens it on tab 1.
 			Screens.LoadingScreen.Load( Manager, true, null, new Screens.GameScreen[] { new StageSelectScene( (area.areaTypeId == 1) ? 0 : 1, GameState.user.userStage.areaId, 0 ) } );
 		}

@@ -84,8 +84,8 @@ namespace App
 
 			IsEnabled = false;
 
-			Engine.DrawBackground.SetBackground("blackpanel");
-			SpriteGroup.AddImage("blackpanel", 0, 0).SetScale(30.0f).Move(0,0).SetLayer(0);
+			Engine.DrawBackground.LoadBackground("blackpanel");
+			SpriteGroup.AddSprite("blackpanel", 0, 0).SetScale(30.0f).Move(0,0).SetLayer(0);
 
 			StartOpening();
 
@@ -93,7 +93,7 @@ namespace App
 			spText.Move( -1 * (spText.W / 2), TextY);
 			spText.SetVisible(false);
 
-			button_close = SpriteGroup.AddImage("common/button_skip", 0, 0).Move(Engine.Sprite.Anchor.TopRight);
+			button_close = SpriteGroup.AddSprite("common/button_skip", 0, 0).Move(Engine.Sprite.Anchor.TopRight);
 
 			SaveCache.Save();
 		}
@@ -174,7 +174,7 @@ namespace App
 			pic_bak = 1;
 			idx = 0;
 
-			picspr[page] = SpriteGroup.AddImage("opening/01", 0, 0).MultiplyAlpha(0);
+			picspr[page] = SpriteGroup.AddSprite("opening/01", 0, 0).MultiplyAlpha(0);
 			picspr[page].SetScale( 0.9f );
 
 			Anime.Add(picspr[page], new Engine.Anime.AnimeEffect[] { new Engine.Anime.AnimeWait(Engine.Utility.FPS(0.5)) });
@@ -213,7 +213,7 @@ namespace App
 					// while the new one loads into the other slot.
 					page = page ^ 1;
 					// Picture ids map to two-digit names, e.g. 3 becomes "opening/03".
-					picspr[page] = SpriteGroup.AddImage("opening/" + ix.ToString("D02"), 0, 0).MultiplyAlpha(0);
+					picspr[page] = SpriteGroup.AddSprite("opening/" + ix.ToString("D02"), 0, 0).MultiplyAlpha(0);
 					picspr[page].SetScale( 0.9f );
 
 					Anime.Add(picspr[page], new Engine.Anime.AnimeEffect[] { new Engine.Anime.AnimeWait(Engine.Utility.FPS(0.5)) });
@@ -234,23 +234,23 @@ namespace App
 
 		void EndOpening()
 		{
-			Engine.DrawBackground.SetBackground(null);
+			Engine.DrawBackground.LoadBackground(null);
 			Engine.Sprite bg = Engine.Sprite.CreateFromPath("custombackground", 0, 0);
 			// Without a usable custom background the wallpaper scene comes next; otherwise the
 			// tutorial run or the main page.
 			if (bg == null || !bg.TexturePath.Equals("custombackground"))
 			{
-				Manager.ChangeScreen(new LoadingScreen(new StartupLoadTask(false), new WallpaperScene(true), false));
+				Screens.LoadingScreen.Load(Manager, true, null, new LoadingScreen(new StartupLoadTask(false), new WallpaperScene(true), false));
 			}
 			else
 			{
 				if (Tutorial.CanRunTutorial())
 				{
-					Manager.ChangeScreen(new LoadingScreen(new StartupLoadTask(false), Tutorial.GetTutorialGameRun(), false));
+					Screens.LoadingScreen.Load(Manager, true, null, new LoadingScreen(new StartupLoadTask(false), Tutorial.GetTutorialGameRun(), false));
 				}
 				else
 				{
-					Manager.ChangeScreen(new LoadingScreen(new StartupLoadTask(false), new MyPageScene(false), false));
+					Screens.LoadingScreen.Load(Manager, true, null, new LoadingScreen(new StartupLoadTask(false), new MyPageScene(false), false));
 				}
 			}
 		}

@@ -195,7 +195,7 @@ namespace App
 		{
 			int x = tl.GetX();
 			int y = tl.GetY();
-			if (this.Manager.IsScreenActive(typeof(LoadingScreen)))
+			if (this.Manager.ContainsScreenOfType(typeof(LoadingScreen)))
 			{
 				return;
 			}
@@ -762,12 +762,12 @@ namespace App
 			float z = 0.75f;
 			float num = -85f;
 			SaveCache instance = SaveCache.GetInstance();
-			this.optionSprites[0] = this.SpriteGroup.AddImage("other/option_window", 0, 0).Move(0f, -10f).SetLayer(z + 0.001f);
-			this.optionSprites[1] = this.SpriteGroup.AddImage("other/option_txt_option", 0, 0).Move(0f, -100f).SetLayer(z + 0.01f);
+			this.optionSprites[0] = this.SpriteGroup.AddSprite("other/option_window", 0, 0).Move(0f, -10f).SetLayer(z + 0.001f);
+			this.optionSprites[1] = this.SpriteGroup.AddSprite("other/option_txt_option", 0, 0).Move(0f, -100f).SetLayer(z + 0.01f);
 			// The sprite for the current state shows as pressed. Only the opposite button is named
 			// and tappable, so a tap always toggles.
-			this.optionSprites[2] = this.SpriteGroup.AddImage((!instance.UseBGM) ? "other/option_buttonoff_on" : "other/option_buttonon_on", 0, 0).Move(0f, num + 40f).SetLayer(z + 0.002f);
-			this.optionSprites[3] = this.SpriteGroup.AddImage((!instance.UseBGM) ? "other/option_buttonon_off" : "other/option_buttonoff_off", 0, 0).Move(100f, num + 40f).SetLayer(z + 0.002f);
+			this.optionSprites[2] = this.SpriteGroup.AddSprite((!instance.UseBGM) ? "other/option_buttonoff_on" : "other/option_buttonon_on", 0, 0).Move(0f, num + 40f).SetLayer(z + 0.002f);
+			this.optionSprites[3] = this.SpriteGroup.AddSprite((!instance.UseBGM) ? "other/option_buttonon_off" : "other/option_buttonoff_off", 0, 0).Move(100f, num + 40f).SetLayer(z + 0.002f);
 			if (instance.UseBGM)
 			{
 				this.optionSprites[3].SetName("btn_bgm").SetButton(true);
@@ -776,8 +776,8 @@ namespace App
 			{
 				this.optionSprites[2].SetName("btn_bgm").SetButton(true);
 			}
-			this.optionSprites[4] = this.SpriteGroup.AddImage((!instance.UseSE) ? "other/option_buttonoff_on" : "other/option_buttonon_on", 0, 0).Move(0f, num + 90f).SetLayer(z + 0.002f);
-			this.optionSprites[5] = this.SpriteGroup.AddImage((!instance.UseSE) ? "other/option_buttonon_off" : "other/option_buttonoff_off", 0, 0).Move(100f, num + 90f).SetLayer(z + 0.002f);
+			this.optionSprites[4] = this.SpriteGroup.AddSprite((!instance.UseSE) ? "other/option_buttonoff_on" : "other/option_buttonon_on", 0, 0).Move(0f, num + 90f).SetLayer(z + 0.002f);
+			this.optionSprites[5] = this.SpriteGroup.AddSprite((!instance.UseSE) ? "other/option_buttonon_off" : "other/option_buttonoff_off", 0, 0).Move(100f, num + 90f).SetLayer(z + 0.002f);
 			if (instance.UseSE)
 			{
 				this.optionSprites[5].SetName("btn_se").SetButton(true);
@@ -786,9 +786,9 @@ namespace App
 			{
 				this.optionSprites[4].SetName("btn_se").SetButton(true);
 			}
-			this.optionSprites[7] = this.SpriteGroup.AddImage("common/button_close", 0, 0).Move(0f, 70f).SetLayer(z + 0.002f).SetName("btn_ok").SetButton(true);
-			this.optionSprites[8] = this.SpriteGroup.AddImage("other/option_txt_bgm", 0, 0).Move(-110f, num + 40f).SetLayer(z + 0.011f);
-			this.optionSprites[9] = this.SpriteGroup.AddImage("other/option_txt_se", 0, 0).Move(-110f, num + 90f).SetLayer(z + 0.011f);
+			this.optionSprites[7] = this.SpriteGroup.AddSprite("common/button_close", 0, 0).Move(0f, 70f).SetLayer(z + 0.002f).SetName("btn_ok").SetButton(true);
+			this.optionSprites[8] = this.SpriteGroup.AddSprite("other/option_txt_bgm", 0, 0).Move(-110f, num + 40f).SetLayer(z + 0.011f);
+			this.optionSprites[9] = this.SpriteGroup.AddSprite("other/option_txt_se", 0, 0).Move(-110f, num + 90f).SetLayer(z + 0.011f);
 		}
 
 		/// <summary>
@@ -804,8 +804,8 @@ namespace App
 			this.SpriteGroup.Remove(this.optionSprites[3]);
 			this.SpriteGroup.Remove(this.optionSprites[4]);
 			this.SpriteGroup.Remove(this.optionSprites[5]);
-			this.optionSprites[2] = this.SpriteGroup.AddImage((!instance.UseBGM) ? "other/option_buttonoff_on" : "other/option_buttonon_on", 0, 0).Move(0f, num + 40f).SetLayer(z + 0.002f);
-			this.optionSprites[3] = this.SpriteGroup.AddImage((!instance.UseBGM) ? "other/option_buttonon_off" : "other/option_buttonoff_off", 0, 0).Move(100f, num + 40f).SetLayer(z + 0.002f);
+			this.optionSprites[2] = this.SpriteGroup.AddSprite((!instance.UseBGM) ? "other/option_buttonoff_on" : "other/option_buttonon_on", 0, 0).Move(0f, num + 40f).SetLayer(z + 0.002f);
+			this.optionSprites[3] = this.SpriteGroup.AddSprite((!instance.UseBGM) ? "other/option_buttonon_off" : "other/option_buttonoff_off", 0, 0).Move(100f, num + 40f).SetLayer(z + 0.002f);
 			if (instance.UseBGM)
 			{
 				this.optionSprites[3].SetName("btn_bgm").SetButton(true);
@@ -814,8 +814,8 @@ namespace App
 			{
 				this.optionSprites[2].SetName("btn_bgm").SetButton(true);
 			}
-			this.optionSprites[4] = this.SpriteGroup.AddImage((!instance.UseSE) ? "other/option_buttonoff_on" : "other/option_buttonon_on", 0, 0).Move(0f, num + 90f).SetLayer(z + 0.002f);
-			this.optionSprites[5] = this.SpriteGroup.AddImage((!instance.UseSE) ? "other/option_buttonon_off" : "other/option_buttonoff_off", 0, 0).Move(100f, num + 90f).SetLayer(z + 0.002f);
+			this.optionSprites[4] = this.SpriteGroup.AddSprite((!instance.UseSE) ? "other/option_buttonoff_on" : "other/option_buttonon_on", 0, 0).Move(0f, num + 90f).SetLayer(z + 0.002f);
+			this.optionSprites[5] = this.SpriteGroup.AddSprite((!instance.UseSE) ? "other/option_buttonon_off" : "other/option_buttonoff_off", 0, 0).Move(100f, num + 90f).SetLayer(z + 0.002f);
 			if (instance.UseSE)
 			{
 				this.optionSprites[5].SetName("btn_se").SetButton(true);
@@ -1114,7 +1114,7 @@ namespace App
 		{
 			// Renaming is locked for 168 hours (7 days) after the last successful rename. The
 			// hours are truncated, so 167.9 still counts as locked.
-			TimeSpan timeSpan = Utility.GetNow() - SaveCache.GetInstance().renamed_at;
+			TimeSpan timeSpan = Utility.GetRegionalTime() - SaveCache.GetInstance().renamed_at;
 			int totalHours = (int)timeSpan.TotalHours;
 			if (totalHours < 168)
 			{
@@ -1127,8 +1127,8 @@ namespace App
 			this.nameSprites[0] = this.SpriteGroup.AddWindow("common/popupwindow_3", 500, 254).Move(0f, num).SetLayer(z);
 			this.nameSprites[1] = this.SpriteGroup.AddText(GameState.TextProvider.GetText("INPUT_NAME", new object[0]), 0, 0).Move(0f, num - 80).SetScale(0.8f).SetLayer(z + 0.001f);
 			this.nameSprites[2] = this.SpriteGroup.AddText(GameState.TextProvider.GetText("INPUT_NAME3", new object[0]), 0, 0).Move(0f, num - 20).SetScale(0.7f).SetLayer(z + 0.001f);
-			this.nameSprites[3] = this.SpriteGroup.AddImage("common/button_ok", 0, 0).SetName("name_update_ok").Move(-80f, num + 80).SetLayer(z + 0.002f).SetButton(true);
-			this.nameSprites[4] = this.SpriteGroup.AddImage("common/button_cancell", 0, 0).SetName("name_update_cancel").Move(80f, num + 80).SetLayer(z + 0.002f).SetButton(true);
+			this.nameSprites[3] = this.SpriteGroup.AddSprite("common/button_ok", 0, 0).SetName("name_update_ok").Move(-80f, num + 80).SetLayer(z + 0.002f).SetButton(true);
+			this.nameSprites[4] = this.SpriteGroup.AddSprite("common/button_cancell", 0, 0).SetName("name_update_cancel").Move(80f, num + 80).SetLayer(z + 0.002f).SetButton(true);
 			this.nameSprites[5] = this.SpriteGroup.Add(new TextSprite(GameState.TextProvider.GetText("INPUT_NAME4", new object[]
 			{
 				GameState.user.user.name
@@ -1149,10 +1149,10 @@ namespace App
 
 		private void ValidateName()
 		{
-			// The name must be 1 to 16 long, as measured by Utility.GetTextLength, and must come
-			// back unchanged from SanitizeText. Otherwise an OK dialog is shown and the state
+			// The name must be 1 to 16 long, as measured by Utility.GetDisplayWidth, and must come
+			// back unchanged from RemoveControlChars. Otherwise an OK dialog is shown and the state
 			// becomes RENAME_ERROR, so OK reopens the input.
-			if (Utility.GetTextLength(this.sName) < 1 || Utility.GetTextLength(this.sName) > 16)
+			if (Utility.GetDisplayWidth(this.sName) < 1 || Utility.GetDisplayWidth(this.sName) > 16)
 			{
 				this.showOkDialog = true;
 				this.dialogMessage = GameState.TextProvider.GetText("INPUT_NAME3", new object[0]);
@@ -1161,7 +1161,7 @@ namespace App
 				this.stat = STAT_RENAME_ERROR;
 				return;
 			}
-			if (!Utility.SanitizeText(this.sName).Equals(this.sName))
+			if (!Utility.RemoveControlChars(this.sName).Equals(this.sName))
 			{
 				this.showOkDialog = true;
 				this.dialogMessage = GameState.TextProvider.GetText("INPUT_NAME5", new object[0]);
@@ -1189,7 +1189,7 @@ namespace App
 			{
 				string a = this.nameChangeLoader.GetResultCode();
 				string text = this.nameChangeLoader.GetErrorMessage();
-				this.nameChangeLoader.Leave();
+				this.nameChangeLoader.ExitScreen();
 				this.nameChangeLoader = null;
 				// Result code "0" means success. The rename time is stored and saved only then,
 				// which starts the 7-day lock. Code "2" shows the invalid-word text; any other
@@ -1197,7 +1197,7 @@ namespace App
 				if (a.Equals("0"))
 				{
 					this.SetStat(STAT_RENAME_DONE);
-					SaveCache.GetInstance().renamed_at = Utility.GetNow();
+					SaveCache.GetInstance().renamed_at = Utility.GetRegionalTime();
 					SaveCache.Save();
 					this.dlg_result(GameState.TextProvider.GetText("OTHER_NAME_CHANGE_SUCCESS", new object[0]), null);
 				}

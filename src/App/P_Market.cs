@@ -133,7 +133,7 @@ namespace App
                         ticketCounts[i] = GameState.GetItemCount(TicketWindowID[i]);
                         SpriteGroup.Remove(ticketCountLabels[i]);
                         ticketCountLabels[i] = (ticketCountLabels[i]
-                            = (Engine.NumberLabel)SpriteGroup.AddNumber("skynum13", MarketScene.FormatNumber(ticketCounts[i], 9), 0, 0).SetPosition(ticketSprites[i].x + 85, ticketSprites[i].y + 8).SetLayer(0.51f).SetOrigin(Engine.Sprite.Anchor.MiddleRight)
+                            = (Engine.NumberLabel)SpriteGroup.AddFontText("skynum13", MarketScene.FormatNumber(ticketCounts[i], 9), 0, 0).SetPosition(ticketSprites[i].x + 85, ticketSprites[i].y + 8).SetLayer(0.51f).SetOrigin(Engine.Sprite.Anchor.MiddleRight)
                             );
                     }
                 }
@@ -361,7 +361,7 @@ namespace App
                 // shown.
                 if (connectScreen.GetState() == ApiRequestBase.状態.通信終了 && connectScreen.GetResultCode() == "0")
                 {
-                    connectScreen.Leave();
+                    connectScreen.ExitScreen();
                     connectScreen = null;
 
                     dialogs[0].visible = true;
@@ -371,7 +371,7 @@ namespace App
                 {
                     if (true == CONST.SkipTutorialFlag && connectScreen.GetResultCode() == "1")
                     {
-                        connectScreen.Leave();
+                        connectScreen.ExitScreen();
                         connectScreen = null;
                         dialogs[0].SetLocalizedText("MARKET_38");
                         dialogs[0].visible = true;

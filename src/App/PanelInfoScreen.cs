@@ -78,13 +78,13 @@ internal class PanelInfoScreen:Engine.TouchScreen{
 	
 	public override void LoadContent(){
 		base.LoadContent();
-		Manager.ﾐｺｲ(FooterScreen.CreateInstance(this));
+		Manager.AddScreen(FooterScreen.CreateInstance(this));
 		BuildPanels(pld,positions[0],positions[1]);
 	}
 	
 	public override void OnFirstFrame(){
 		base.OnFirstFrame();
-		Manager.ｺﾀｲ(FooterScreen.CreateInstance(this));
+		Manager.BringToFront(FooterScreen.CreateInstance(this));
 	}
 
     public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
@@ -174,22 +174,22 @@ internal class PanelInfoScreen:Engine.TouchScreen{
 		if(pld_.id>=0){
 			// Layers 0.51, 0.511, 0.512 keep frame under icon under overlay.
 			if(pld_.panel==PossessionScreen.PanelKind.Kitty){
-				panelSprites[0]=SpriteGroup.ｵﾔ("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.51f);
+				panelSprites[0]=SpriteGroup.AddSprite("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.51f);
 				panelSprites[1]=SpriteGroup.Add(GameState.CreateItemSprite(pld_.id,pld_.screw)).SetPosition((float)x,(float)(y-10)).SetScale((float)panelSizes[1][2]/100f,(float)panelSizes[1][3]/100f).SetLayer(0.511f);
-				panelSprites[2]=SpriteGroup.ｵﾔ("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.512f);
+				panelSprites[2]=SpriteGroup.AddSprite("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.512f);
 			}else if(pld_.panel==PossessionScreen.PanelKind.Item){
-				panelSprites[0]=SpriteGroup.ｵﾔ("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.51f);
+				panelSprites[0]=SpriteGroup.AddSprite("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.51f);
 				panelSprites[1]=SpriteGroup.Add(GameState.GetItemSprite(pld_.id,0,0,0,0)).SetPosition((float)x,(float)y).SetScale((float)panelSizes[2][2]/100f,(float)panelSizes[2][3]/100f).SetLayer(0.511f);
-				panelSprites[2]=SpriteGroup.ｵﾔ("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.512f);
+				panelSprites[2]=SpriteGroup.AddSprite("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.512f);
 			}else if(pld_.panel==PossessionScreen.PanelKind.Sal){
-				panelSprites[0]=SpriteGroup.ｵﾔ("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.51f);
-				panelSprites[1]=SpriteGroup.ｵﾔ("sealthumbnail/"+MasterDataCache.FindDecosealByItemId(pld_.id).imageName,0,0).SetPosition((float)x,(float)y).SetScale((float)panelSizes[2][2]/100f,(float)panelSizes[2][3]/100f).SetLayer(0.511f);
-				panelSprites[2]=SpriteGroup.ｵﾔ("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.512f);
+				panelSprites[0]=SpriteGroup.AddSprite("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.51f);
+				panelSprites[1]=SpriteGroup.AddSprite("sealthumbnail/"+MasterDataCache.FindDecosealByItemId(pld_.id).imageName,0,0).SetPosition((float)x,(float)y).SetScale((float)panelSizes[2][2]/100f,(float)panelSizes[2][3]/100f).SetLayer(0.511f);
+				panelSprites[2]=SpriteGroup.AddSprite("anywhay/blankpanel",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.512f);
 			}
 		}else if(pld_.id==-2){
-			panelSprites[0]=SpriteGroup.ｵﾔ("kittybox/kittyicon_friendkitty",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.51f);
-			panelSprites[1]=SpriteGroup.ｵﾔ("anywhay/blank",0,0).SetPosition((float)x,(float)y).SetScale((float)panelSizes[1][2]/100f,(float)panelSizes[1][3]/100f).SetLayer(0.511f);
-			panelSprites[2]=SpriteGroup.ｵﾔ("anywhay/blank",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.512f);
+			panelSprites[0]=SpriteGroup.AddSprite("kittybox/kittyicon_friendkitty",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.51f);
+			panelSprites[1]=SpriteGroup.AddSprite("anywhay/blank",0,0).SetPosition((float)x,(float)y).SetScale((float)panelSizes[1][2]/100f,(float)panelSizes[1][3]/100f).SetLayer(0.511f);
+			panelSprites[2]=SpriteGroup.AddSprite("anywhay/blank",0,0).SetSize(panelSizes[0][2],panelSizes[0][3]).SetPosition((float)x,(float)y).SetLayer(0.512f);
 		}
 	}
 }

@@ -103,7 +103,7 @@ namespace App {
 		public override void LoadContent()
 		{
 			base.LoadContent();
-			Manager.AddScreen(FooterScreen.CreateInstance(screen: this));
+			Manager.AddScreen(FooterScreen.CreateInstance(sb: this));
 			Tutorial.Begin(this);
 			new Benchmark();
 			FooterScreen.GetInstance().SetTitleSprite("header/header_title_paty");
@@ -211,7 +211,7 @@ namespace App {
 		public override void OnFirstFrame()
 		{
 			base.OnFirstFrame();
-			Manager.BringToFront(FooterScreen.CreateInstance(screen: this));
+			Manager.BringToFront(FooterScreen.CreateInstance(sb: this));
 		}
 
 		public override void UnloadContent()
@@ -260,7 +260,7 @@ namespace App {
 				FooterScreen.GetInstance().SetFooterVisible(false);
 				if (loadingScreen.IsLoadSucceeded())
 				{
-					loadingScreen.Leave();
+					loadingScreen.ExitScreen();
 					loadingScreen = null;
 					msg_dialog = ShowMessage("PARTY_UPDATED");
 				}
@@ -412,11 +412,11 @@ namespace App {
 							}
 							if (dragSource.list == KittyBoxMenuScreen.ListKind.SET)
 							{
-								partySelect.SetSlotVisible(dragSource, is_del: false);
+								partySelect.SetSlotVisible(dragSource, visb: false);
 							}
 							else if (dragSource.list == KittyBoxMenuScreen.ListKind.BOX)
 							{
-								kittyBox.SetPageItemVisible(dragSource, is_del: false);
+								kittyBox.SetPageItemVisible(dragSource, visb: false);
 							}
 						}
 					}
@@ -498,7 +498,7 @@ namespace App {
 			{
 				// ResumePending lets the dialog be handled when the app resumes, even without a
 				// fresh tap.
-				if ((tl.IsQuickTap(36) || MainGame.GetInstance().ResumePending) && msg_dialog != null)
+				if ((tl.IsQuickTap(36) || Engine.MainGame.GetInstance().ResumePending) && msg_dialog != null)
 				{
 					if (msg_dialog.MessageBox.IsButtonPressed(PopupDialog.Button.YES))
 					{
@@ -755,11 +755,11 @@ namespace App {
 			touchState = 0;
 			if (dragSource.list == KittyBoxMenuScreen.ListKind.BOX)
 			{
-				kittyBox.SetPageItemVisible(dragSource, is_del: true);
+				kittyBox.SetPageItemVisible(dragSource, visb: true);
 			}
 			else if (dragSource.list == KittyBoxMenuScreen.ListKind.SET)
 			{
-				partySelect.SetSlotVisible(dragSource, is_del: true);
+				partySelect.SetSlotVisible(dragSource, visb: true);
 			}
 			kittyBox.noGetIcon.SetVisible(visibility: false);
 			partySelect.SelectionFrame.SetVisible(visibility: false);

@@ -161,10 +161,10 @@ namespace App
 		{
 			base.LoadContent();
 			// Registers a footer instance here, and UnloadContent removes one again.
-			Manager.ﾐｺｲ( FooterScreen.CreateInstance( this ) );
+			Manager.AddScreen( FooterScreen.CreateInstance( this ) );
 			LastMode = -1;
 			// 親の土台
-			trayLong = SpriteGroup.ｵﾔ( "kittybox/kittytraybord_long", 0, 0 );
+			trayLong = SpriteGroup.AddSprite( "kittybox/kittytraybord_long", 0, 0 );
 			// Stretches the long tray leftward so it covers all panels. The panels start at
 			// OriginX and step 108 px left, so the tray's left edge is three steps left of the
 			// origin.
@@ -175,7 +175,7 @@ namespace App
 			// 4, so with other counts it stays null.
 			if ( slotCount == 5) {
 				// 支援枠
-				supportTray = SpriteGroup.ｵﾔ( "kittybox/kittytraybord_short", 0, 0 );
+				supportTray = SpriteGroup.AddSprite( "kittybox/kittytraybord_short", 0, 0 );
 				supportTray.SetPosition(
 					trayLong.x+ trayLong.W/2 + supportTray.W/2 +10,
 					trayLong.y );
@@ -187,14 +187,14 @@ namespace App
 			// LastMode is still -1 here, so the first Update also rebuilds with the current mode.
 			BuildSlots(pld, slotCount, OriginX, OriginY  );
 			// Frame drawn over the selected panel. It is hidden until SetSlotVisible places it.
-			SelectionFrame = SpriteGroup.ｵﾔ("kittybox/blanktray_nomal", 0,0).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.510f).SetVisible(false);
+			SelectionFrame = SpriteGroup.AddSprite("kittybox/blanktray_nomal", 0,0).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.510f).SetVisible(false);
 		}
 		// ================================================================
 		// 画面の描画終了
 		public override void UnloadContent()
 		{
 			base.UnloadContent();
-			Manager.ｺﾀｲ(FooterScreen.CreateInstance(this));
+			Manager.BringToFront(FooterScreen.CreateInstance(this));
 		}
 		// ================================================================
 		public override void Update( Microsoft.Xna.Framework.GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen )
@@ -356,18 +356,18 @@ namespace App
 						if (pd[i].panel == PossessionScreen.PanelKind.Kitty)
 						{	// キット
 							bool ok_flag = true;
-							SlotSprites[i][7] = SpriteGroup.ｵﾔ( "kittybox/blanktray_top", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
+							SlotSprites[i][7] = SpriteGroup.AddSprite( "kittybox/blanktray_top", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y).SetLayer(0.51001f);
 							if (pd[i].dark)
 							{		// 暗い枠
-								SlotSprites[i][0] = SpriteGroup.ｵﾔ("kittybox/blanktray_dark", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
+								SlotSprites[i][0] = SpriteGroup.AddSprite("kittybox/blanktray_dark", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
 															panelLayout[0][sx] - space_x * i + x,
 															panelLayout[0][sy] + y).SetLayer(0.51010f).SetName("partyButton" + i);
 							}
 							else
 							{		// キット本体
-								SlotSprites[i][0] = SpriteGroup.ｵﾔ("kittybox/blanktray_nomal", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
+								SlotSprites[i][0] = SpriteGroup.AddSprite("kittybox/blanktray_nomal", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
 															panelLayout[0][sx] - space_x * i + x,
 															panelLayout[0][sy] + y).SetLayer(0.51010f).SetName("partyButton" + i);
 							}
@@ -378,7 +378,7 @@ namespace App
 										).SetPosition(
 								panelLayout[1][sx] - space_x*i + x,
 								panelLayout[1][sy] +y).SetLayer(0.51100f);
-							SlotSprites[i][2] = SpriteGroup.ｵﾔ( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
+							SlotSprites[i][2] = SpriteGroup.AddSprite( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y ).SetLayer(0.51200f);
 
@@ -392,7 +392,7 @@ namespace App
 							// お気に入り
 							if (GameState.IsKittyFavorite(pd[i].global_id))
 							{		// お気に入りだったらせんたん赤く自己主張する
-								SlotSprites[i][4] = SpriteGroup.ｵﾔ("kittybox/kittybox_txt_favo", 0, 0).SetLayer(0.513f).SetPosition(
+								SlotSprites[i][4] = SpriteGroup.AddSprite("kittybox/kittybox_txt_favo", 0, 0).SetLayer(0.513f).SetPosition(
 										panelLayout[0][sx] - space_x * i + x,
 										panelLayout[0][sy] + y - 20);
 							}
@@ -422,14 +422,14 @@ namespace App
 											{
 												num = GameState.FindCharacterByDbId(pd[i].global_id).characterLevelNum;
 											}
-											numberLabels[i] = (NumberLabel)SpriteGroup.ｶﾔ("kittybox_txt_lv", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
+											numberLabels[i] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
 													panelLayout[0][sx] - space_x * i + x +45,
 													panelLayout[0][sy] + y + 50).SetOrigin(Sprite.Anchor.MiddleRight);
 										}
 										else
 										{
 											// LV表示用
-											numberLabels[i] = (NumberLabel)SpriteGroup.ｶﾔ("kittybox_txt_lv", "0",  0, 0).SetLayer(0.513f).SetPosition(
+											numberLabels[i] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", "0",  0, 0).SetLayer(0.513f).SetPosition(
 													panelLayout[0][sx] - space_x * i + x +45,
 													panelLayout[0][sy] + y + 50).SetOrigin(Sprite.Anchor.MiddleRight).SetVisible(false);
 											ok_flag = false;
@@ -451,7 +451,7 @@ namespace App
 													num = mcrDto.cost;
 											}
 										}
-										numberLabels[i] = (NumberLabel)SpriteGroup.ｶﾔ("kittybox_txt_cost", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
+										numberLabels[i] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_cost", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
 												panelLayout[0][sx] - space_x * i + x +45,
 												panelLayout[0][sy] + y + 50).SetOrigin(Sprite.Anchor.MiddleRight);
 									}
@@ -466,7 +466,7 @@ namespace App
 											if (data != null)
 												num = data.attack;
 										}
-										numberLabels[i] = (NumberLabel)SpriteGroup.ｶﾔ("kittybox_txt_cost", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
+										numberLabels[i] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_cost", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
 												panelLayout[0][sx] - space_x * i + x +45,
 												panelLayout[0][sy] + y + 50).SetOrigin(Sprite.Anchor.MiddleRight);
 									}
@@ -481,7 +481,7 @@ namespace App
 											if (data != null)
 												num = data.HitPoints;
 										}
-										numberLabels[i] = (NumberLabel)SpriteGroup.ｶﾔ("kittybox_txt_cost", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
+										numberLabels[i] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_cost", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
 												panelLayout[0][sx] - space_x * i + x +45,
 												panelLayout[0][sy] + y + 50).SetOrigin(Sprite.Anchor.MiddleRight);
 									}
@@ -497,7 +497,7 @@ namespace App
 												num = dto.characterId;
 										}
 
-										numberLabels[i] = (NumberLabel)SpriteGroup.ｶﾔ("kittybox_txt_id", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
+										numberLabels[i] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_id", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
 												panelLayout[0][sx] - space_x * i + x +45,
 												panelLayout[0][sy] + y + 50).SetOrigin(Sprite.Anchor.MiddleRight);
 									}
@@ -513,14 +513,14 @@ namespace App
 												num = dto.characterLevelNum;
 										}
 
-										numberLabels[i] = (NumberLabel)SpriteGroup.ｶﾔ("kittybox_txt_lv", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
+										numberLabels[i] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", string.Format("" + num),  0, 0).SetLayer(0.513f).SetPosition(
 												panelLayout[0][sx] - space_x*i + x +45,
 												panelLayout[0][sy] + y + 50).SetOrigin(Sprite.Anchor.MiddleRight);
 									}
 									else
 									{
 										// LV表示用
-										numberLabels[i] = (NumberLabel)SpriteGroup.ｶﾔ("kittybox_txt_lv", string.Format("" + pd[i].eval),  0, 0).SetLayer(0.513f).SetPosition(
+										numberLabels[i] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", string.Format("" + pd[i].eval),  0, 0).SetLayer(0.513f).SetPosition(
 												panelLayout[0][sx] - space_x * i + x +45,
 												panelLayout[0][sy] + y + 50).SetOrigin(Sprite.Anchor.MiddleRight);
 									}
@@ -530,11 +530,11 @@ namespace App
 									if (ok_flag)
 									{
 										// TYPE用
-										markSprites[i] = SpriteGroup.ｵﾔ(TrayPaths[GameState.IntSlotA], 0, 0 );
+										markSprites[i] = SpriteGroup.AddSprite(TrayPaths[GameState.IntSlotA], 0, 0 );
 									}
 									else
 									{
-										markSprites[i] = SpriteGroup.ｵﾔ("anywhay/blank", 0, 0 );
+										markSprites[i] = SpriteGroup.AddSprite("anywhay/blank", 0, 0 );
 									}
 									// Places the mark to the left of the number. The number is
 									// anchored at its middle-right, so x - W is the number's left
@@ -546,17 +546,17 @@ namespace App
 								else
 								{
 									// LV表示用
-									numberLabels[i] = (NumberLabel)SpriteGroup.ｶﾔ("kittybox_txt_lv", "0",  0, 0).SetLayer(0.513f).SetPosition(
+									numberLabels[i] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", "0",  0, 0).SetLayer(0.513f).SetPosition(
 											panelLayout[0][sx] - space_x*i + x +45,
 											panelLayout[0][sy] + y + 50).SetOrigin(Sprite.Anchor.MiddleRight).SetVisible(false);
 									// TYPE用
-									markSprites[i] = SpriteGroup.ｵﾔ( TrayPaths[GameState.IntSlotA], 0, 0 ).SetVisible(false);
+									markSprites[i] = SpriteGroup.AddSprite( TrayPaths[GameState.IntSlotA], 0, 0 ).SetVisible(false);
 									// 属性の場合は属性アイコンに変更する
 									if (GameState.IntSlotA == ModeAttribute)
 									{
 										// pd[i].attribute must be a valid index into
 										// AttributePaths.
-										markSprites[i] = SpriteGroup.ｵﾔ( AttributePaths[pd[i].attribute], 0, 0 );
+										markSprites[i] = SpriteGroup.AddSprite( AttributePaths[pd[i].attribute], 0, 0 );
 										markSprites[i].SetPosition(
 													numberLabels[i].x - numberLabels[i].W - markSprites[i].W + 20,
 													numberLabels[i].y - numberLabels[i].H / 2 ).SetLayer(0.513f);
@@ -577,13 +577,13 @@ namespace App
 						{	// アイテム
 							if (pd[i].dark)
 							{		// 暗い枠
-								SlotSprites[i][0] = SpriteGroup.ｵﾔ("kittybox/blanktray_dark", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
+								SlotSprites[i][0] = SpriteGroup.AddSprite("kittybox/blanktray_dark", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
 															panelLayout[0][sx] - space_x * i + x,
 															panelLayout[0][sy] + y).SetLayer(0.51010f).SetName("partyButton" + i);
 							}
 							else
 							{		// 通常の枠
-								SlotSprites[i][0] = SpriteGroup.ｵﾔ("kittybox/blanktray_nomal", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
+								SlotSprites[i][0] = SpriteGroup.AddSprite("kittybox/blanktray_nomal", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
 															panelLayout[0][sx] - space_x * i + x,
 															panelLayout[0][sy] + y).SetLayer(0.51010f).SetName("partyButton" + i);
 							}
@@ -592,7 +592,7 @@ namespace App
 										).SetPosition(
 								panelLayout[0][sx] - space_x*i + x,
 								panelLayout[0][sy] +y).SetLayer(0.51100f);
-							SlotSprites[i][2] = SpriteGroup.ｵﾔ( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
+							SlotSprites[i][2] = SpriteGroup.AddSprite( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y ).SetLayer(0.51200f);
 						}
@@ -600,38 +600,38 @@ namespace App
 						{	// シール
 							if (pd[i].dark)
 							{		// 暗い枠
-								SlotSprites[i][0] = SpriteGroup.ｵﾔ("kittybox/blanktray_dark", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
+								SlotSprites[i][0] = SpriteGroup.AddSprite("kittybox/blanktray_dark", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
 															panelLayout[0][sx] - space_x * i + x,
 															panelLayout[0][sy] + y).SetLayer(0.51010f).SetName("partyButton" + i);
 							}
 							else
 							{		// 通常の枠
-								SlotSprites[i][0] = SpriteGroup.ｵﾔ("kittybox/blanktray_nomal", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
+								SlotSprites[i][0] = SpriteGroup.AddSprite("kittybox/blanktray_nomal", 0, 0).SetSize(panelLayout[0][sw], panelLayout[0][sh]).SetPosition(
 															panelLayout[0][sx] - space_x * i + x,
 															panelLayout[0][sy] + y).SetLayer(0.51010f).SetName("partyButton" + i);
 							}
 							// FindDecosealByItemId must return a seal for pd[i].id, because its
 							// imageName is read directly.
-							SlotSprites[i][1] = SpriteGroup.ｵﾔ("sealthumbnail/" + MasterDataCache.FindDecosealByItemId(pd[i].id).imageName, 0, 0).SetScale(
+							SlotSprites[i][1] = SpriteGroup.AddSprite("sealthumbnail/" + MasterDataCache.FindDecosealByItemId(pd[i].id).imageName, 0, 0).SetScale(
 								panelLayout[2][sw]/100.0f, panelLayout[2][sh]/100.0f
 										).SetPosition(
 								panelLayout[0][sx] - space_x*i + x,
 								panelLayout[0][sy] +y).SetLayer(0.51100f);
-							SlotSprites[i][2] = SpriteGroup.ｵﾔ( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
+							SlotSprites[i][2] = SpriteGroup.AddSprite( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y ).SetLayer(0.51200f);
 						}
 						else if (pd[i].panel == PossessionScreen.PanelKind.None && GameState.IntSlotC == 1)
 						{	// 空きパネル
-							SlotSprites[i][0] = SpriteGroup.ｵﾔ( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
+							SlotSprites[i][0] = SpriteGroup.AddSprite( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y).SetLayer(0.51010f).SetName("partyButton" + i);
-							SlotSprites[i][1] = SpriteGroup.ｵﾔ( "anywhay/blankpanel", 0, 0 ).SetScale(
+							SlotSprites[i][1] = SpriteGroup.AddSprite( "anywhay/blankpanel", 0, 0 ).SetScale(
 								panelLayout[2][sw]/100.0f, panelLayout[2][sh]/100.0f
 										).SetPosition(
 								panelLayout[0][sx] - space_x*i + x,
 								panelLayout[0][sy] +y).SetLayer(0.51100f);
-							SlotSprites[i][2] = SpriteGroup.ｵﾔ( "kittybox/kittyicon_nodrop", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
+							SlotSprites[i][2] = SpriteGroup.AddSprite( "kittybox/kittyicon_nodrop", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y ).SetLayer(0.9f);
 						}
@@ -641,26 +641,26 @@ namespace App
 						if (pd[i].useparty ==true)
 						{
 							// パーティー登録中
-							SlotSprites[i][3] = SpriteGroup.ｵﾔ( "kittybox/kittybox_txt_used", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
+							SlotSprites[i][3] = SpriteGroup.AddSprite( "kittybox/kittybox_txt_used", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y);
 						}
 						else
 						{
 							// パーティー登録中
-							SlotSprites[i][3] = SpriteGroup.ｵﾔ( "kittybox/kittybox_txt_used", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
+							SlotSprites[i][3] = SpriteGroup.AddSprite( "kittybox/kittybox_txt_used", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y).SetVisible(false);
 						}
 						if ( pd[ i ].not_have == true )
 						{
-							SlotSprites[ i ][8] = SpriteGroup.ｵﾔ( "kittybox/kittybox_txt_notuse", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
+							SlotSprites[ i ][8] = SpriteGroup.AddSprite( "kittybox/kittybox_txt_notuse", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y);
 						}
 						else
 						{
-							SlotSprites[ i ][8] = SpriteGroup.ｵﾔ( "kittybox/kittybox_txt_notuse", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
+							SlotSprites[ i ][8] = SpriteGroup.AddSprite( "kittybox/kittybox_txt_notuse", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y).SetVisible(false);
 						}
@@ -677,13 +677,13 @@ namespace App
 						}
 						if (pd[ i ].lvmax == true )
 						{
-							SlotSprites[ i ][6] = SpriteGroup.ｵﾔ( "kittybox/kittybox_txt_lvmax", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
+							SlotSprites[ i ][6] = SpriteGroup.AddSprite( "kittybox/kittybox_txt_lvmax", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y);
 						}
 						else if (pd[ i ].lvlack == true )
 						{
-							SlotSprites[ i ][6] = SpriteGroup.ｵﾔ( "kittybox/kittybox_txt_lvshorage", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
+							SlotSprites[ i ][6] = SpriteGroup.AddSprite( "kittybox/kittybox_txt_lvshorage", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).SetLayer(0.513f).SetPosition(
 									panelLayout[0][sx] - space_x*i + x,
 									panelLayout[0][sy] +y);
 						}
@@ -726,30 +726,30 @@ namespace App
 					{
 						// フレンドキット
 						SlotSprites[i][0] = 
-							SpriteGroup.ｵﾔ( "kittybox/kittyicon_friendkitty", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).Move(
+							SpriteGroup.AddSprite( "kittybox/kittyicon_friendkitty", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).Move(
 								panelLayout[0][sx] - space_x *i + x,
 								panelLayout[0][sy] +y).SetLayer(0.51f).SetName("partyButton" + i);
-						SlotSprites[i][1] = SpriteGroup.ｵﾔ( "anywhay/blankpanel", 0, 0 ).SetScale(
+						SlotSprites[i][1] = SpriteGroup.AddSprite( "anywhay/blankpanel", 0, 0 ).SetScale(
 								panelLayout[1][sw]/100.0f, panelLayout[1][sh]/100.0f
 										).Move(
 								panelLayout[1][sx] - space_x*i + x,
 								panelLayout[1][sy] +y).SetLayer(0.51100f);
-						SlotSprites[i][2] = SpriteGroup.ｵﾔ( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).Move(
+						SlotSprites[i][2] = SpriteGroup.AddSprite( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).Move(
 								panelLayout[0][sx] - space_x *i + x,
 								panelLayout[0][sy] +y).SetLayer(0.51200f);
 					}
 					else if (pd[i].number == -1)
 					{
 						SlotSprites[i][0] = 
-							SpriteGroup.ｵﾔ( paneltype, 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).Move(
+							SpriteGroup.AddSprite( paneltype, 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).Move(
 								panelLayout[0][sx] - space_x *i + x,
 								panelLayout[0][sy] +y).SetLayer(0.510f).SetName("partyButton" + i);
-						SlotSprites[i][1] = SpriteGroup.ｵﾔ( "anywhay/blankpanel", 0, 0 ).SetScale(
+						SlotSprites[i][1] = SpriteGroup.AddSprite( "anywhay/blankpanel", 0, 0 ).SetScale(
 								panelLayout[1][sw]/100.0f, panelLayout[1][sh]/100.0f
 										).Move(
 								panelLayout[1][sx] - space_x*i + x,
 								panelLayout[1][sy] +y).SetLayer(0.511f);
-						SlotSprites[i][2] = SpriteGroup.ｵﾔ( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).Move(
+						SlotSprites[i][2] = SpriteGroup.AddSprite( "anywhay/blankpanel", 0, 0 ).SetSize(panelLayout[0][sw],panelLayout[0][sh]).Move(
 								panelLayout[0][sx] - space_x *i + x,
 								panelLayout[0][sy] +y).SetLayer(0.512f);
 					}
@@ -856,7 +856,7 @@ namespace App
 					// Rests 64 px below the empty frame. The bounce in Update moves it 8 to 32 px
 					// above that point.
 					arrow_y = (int)SlotSprites[point_][0].y + 64;
-					arrow = SpriteGroup.ｵﾔ( "kittybox/kittybox_tutorial_arrow", 0, 0 ).Move( (float)arrow_x, (float)arrow_y ).SetLayer(1.0f);
+					arrow = SpriteGroup.AddSprite( "kittybox/kittybox_tutorial_arrow", 0, 0 ).Move( (float)arrow_x, (float)arrow_y ).SetLayer(1.0f);
 					arrow_finish_friker = true;
 				}
 				else

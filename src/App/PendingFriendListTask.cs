@@ -34,5 +34,13 @@ namespace App
 			resultCode = responseDto.resultCode;
 			IsError();
 		}
+		
+		/// <summary>
+		/// The fetched pending list becomes the cached one, as the start-up load does.
+		/// </summary>
+		public static void Apply()
+		{
+			GameState.pending.pendingFriendList = responseDto.pendingFriendList;
+		}
 	}
 }

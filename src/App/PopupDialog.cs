@@ -61,8 +61,8 @@ namespace App
         /// </summary>
         protected readonly Sprite[] Buttons = new Sprite[(int)Button.MAX] ;
         DialogType buttonKind = DialogType.OK;
-        protected int DialogWidth = (int)( ScreenInfo.WIDTH * 0.6 );
-        protected int DialogHeight = (int)( ScreenInfo.HEIGHT * 0.6 );
+        protected int DialogWidth = (int)( ScreenInfo.GetAdjustedWidth() * 0.6 );
+        protected int DialogHeight = (int)( ScreenInfo.BaseHeight * 0.6 );
         protected string MessageKey = string.Empty;
         protected string Message = string.Empty;
         int lineWidth = 14;
@@ -129,7 +129,7 @@ namespace App
                     ButtonHeight = Buttons[5].H;
                     // Synthesis needs room for three buttons, so its width is forced to 80% every
                     // time this runs, including from Resize.
-                    DialogWidth = (int)(ScreenInfo.WIDTH * 0.8);
+                    DialogWidth = (int)(ScreenInfo.GetAdjustedWidth() * 0.8);
                     break;
                     
                 case DialogType.Confirm:
@@ -298,7 +298,7 @@ namespace App
 
             // While a resume or activation is pending, the dismissing button of each type reports
             // pressed without a touch. Synthesis and Confirm get no automatic answer here.
-            if( MainGame.GetInstance().ResumePending || MainGame.GetInstance().ActivationPending )
+            if( Engine.MainGame.GetInstance().ResumePending || Engine.MainGame.GetInstance().ActivationPending )
             {
                 if( buttonKind == DialogType.OK && bt == Button.OK){return true;}
                 if(buttonKind == DialogType.YesNo && bt == Button.NO){return true;}
@@ -430,11 +430,11 @@ namespace App
         {
             if(wr > 0)
             {
-                DialogWidth = (int)(ScreenInfo.WIDTH * wr );
+                DialogWidth = (int)(ScreenInfo.GetAdjustedWidth() * wr );
             }
             if(wh > 0)
             {
-                DialogHeight = (int)(ScreenInfo.HEIGHT * wh );
+                DialogHeight = (int)(ScreenInfo.BaseHeight * wh );
             }
             // This recreates the buttons. For Synthesis it also resets the width to 80%, replacing
             // the width given here.

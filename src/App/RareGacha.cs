@@ -19,7 +19,7 @@ namespace App
 	:ApiRequestBase
 	{
 
-		private List<UserCharacterResponseDto> kittys;
+		private List<Net.User.UserCharacterResponseDto> kittys;
 		
 		private List<UserItemResponseDto> items;
 		
@@ -58,14 +58,14 @@ namespace App
 					
 			
 				
-				this.kittys = new List <UserCharacterResponseDto>();
+				this.kittys = new List <Net.User.UserCharacterResponseDto>();
 				
 				// Null entries are skipped. Each prize is added to GameState and also kept for
 				// GetKittys.
 				foreach (Net.Gacha.TicketRareGachaCharacterResponseDto i in response_dto.givingCharacterList ) {
 					if (i != null) {
 
-						UserCharacterResponseDto c = new UserCharacterResponseDto ();
+						Net.User.UserCharacterResponseDto c = new Net.User.UserCharacterResponseDto ();
 						c.characterId = i.characterId;
 						c.characterLevelExperience = i.characterLevelExperience;
 						c.characterLevelNum = i.characterLevelNum;
@@ -106,7 +106,7 @@ namespace App
 		/// <summary>
 		/// Null until a successful Request. GetItems works the same way.
 		/// </summary>
-		public List<UserCharacterResponseDto>  GetKittys ()
+		public List<Net.User.UserCharacterResponseDto>  GetKittys ()
 		{
 			return this.kittys;
 		}

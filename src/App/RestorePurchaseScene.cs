@@ -187,7 +187,7 @@ namespace App
                 // record then goes to RestoreState.
                 if (connect_login.GetState() == ApiRequestBase.状態.通信終了)
                 {
-                    connect_login.Leave();
+                    connect_login.ExitScreen();
                     connect_login = null;
                     api_login = null;
 
@@ -247,7 +247,7 @@ namespace App
             {
                 // Input stays off every frame while the request runs. LoadingScreen.Update turns
                 // it back on.
-                Engine.Ui.Enabled = false;
+                Engine.Ui.ShowRequested = true;
 
                 if (connect.GetState() == ApiRequestBase.状態.通信終了)
                 {
@@ -260,7 +260,7 @@ namespace App
                         Scene.Add(new ConsumeState());
                         Scene.SpriteGroup.Remove(messagebox);
 
-                        connect.Leave();
+                        connect.ExitScreen();
                         connect = null;
                         connect_api = null;
                     }
@@ -271,7 +271,7 @@ namespace App
                         Scene.Add(new RestoreErrorState());
                         Scene.SpriteGroup.Remove(messagebox);
 
-                        connect.Leave();
+                        connect.ExitScreen();
                         connect = null;
                         connect_api = null;
                     }

@@ -71,7 +71,7 @@ namespace App {
         static string GetEncryptionKey() {
             // Scrambling and then unscrambling with the same word returns the key used by
             // FileCipher; save and load must use the same key.
-            return Engine.Utility.Unscramble(Engine.Utility.Scramble("SAVE_ENCRYPTION_KEY_PLACEHOLDER", "absolute"), "absolute");
+            return Engine.Utility.DecryptString(Engine.Utility.EncryptString("SAVE_ENCRYPTION_KEY_PLACEHOLDER", "absolute"), "absolute");
         }
 
         static XmlReader CreateSafeReader(TextReader reader) {

@@ -57,7 +57,7 @@ namespace App
 		{
 			// The width is captured once per scene and shared through static fields, so every
 			// SealItem clamps against the most recently constructed scene.
-			SealBoxScene.ScreenWidth = Engine.ScreenInfo.GetWidth();
+			SealBoxScene.ScreenWidth = Engine.ScreenInfo.GetAdjustedWidth();
 			// Placement bounds are stored as corner coordinates, not as size: X and Y are the left
 			// and top edges, and Width and Height are read by Clipping and IsOutOfBounds as the
 			// right and bottom edges. With a screen width of 720 this gives x from -360 to 360 and
@@ -73,7 +73,7 @@ namespace App
 			FooterScreen.GetInstance().SetTitleSprite("header/header_title_mypage");
 			this.Manager.BringToFront(FooterScreen.CreateInstance(this));
 			FooterScreen.GetInstance().SetBackButtonVisible(true);
-			Engine.DrawBackground.SetWallpaper(Engine.DrawBackground.GetWallpaper());
+			Engine.DrawBackground.LoadBackground(Engine.DrawBackground.GetBackgroundPath());
 			FooterScreen.GetInstance().SetFooterVisible(false);
 			this.sealListBar = this.SpriteGroup.AddSprite("mypage/seallist", 0, 0).Move(Engine.Sprite.Anchor.BottomCenter);
 			this.sealListBar.SetSize(SealBoxScene.ScreenWidth, 100).Move(Engine.Sprite.Anchor.BottomCenter);
@@ -135,13 +135,13 @@ namespace App
 				int num = (1104 - SealBoxScene.ScreenWidth) / 2;
 				if (num > 5)
 				{
-					Microsoft.Xna.Framework.Graphics.Texture2D wallpaper = Engine.DrawBackground.WallpaperTexture;
+					Microsoft.Xna.Framework.Graphics.Texture2D wallpaper = Engine.DrawBackground.Texture;
 					// The left strip is drawn at x = -552, the picture's left edge, using source
 					// columns 0 to num of the wallpaper.
-					Engine.Sprite.DrawClipped(this.Manager.SpriteBatch, wallpaper, new Rectangle(-552, -Engine.ScreenInfo.Height / 2, num, Engine.ScreenInfo.Height), new Rectangle(0, 0, num, Engine.ScreenInfo.Height), Color.White, 0f, new Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1f, false, false);
+					Engine.Sprite.DrawClipped(this.Manager.SpriteBatch, wallpaper, new Rectangle(-552, -Engine.ScreenInfo.BaseHeight / 2, num, Engine.ScreenInfo.BaseHeight), new Rectangle(0, 0, num, Engine.ScreenInfo.BaseHeight), Color.White, 0f, new Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1f, false, false);
 					// The right strip mirrors the left one: it is drawn at 552 - num using the
 					// last num source columns (1104 - num onward).
-					Engine.Sprite.DrawClipped(this.Manager.SpriteBatch, wallpaper, new Rectangle(552 - num, -Engine.ScreenInfo.Height / 2, num, Engine.ScreenInfo.Height), new Rectangle(1104 - num, 0, num, Engine.ScreenInfo.Height), Color.White, 0f, new Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1f, false, false);
+					Engine.Sprite.DrawClipped(this.Manager.SpriteBatch, wallpaper, new Rectangle(552 - num, -Engine.ScreenInfo.BaseHeight / 2, num, Engine.ScreenInfo.BaseHeight), new Rectangle(1104 - num, 0, num, Engine.ScreenInfo.BaseHeight), Color.White, 0f, new Vector2(0f, 0f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1f, false, false);
 				}
 				this.DrawPlacedSeals();
 				if (this.menuSprites != null)
@@ -243,7 +243,7 @@ namespace App
 
 		public static void ExportRoomImage(List<SealBoxScene.SealItem> SealList)
 		{
-			SealBoxScene.ExportRoomImage("custombackground", Engine.DrawBackground.GetWallpaper(), SealList);
+			SealBoxScene.ExportRoomImage("custombackground", Engine.DrawBackground.GetBackgroundPath(), SealList);
 		}
 
 		public static void ExportRoomImage(string bitmapname, string wallpapername, List<SealBoxScene.SealItem> SealList)
@@ -379,7 +379,7 @@ namespace App
 					bool flag = false;
 					// User items that are already placed in the room are skipped, so the box only
 					// ever holds unplaced items.
-					foreach (UserDecosealResponseDto current in GameState.DecosealLoad.userDecosealList)
+					foreach (Net.Decoseal.UserDecosealResponseDto current in GameState.DecosealLoad.userDecosealList)
 					{
 						if (current.userItemId == list[i].id)
 						{
@@ -585,12 +585,12 @@ namespace App
 			{
 				// This is the start scroll for a 640-wide layout, shifted by 100. On a 720-wide
 				// screen it is -(720 - 640) / 2 + 100 = 60.
-				return -(Engine.ScreenInfo.GetWidth() - 640) / 2 + 100;
+				return -(Engine.ScreenInfo.GetAdjustedWidth() - 640) / 2 + 100;
 			}
 
 			private static int GetEndMargin()
 			{
-				return Engine.ScreenInfo.GetWidth() / 2 - 65;
+				return Engine.ScreenInfo.GetAdjustedWidth() / 2 - 65;
 			}
 
 			public void ScrollUntilVisible(int Gap = 0)
@@ -610,7 +610,7 @@ namespace App
 				bool result;
 				// If the row of visible slots ends before the left half of the screen, the end
 				// bound is the same as the start scroll.
-				if (-slot.X > -(Engine.ScreenInfo.GetWidth() / 2))
+				if (-slot.X > -(Engine.ScreenInfo.GetAdjustedWidth() / 2))
 				{
 					int num = this.GetStartScroll();
 					result = (this.Scroll + Gap < num);
@@ -934,7 +934,7 @@ namespace App
 					this.Scene.sealPanel.ResetScroll(0);
 					return;
 				}
-				else if (FooterScreen.GetInstance().GetShowHelp() != FooterScreen.HELPLIST.NONE)
+				else if (FooterScreen.GetInstance().GetShowHelp() != FooterScreen.HELPLIST.NULL)
 				{
 					if (Engine.TouchManager.GetFirstTouch().IsQuickTap(36))
 					{
@@ -1065,7 +1065,7 @@ namespace App
 				if (this.StackIndex == 3)
 				{
 					SealBoxScene.ExportRoomImage(this.Scene.placedSeals);
-					Engine.DrawBackground.SetWallpaper(null);
+					Engine.DrawBackground.LoadBackground(null);
 				}
 				else if (this.ws.IsLoadSucceeded())
 				{

@@ -52,7 +52,7 @@ namespace App
 				{
 					string text = ServerRequestHandler.loadingScreen.GetResultCode();
 					string errorMessage = ServerRequestHandler.loadingScreen.GetErrorMessage();
-					ServerRequestHandler.loadingScreen.Leave();
+					ServerRequestHandler.loadingScreen.ExitScreen();
 					ServerRequestHandler.loadingScreen = null;
 					// Any result code other than "0" is an error. The existing popup is closed
 					// first so only one is shown, and the footer stays disabled until the popup is
@@ -154,7 +154,7 @@ namespace App
 			if (flag)
 			{
 				FooterScreen.GetInstance().EnableAllButtons();
-				ServerRequestHandler.msgbox.Leave();
+				ServerRequestHandler.msgbox.ExitScreen();
 				ServerRequestHandler.msgbox = null;
 			}
 		}

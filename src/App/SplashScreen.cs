@@ -61,14 +61,14 @@ namespace App
 
       if ( useSplashImage )
       {
-        DrawBackground.SetBackground("fullw");
+        DrawBackground.LoadBackground("fullw");
         Sprite spr = SpriteGroup.AddSprite("splash", 0, 0);
         // The image is scaled to a height of 480. For example, an image 960 high is scaled by 0.5.
         spr.SetScale( 480.0f / spr.H );
       }
       else
       {
-        DrawBackground.SetBackground(null);
+        DrawBackground.LoadBackground(null);
       }
 
       Sprite.LoadAtlas("pac.map");
@@ -182,7 +182,7 @@ namespace App
       if ( useSplashImage )
       {
         // The full-width background is cleared so it does not stay behind MainGame.
-        DrawBackground.SetBackground(null);
+        DrawBackground.LoadBackground(null);
       }
 
       Manager.AddScreen(new MainGame());

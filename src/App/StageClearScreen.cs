@@ -125,8 +125,8 @@ namespace App
 			Sprite.ReleaseCached("obs/", false);
 
 			float y = 5.0f;
-			SpriteGroup.AddImage("header/header_bg").SetSize(Engine.ScreenInfo.GetWidth(), 0).MoveToTop();
-			SpriteGroup.AddImage("header/header_title_stageclear").MoveToTop().Move(0.0f, y);
+			SpriteGroup.AddSprite("header/header_bg").SetSize(Engine.ScreenInfo.GetAdjustedWidth(), 0).MoveToTop();
+			SpriteGroup.AddSprite("header/header_title_stageclear").MoveToTop().Move(0.0f, y);
 
 			bool movedArea = false;
 
@@ -270,7 +270,7 @@ namespace App
 				if (loadingScreen.IsLoadSucceeded()) {
 					stageResultResponseDto = resultRequest.GetResult();
 					characterBookResponseDto = resultRequest.GetCharacterBook();
-					loadingScreen.Leave();
+					loadingScreen.ExitScreen();
 					loadingScreen = null;
 
 					// Area type 2 marks the special stage with status 2 locally once the server
@@ -314,7 +314,7 @@ namespace App
                         }
                         else if (displayExperience >= CurRank.experience)
                         {
-                            Sprite rankUpText = SpriteGroup.AddImage("result/result_txt_rankup").SetPosition(122.0f, -36.0f);
+                            Sprite rankUpText = SpriteGroup.AddSprite("result/result_txt_rankup").SetPosition(122.0f, -36.0f);
                             rankUpText.Add(new AnimeWait(5), new AnimeEffect(5), new AnimeFadeOut(5), new Engine.Anime.削除());
                             rankUpText.Add(new MoveAnime(30, 0, -25), new Engine.Anime.削除());
 
@@ -540,8 +540,8 @@ namespace App
 				// && binds tighter than ||, so a pending resume or activation dismisses the rank
 				// up whether or not the popup's OK was hit.
 				if (clearmsgbox != null && clearmsgbox.IsButtonPressed(PopupDialog.Button.OK)
-					|| MainGame.GetInstance().ResumePending 
-					|| MainGame.GetInstance().ActivationPending)
+					|| Engine.MainGame.GetInstance().ResumePending 
+					|| Engine.MainGame.GetInstance().ActivationPending)
 				{
 					ShowRankUp(false);
 				}
@@ -557,8 +557,8 @@ namespace App
 					Sprite button = SpriteGroup.Search("btn_no");
 					// A pending resume or activation counts as pressing No.
 					if (button != null && button.Hit(tl, true)
-						|| MainGame.GetInstance().ResumePending 
-						|| MainGame.GetInstance().ActivationPending) {
+						|| Engine.MainGame.GetInstance().ResumePending 
+						|| Engine.MainGame.GetInstance().ActivationPending) {
 
 						Sound.QueueSe( 2 );
 						HideFriendRequest();
@@ -608,7 +608,7 @@ namespace App
 
 		private void ShowChest()
 		{
-			SpriteGroup.AddImage("stage/kakutoku_takara").SetPosition(-160, 15).SetOrigin(Sprite.Anchor.MiddleLeft);
+			SpriteGroup.AddSprite("stage/kakutoku_takara").SetPosition(-160, 15).SetOrigin(Sprite.Anchor.MiddleLeft);
 
 			// 獲得アイテム数
 			int itemCount = stageResultResponseDto.userCharacterList.Count + stageResultResponseDto.userItemList.Count;
@@ -650,7 +650,7 @@ namespace App
 				Sprite box = null;
 				Sprite icon = null;
 
-                box = SpriteGroup.AddImage(ChestItem.GetIconPath((ChestItem.ChestVariant)chest.DropType));
+                box = SpriteGroup.AddSprite(ChestItem.GetIconPath((ChestItem.ChestVariant)chest.DropType));
 				box.SetPosition(-120 + 60 * column, 65 + 70 * row);
                 box.SetVisible(false);
                 // Boxes appear one after another 8 frames apart. Then each flashes and fades, and
@@ -680,7 +680,7 @@ namespace App
 
 		private void ShowOkButton()
 		{
-			okbutton = SpriteGroup.AddImage("common/button_ok").SetPosition(0, 210);
+			okbutton = SpriteGroup.AddSprite("common/button_ok").SetPosition(0, 210);
 		}
 
 		private void ShowExperience()
@@ -698,10 +698,10 @@ namespace App
 
 			SpriteGroup.AddText(area.name).SetOrigin(Sprite.Anchor.MiddleLeft).SetPosition(-140, -155).SetScale(0.7f).SetColor( new Color( 104, 239, 255 ) );
 			SpriteGroup.AddText(stage.name).SetOrigin(Sprite.Anchor.MiddleLeft).SetPosition(-140, -135).SetScale(0.7f).SetColor( new Color( 194, 255, 140 ) );
-			SpriteGroup.AddImage("stage/stage_kakutoku_apple").SetPosition(-160, -95).SetOrigin(Sprite.Anchor.MiddleLeft);
-			SpriteGroup.AddNumber("skynum13", String.Format("{0, 9}",gameMoney)).SetPosition(80, -83).SetOrigin(Sprite.Anchor.MiddleRight);
-			SpriteGroup.AddImage("stage/kakutoku_exp").SetPosition(-160, -63).SetOrigin(Sprite.Anchor.MiddleLeft);
-			SpriteGroup.AddNumber("skynum13", String.Format("{0, 9}", get_exp)).SetPosition(80, -57).SetOrigin(Sprite.Anchor.MiddleRight);
+			SpriteGroup.AddSprite("stage/stage_kakutoku_apple").SetPosition(-160, -95).SetOrigin(Sprite.Anchor.MiddleLeft);
+			SpriteGroup.AddFontText("skynum13", String.Format("{0, 9}",gameMoney)).SetPosition(80, -83).SetOrigin(Sprite.Anchor.MiddleRight);
+			SpriteGroup.AddSprite("stage/kakutoku_exp").SetPosition(-160, -63).SetOrigin(Sprite.Anchor.MiddleLeft);
+			SpriteGroup.AddFontText("skynum13", String.Format("{0, 9}", get_exp)).SetPosition(80, -57).SetOrigin(Sprite.Anchor.MiddleRight);
 
 			gauge = GaugeBar.Create("mypage/mypage_rankgauge_bg", // 背景
 						 "mypage/mypage_rankgauge_frame",
@@ -709,15 +709,15 @@ namespace App
 			SpriteGroup.Add(gauge).SetPosition(60, -44);
 			gauge.SetGauge(0);
 
-			spnext_text = SpriteGroup.AddImage("stage/result_at").SetPosition(-30, -19).SetOrigin(Sprite.Anchor.MiddleLeft).SetVisible( true );
-			spnext_num = (NumberLabel)SpriteGroup.AddNumber("skynum13", String.Format("{0, 9}", 0)).SetPosition(80, -12).SetOrigin(Sprite.Anchor.MiddleRight).SetVisible( true );
+			spnext_text = SpriteGroup.AddSprite("stage/result_at").SetPosition(-30, -19).SetOrigin(Sprite.Anchor.MiddleLeft).SetVisible( true );
+			spnext_num = (NumberLabel)SpriteGroup.AddFontText("skynum13", String.Format("{0, 9}", 0)).SetPosition(80, -12).SetOrigin(Sprite.Anchor.MiddleRight).SetVisible( true );
 		}
 
 		private void ShowResultFrame()
 		{
-			SpriteGroup.AddImage("common/button_menu_blank").SetPosition(0, basey);
+			SpriteGroup.AddSprite("common/button_menu_blank").SetPosition(0, basey);
 
-			SpriteGroup.AddImage("stage/result_win").SetPosition(0, 25);
+			SpriteGroup.AddSprite("stage/result_win").SetPosition(0, 25);
 		}
 
 		private void ShowFriendRequest()
@@ -729,13 +729,13 @@ namespace App
 			string text = GameState.TextProvider.GetText("FRIEND_REQUEST");
 			string confirmation = GameState.TextProvider.GetText("FRIEND_REQUEST_CONFIRMATION");
 
-			requestSprites[0] = SpriteGroup.AddImage("common/popupwindow_01"            ).Move( 0,0).SetLayer(layer);
+			requestSprites[0] = SpriteGroup.AddSprite("common/popupwindow_01"            ).Move( 0,0).SetLayer(layer);
 			requestSprites[1] = SpriteGroup.AddText(text                                ).Move(0, -130).SetLayer(layer + 0.09f);
 			requestSprites[2] = SpriteGroup.AddText(confirmation                        ).Move(0,  50).SetScale(0.7f).SetLayer(layer + 0.03f);
 
 			baseY = -30;
 
-			requestSprites[3] = SpriteGroup.AddImage("common/kittylist_bg"               ).Move(0, baseY).SetLayer(layer + 0.01f);
+			requestSprites[3] = SpriteGroup.AddSprite("common/kittylist_bg"               ).Move(0, baseY).SetLayer(layer + 0.01f);
 
 			// 名前
 			requestSprites[4] = SpriteGroup.Add(new TextSprite(helper.name, 256, 32, TextSprite.FONTSIZE.MINI)).Move(baseX + 50, baseY + -16).SetLayer(layer + 0.02f);
@@ -757,12 +757,12 @@ namespace App
 			if (helper.characterLevelNum >= 10) {
 				levelX-=15;
 			}
-			requestSprites[8] = SpriteGroup.AddImage("kittybox/kittybox_txt_lv").SetPosition(levelX, baseY + 26).SetLayer(layer + 0.05f);
-			requestSprites[9] = (NumberLabel)SpriteGroup.AddNumber("kittybox_txt_lv", string.Format("" + helper.characterLevelNum) ).SetPosition( levelX +34, baseY + 34 ).SetLayer(layer + 0.05f);
+			requestSprites[8] = SpriteGroup.AddSprite("kittybox/kittybox_txt_lv").SetPosition(levelX, baseY + 26).SetLayer(layer + 0.05f);
+			requestSprites[9] = (NumberLabel)SpriteGroup.AddFontText("kittybox_txt_lv", string.Format("" + helper.characterLevelNum) ).SetPosition( levelX +34, baseY + 34 ).SetLayer(layer + 0.05f);
 
 			// YES/NO ボタン
-			requestSprites[10] = SpriteGroup.AddImage("common/button_yes").Move(-130, 118).SetLayer(layer + 0.06f).SetName("btn_yes").SetButton(true);
-			requestSprites[11] = SpriteGroup.AddImage("common/button_no"). Move( 130, 118).SetLayer(layer + 0.06f).SetName("btn_no" ).SetButton(true);
+			requestSprites[10] = SpriteGroup.AddSprite("common/button_yes").Move(-130, 118).SetLayer(layer + 0.06f).SetName("btn_yes").SetButton(true);
+			requestSprites[11] = SpriteGroup.AddSprite("common/button_no"). Move( 130, 118).SetLayer(layer + 0.06f).SetName("btn_no" ).SetButton(true);
 		}
 
 		private void HideFriendRequest()
@@ -781,7 +781,7 @@ namespace App
 				string result = loadingScreen.GetResultCode();
 				string errorMessage = loadingScreen.GetErrorMessage();
 
-				loadingScreen.Leave(); //  通信クラス解除
+				loadingScreen.ExitScreen(); //  通信クラス解除
 				loadingScreen = null;
 
 				string rc = GetFriendErrorKey(result);
@@ -890,7 +890,7 @@ namespace App
 		private PopupDialog ShowRankUp(bool flagOnOff)
 		{
 			if (flagOnOff){
-				rankUpSprite = SpriteGroup.AddImage("stage/rank_ver1").SetPosition(0, basey + 40).SetLayer(3.5f);
+				rankUpSprite = SpriteGroup.AddSprite("stage/rank_ver1").SetPosition(0, basey + 40).SetLayer(3.5f);
 
 				int missing = 0;
 

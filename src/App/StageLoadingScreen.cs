@@ -100,7 +100,7 @@ namespace App
             // This passes false for coveredByOtherScreen, so the loading screen keeps updating
             // even after AdventureScene is added above it.
             base.Update(gameTime, otherScreenHasFocus, false);
-            Engine.Ui.ﾉﾔ = true;
+            Engine.Ui.ShowRequested = true;
             // Frame 0 only collects garbage, so the freed images are reclaimed before anything new
             // is created.
             if (FrameCount == 0)
@@ -117,7 +117,7 @@ namespace App
                     // stage is never created before the request succeeds.
                     if (loadingScreen.IsLoadSucceeded())
                     {
-                        loadingScreen.Leave();
+                        loadingScreen.ExitScreen();
                         api = null;
                         loadingScreen = null;
 

@@ -109,7 +109,7 @@ namespace App
       base.Update(gameTime, otherScreenHasFocus, false);
       // Once a LoadingScreen has been pushed by the start button, this screen stops driving
       // anything.
-      if (Manager.ContainsScreen(typeof(LoadingScreen)))
+      if (Manager.ContainsScreenOfType(typeof(LoadingScreen)))
       {
         // ステージ開始・ステージ開始の引継ぎダイアログが表示されている場合は、そいつに処理を任せる
         return;
@@ -351,7 +351,7 @@ namespace App
       {
         if (GameState.GetDeckCharacterIndex(spos + 1) != -2)
         {
-          UserCharacterResponseDto transfer = GameState.GetDeckCharacter(spos + 1);
+          Net.User.UserCharacterResponseDto transfer = GameState.GetDeckCharacter(spos + 1);
           if (transfer != null)
           {
             index = transfer.orderNum - 1;
@@ -381,7 +381,7 @@ namespace App
         partySprites[index++] = kittySprite;
 
         // キャラアニメ描画
-        AnimatedSprite runner = SpriteGroup.AddAnimated(MasterDataCache.FindCharacter(ids[spos]).imageName, null);
+        AnimatedSprite runner = SpriteGroup.AddTexture(MasterDataCache.FindCharacter(ids[spos]).imageName, null);
         runner.Move(ox + 2, y - 38);
         runner.SetSpeed(0.5f).PlayMotion("走る");
         // Each later slot is layered 0.1 lower. Its kitty sprite sits another 0.1 below its

@@ -377,7 +377,7 @@ namespace App {
 			
 			sprites[0] = SpriteGroup.AddWindow( "common/popupwindow_02",   380, 284).Move( 0, y).SetLayer(zoom);
 			sprites[3] = SpriteGroup.AddText(GameState.TextProvider.GetText("WIFI_ON"), 0 ,0).Move(-2,y - 10 - 25).SetScale(0.8f).SetLayer(zoom + 0.001f);
-			sprites[4] = SpriteGroup.AddImage( "common/button_ok", 0, 0).SetName("button_agree").Move( 0,  y + 90 + 15).SetLayer(zoom + 0.002f).SetButton(true);
+			sprites[4] = SpriteGroup.AddSprite( "common/button_ok", 0, 0).SetName("button_agree").Move( 0,  y + 90 + 15).SetLayer(zoom + 0.002f).SetButton(true);
 			
 			this.set_stat(STAT.Agreement);
 		}
@@ -406,7 +406,7 @@ namespace App {
 				
 				if (code.Equals("0")) {
 					
-					this.connection.Leave();
+					this.connection.ExitScreen();
 					this.connection = null;
 					
 					// Set directly rather than through set_stat, so the NewGame taps work from the
@@ -418,7 +418,7 @@ namespace App {
 					return;
 				}else if (code.Equals("4")) {
 					
-					this.connection.Leave();
+					this.connection.ExitScreen();
 					this.connection = null;
 					
 					Screens.LoadingScreen.Load( Manager, true, null, new Screens.GameScreen[]{
@@ -459,7 +459,7 @@ namespace App {
 				sprites[2] = SpriteGroup.AddText(GameState.TextProvider.GetText("POLICY_AGREE_PART4"), 0 ,0).Move(0,y - 50).SetScale(0.8f).SetLayer(zoom + 0.001f);
 				sprites[3] = SpriteGroup.AddText(GameState.TextProvider.GetText("POLICY_AGREE_PART3"), 0 ,0).Move(0,y - 20).SetScale(0.8f).SetLayer(zoom + 0.001f);
 			}
-			sprites[4] = SpriteGroup.AddImage( "common/button_agree", 0, 0).SetName("button_agree").Move( 0,  y + 90).SetLayer(zoom + 0.002f).SetButton(true);
+			sprites[4] = SpriteGroup.AddSprite( "common/button_agree", 0, 0).SetName("button_agree").Move( 0,  y + 90).SetLayer(zoom + 0.002f).SetButton(true);
 		}
 		
 		
@@ -491,8 +491,8 @@ namespace App {
 			
 			// Frame and close button are sized to 80% of the screen around the full-screen web
 			// view.
-			policyWindow = SpriteGroup.AddImage("common/popupwindow_05", 0, 0).SetSize((int)(ScreenInfo.GetWidth() * 0.8f), (int)(ScreenInfo.Height * 0.8f));
-			policyCloseButton = SpriteGroup.AddImage("common/button_cross", 0, 0).Move((int)(ScreenInfo.GetWidth() / 2 * 0.8), (int)(-ScreenInfo.Height / 2 * 0.8));
+			policyWindow = SpriteGroup.AddSprite("common/popupwindow_05", 0, 0).SetSize((int)(ScreenInfo.GetAdjustedWidth() * 0.8f), (int)(ScreenInfo.BaseHeight * 0.8f));
+			policyCloseButton = SpriteGroup.AddSprite("common/button_cross", 0, 0).Move((int)(ScreenInfo.GetAdjustedWidth() / 2 * 0.8), (int)(-ScreenInfo.BaseHeight / 2 * 0.8));
 		}
 		
 		private void policy_view_delete()
@@ -527,7 +527,7 @@ namespace App {
 				
 				// The loading screen is released before the result is acted on, so the retry
 				// callback can safely create a new one.
-				this.connection.Leave();
+				this.connection.ExitScreen();
 				this.connection     = null;
 				
 				// OK
@@ -558,7 +558,7 @@ namespace App {
 			
 			// A name must be 1 to 16 half-width units long, so eight full-width characters reach
 			// the limit.
-			if  (Utility.GetHalfWidthLength(this.sName ) < 1 || Utility.GetHalfWidthLength(this.sName ) > 16 ) { //半角16文字なのがわからんアホはおらんやろ
+			if  (Utility.GetDisplayWidth(this.sName ) < 1 || Utility.GetDisplayWidth(this.sName ) > 16 ) { //半角16文字なのがわからんアホはおらんやろ
 				
 				this.dialogRequested = true;
 				this.dialogMessage = GameState.TextProvider.GetText("INPUT_NAME3");
@@ -584,7 +584,7 @@ namespace App {
 				String _code = this.connection.GetResultCode();
 				String _msg = this.connection.GetErrorMessage();
 				
-				this.connection.Leave();
+				this.connection.ExitScreen();
 				this.connection     = null;
 				
 				// OK
@@ -642,7 +642,7 @@ namespace App {
 				String _code = this.connection.GetResultCode();
 				String _msg = this.connection.GetErrorMessage();
 				
-				this.connection.Leave();
+				this.connection.ExitScreen();
 				this.connection     = null;
 
 				if (_code.Equals("0")) {
@@ -677,7 +677,7 @@ namespace App {
 				String _code = this.connection.GetResultCode();
 				String _msg = this.connection.GetErrorMessage();
 				
-				this.connection.Leave();
+				this.connection.ExitScreen();
 				this.connection     = null;
 
 				if (_code.Equals("0")) {
@@ -737,9 +737,9 @@ namespace App {
 			
 			sprites[0] = SpriteGroup.AddWindow( "common/popupwindow_3",   360, 254).Move( 0, y).SetLayer(zoom);
 			sprites[1] = SpriteGroup.AddText(GameState.TextProvider.GetText("PLAY_START_MESSAGE"), 0, 0).Move(0,  y - 80).SetScale(0.7f).SetLayer(zoom + 0.001f);
-			sprites[2] = SpriteGroup.AddImage( "common/button_start", 0, 0).SetName("start").Move( 0,  y - 40).SetLayer(zoom + 0.002f);
+			sprites[2] = SpriteGroup.AddSprite( "common/button_start", 0, 0).SetName("start").Move( 0,  y - 40).SetLayer(zoom + 0.002f);
 			sprites[3] = SpriteGroup.AddText(GameState.TextProvider.GetText("INHERITING_ID"), 0, 0).Move(0,  y + 20).SetScale(0.7f).SetLayer(zoom + 0.003f);
-			sprites[4] = SpriteGroup.AddImage( "common/button_inh", 0, 0).SetName("inh_id_input").Move( 0,  y + 60).SetLayer(zoom + 0.002f);
+			sprites[4] = SpriteGroup.AddSprite( "common/button_inh", 0, 0).SetName("inh_id_input").Move( 0,  y + 60).SetLayer(zoom + 0.002f);
 		}
 		
 		private void top_dlg_remove()
@@ -760,8 +760,8 @@ namespace App {
 			sprites[0] = SpriteGroup.AddWindow( "common/popupwindow_3",   360, 254).Move( 0, y).SetLayer(zoom);
 			sprites[1] = SpriteGroup.AddText(GameState.TextProvider.GetText("YOUR_ID"), 0, 0).Move(0,  y - 90).SetScale(0.8f).SetLayer(zoom + 0.001f);
 			sprites[3] = SpriteGroup.AddText(GameState.TextProvider.GetText("PASSWORD"), 0, 0).Move(0,  y - 20).SetScale(0.8f).SetLayer(zoom + 0.003f);
-			sprites[4] = SpriteGroup.AddImage( "common/button_back", 0, 0).SetName("inh_id_return").Move( -80,  y + 70).SetLayer(zoom + 0.002f).SetButton(true);
-			sprites[5] = SpriteGroup.AddImage( "common/button_ok", 0, 0).SetName("inh_id_input").Move( 80,  y + 70).SetLayer(zoom + 0.002f).SetButton(true);
+			sprites[4] = SpriteGroup.AddSprite( "common/button_back", 0, 0).SetName("inh_id_return").Move( -80,  y + 70).SetLayer(zoom + 0.002f).SetButton(true);
+			sprites[5] = SpriteGroup.AddSprite( "common/button_ok", 0, 0).SetName("inh_id_input").Move( 80,  y + 70).SetLayer(zoom + 0.002f).SetButton(true);
 			
 			// Two native input fields, 0 for the ID and 1 for the password; hikitsugi_dlg_end
 			// reads them back by the same indices.
@@ -792,7 +792,7 @@ namespace App {
 			sprites[1] = SpriteGroup.AddText(GameState.TextProvider.GetText("INPUT_NAME"), 0, 0).Move(0,  y - 90).SetScale(0.8f).SetLayer(zoom + 0.001f);
 			sprites[2] = SpriteGroup.AddText(GameState.TextProvider.GetText("INPUT_NAME2"), 0, 0).Move(0,  y - 50).SetScale(0.7f).SetLayer(zoom + 0.001f);
 			sprites[3] = SpriteGroup.AddText(GameState.TextProvider.GetText("INPUT_NAME3"), 0, 0).Move(0,  y - 20).SetScale(0.7f).SetLayer(zoom + 0.001f);
-			sprites[4] = SpriteGroup.AddImage( "common/button_ok", 0, 0).SetName("name_input").Move( 0,  y + 80).SetLayer(zoom + 0.002f).SetButton(true);
+			sprites[4] = SpriteGroup.AddSprite( "common/button_ok", 0, 0).SetName("name_input").Move( 0,  y + 80).SetLayer(zoom + 0.002f).SetButton(true);
 			
 			if (Engine.Environment.os == Engine.Environment.OS.IPHONE)
 			{

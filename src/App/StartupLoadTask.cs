@@ -318,7 +318,7 @@ namespace App
 				NetUtil.SetAuthRequestorId (response_dto.user.id + "");
 				NetUtil.SetSessionKey (response_dto.sessionKey);
 				
-				SaveCache.GetInstance ().created_at = Utility.GetCurrentTime ();
+				SaveCache.GetInstance ().created_at = Utility.GetRegionalTime ();
 				SaveCache.GetInstance ().user_id = response_dto.user.id;
 				SaveCache.GetInstance ().searchUserId = response_dto.user.searchUserId;
 				SaveCache.GetInstance ().chargeMoney = response_dto.user.chargeMoney;

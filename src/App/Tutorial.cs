@@ -342,7 +342,7 @@ namespace App
 			if(connectScreen != null && connectScreen.GetState() == ApiRequestBase.状態.通信終了) {
 				string result = connectScreen.GetResultCode();
 				string error = connectScreen.GetErrorMessage();
-				connectScreen.Leave();
+				connectScreen.ExitScreen();
 				connectScreen = null;
 				// Result 27 is treated as success here.
 				if(result.Equals("27")) {
@@ -510,8 +510,8 @@ namespace App
 		static void SetBlackFlame(int arg){
 			BlackFrame=Engine.Sprite.CreateFromPath("blackfocus/"+
 				arg.ToString("D2"),0,0);
-			if(arg==8)BlackFrame.Move(-((Engine.ScreenInfo.GetWidth()-Engine.ScreenInfo.BaseWidth)/2),0);
-			if(arg==9)BlackFrame.Move(((Engine.ScreenInfo.GetWidth()-Engine.ScreenInfo.BaseWidth)/2),0);
+			if(arg==8)BlackFrame.Move(-((Engine.ScreenInfo.GetAdjustedWidth()-Engine.ScreenInfo.BaseWidth)/2),0);
+			if(arg==9)BlackFrame.Move(((Engine.ScreenInfo.GetAdjustedWidth()-Engine.ScreenInfo.BaseWidth)/2),0);
 			// Side panels copy the frame position, then move one frame width outward.
 			BlackFrameL = Engine.Sprite.CreateFromPath("blackfocus/full",0,0).Move(BlackFrame).Move(-BlackFrame.W,0);
 			BlackFrameR = Engine.Sprite.CreateFromPath("blackfocus/full",0,0).Move(BlackFrame).Move(BlackFrame.W,0);

@@ -74,7 +74,7 @@ namespace App
 
             public override void Update()
             {
-                Ui.InputLocked = true;
+                Ui.ShowRequested = true;
                 ImageDownloader.Update();
 
                 // Exactly one success means the new file.list has arrived and the update step can
@@ -175,7 +175,7 @@ namespace App
 
             public override void Update()
             {
-                Ui.InputLocked = true;
+                Ui.ShowRequested = true;
 
                 if (fileCount == 0)
                 {
@@ -224,14 +224,14 @@ namespace App
             public override void Initialize()
             {
 
-                Engine.Ui.Dialog.ConfigureButtons(PopupDialog.DialogType.OK);
-                Engine.Ui.Dialog.SetLocalizedText("IMAGE_DOWNLOAD_ERROR");
+                Engine.Ui.MessageWindow.ConfigureButtons(PopupDialog.DialogType.OK);
+                Engine.Ui.MessageWindow.SetLocalizedText("IMAGE_DOWNLOAD_ERROR");
             }
 
             public override void Update()
             {
-                Ui.InputLocked = true;
-                if (Engine.Ui.Dialog.IsButtonPressed(PopupDialog.Button.OK))
+                Ui.ShowRequested = true;
+                if (Engine.Ui.MessageWindow.IsButtonPressed(PopupDialog.Button.OK))
                 {
                     Engine.Sound.QueueSe(1);
                     Screens.LoadingScreen.Load(new MainGame());

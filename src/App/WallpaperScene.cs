@@ -237,7 +237,7 @@ namespace App
 					// The decoration data must be stored before leaving, because both the preview
 					// and ReturnToMyPage build placements from GameState.DecosealLoad.
 					GameState.DecosealLoad = api.Get();
-					loadingScreen.Leave();
+					loadingScreen.ExitScreen();
 					// In the tutorial the picker is skipped, and the scene goes straight back once
 					// the data has loaded.
 					if (Scene.isTutorial)
@@ -318,8 +318,8 @@ namespace App
 				// it has done so.
 				if( this.StackIndex == 5 )
 				{
-					SealBoxScene.ExportRoomImage("previewbackground", DrawBackground.GetWallpaperImage(new_wallpaper_useritemid), GameState.BuildDecosealPlacements()) ;
-					DrawBackground.SetBackground("previewbackground") ;
+					SealBoxScene.ExportRoomImage("previewbackground", DrawBackground.GetBackgroundPathForItem(new_wallpaper_useritemid), GameState.BuildDecosealPlacements()) ;
+					DrawBackground.LoadBackground("previewbackground") ;
 					Exit();
 					// Exit comes before Add, so the confirm dialog takes this state's place rather
 					// than stacking on top of it.
@@ -394,8 +394,8 @@ namespace App
 				Scene.panel.Visible = false;
 				if( StackIndex == 5 )
 				{
-					SealBoxScene.ExportRoomImage("custombackground", DrawBackground.GetWallpaperImage(), GameState.BuildDecosealPlacements()) ;
-					DrawBackground.SetBackground("custombackground") ;
+					SealBoxScene.ExportRoomImage("custombackground", DrawBackground.GetBackgroundPath(), GameState.BuildDecosealPlacements()) ;
+					DrawBackground.LoadBackground("custombackground") ;
 					Exit();
 				}
 			}
@@ -445,7 +445,7 @@ namespace App
 				{
 					if (loadingScreen.IsLoadSucceeded())
 					{
-						loadingScreen.Leave();
+						loadingScreen.ExitScreen();
 						// Clearing the field stops Leave and ReturnToMyPage from running again on
 						// later frames.
 						loadingScreen = null ;
@@ -467,7 +467,7 @@ namespace App
 			FooterScreen.GetInstance().SetBackButtonVisible( true ) ;
 			// Passing null clears any preview or custom background left over from an earlier
 			// visit.
-			DrawBackground.SetBackground(null) ;
+			DrawBackground.LoadBackground(null) ;
 			FooterScreen.GetInstance().SetFooterVisible(false);
 			panel = new WallpaperPanel();
 			crossButton = Sprite.CreateFromPath("common/button_cross");
@@ -533,7 +533,7 @@ namespace App
 			// The room image is re-exported before leaving, so the home page shows whatever
 			// wallpaper is now set.
 			SealBoxScene.ExportRoomImage(GameState.BuildDecosealPlacements());
-			DrawBackground.SetBackground(null);
+			DrawBackground.LoadBackground(null);
 			// The tutorial route needs both the flag and CanRunTutorial; otherwise the normal home
 			// page loads.
 			if (isTutorial && Tutorial.CanRunTutorial())

@@ -48,7 +48,7 @@ namespace App
 				return;
 
 			if (tl.IsTapped())
-				Manager.ResetTouch();
+				Manager.CollectScreenNames();
 
 			if (FooterScreen.GetInstance().IsTouchBlocked(tl)) {
 				Sound.QueueSe(2);
@@ -74,23 +74,23 @@ namespace App
 			var baseY = 110;
 			var no_name = tips;
 
-			popupSprites[0] = SpriteGroup.AddImage("common/popupwindow_01")
+			popupSprites[0] = SpriteGroup.AddSprite("common/popupwindow_01")
 				.Move(0, -10)
 				.SetLayer(scale);
 			var fontSize = 18;
 			if (!Engine.Environment.IsJapanese()) {
 				fontSize = 18;
 			}
-			popupSprites[1] = SpriteGroup.AddLabel(PopupDialog.WrapText(no_name, fontSize))
+			popupSprites[1] = SpriteGroup.AddText(PopupDialog.WrapText(no_name, fontSize))
 				.MoveToTop()
 				.Move(0, baseY + 12)
 				.SetLayer(scale + 0.03f)
 				.SetScale(1);
-			popupSprites[2] = SpriteGroup.AddLabel(midasi)
+			popupSprites[2] = SpriteGroup.AddText(midasi)
 				.MoveToTop()
 				.Move(0, baseY - 32)
 				.SetLayer(scale + 0.03f);
-			popupSprites[3] = SpriteGroup.AddImage("common/button_ok")
+			popupSprites[3] = SpriteGroup.AddSprite("common/button_ok")
 				.Move(0, 110)
 				.SetLayer(scale + 0.06f)
 				.SetName("btn_ok")
@@ -163,7 +163,7 @@ namespace App
 			// result code of "0" builds the list; any other code leaves input locked and the list
 			// empty.
 			if (loadingScreen != null && loadingScreen.GetState() == ApiRequestBase.状態.通信終了 && loadingScreen.GetResultCode() == "0") {
-				loadingScreen.Leave();
+				loadingScreen.ExitScreen();
 				loadingScreen = null;
 				inputLocked = false;
 
@@ -256,7 +256,7 @@ namespace App
 				if (kittyBox != null)
 					kittyBox.ExitScreen();
 				if (loadingScreen != null)
-					loadingScreen.Leave();
+					loadingScreen.ExitScreen();
 				IsPictureBookActive = false;
 				ExitScreen();
 				return;
@@ -507,7 +507,7 @@ namespace App
 		}
 		
 		void ClearSprites() {
-			SpriteGroup.RemoveAll();
+			SpriteGroup.Clear();
 		}
 
 		void presentbox_start() {
@@ -557,7 +557,7 @@ namespace App
 				FooterScreen.GetInstance().SetBackButtonVisible(true);
 				var ret = loadingScreen.GetResultCode();
 				var error_msg = loadingScreen.GetErrorMessage();
-				loadingScreen.Leave();
+				loadingScreen.ExitScreen();
 				loadingScreen = null;
 
 				if (api_mailitem.IsError()) {
@@ -605,20 +605,20 @@ namespace App
 				strxistr += "\n\n" + GameState.TextProvider.GetText("PRESENT_RECEIVED");
 			}
 
-			mailSprites[0] = SpriteGroup.AddFrame("common/popupwindow_3", 384, 256)
+			mailSprites[0] = SpriteGroup.AddWindow("common/popupwindow_3", 384, 256)
 					.Move(0, -10)
 					.SetLayer(scale);
 			mailSprites[1] = SpriteGroup.Add(new TextSprite(strxistr, 512, 256, TextSprite.FONTSIZE.MIDDLE))
 					.Move(80, 10)
 					.SetLayer(1);
-			mailSprites[2] = SpriteGroup.AddImage("common/button_ok", 0, 0)
+			mailSprites[2] = SpriteGroup.AddSprite("common/button_ok", 0, 0)
 					.Move(-100, 70)
 					.SetLayer(scale + 0.06f)
 					.SetName("btn_ok")
 					.SetButton();
 			// Slot 3 of mailSprites is never filled. RemoveMailMessage passes all seven slots,
 			// empty ones included, to Remove.
-			mailSprites[4] = SpriteGroup.AddImage("common/button_delete", 0, 0)
+			mailSprites[4] = SpriteGroup.AddSprite("common/button_delete", 0, 0)
 					.Move(100, 70)
 					.SetLayer(scale + 0.06f)
 					.SetName("btn_del")
@@ -711,7 +711,7 @@ namespace App
 					if (tl.IsQuickTap(36))
 						hit = true;
 				}
-				if (hit || MainGame.GetInstance().ResumePending) {
+				if (hit || Engine.MainGame.GetInstance().ResumePending) {
 					if (msgbox_.IsButtonPressed(PopupDialog.Button.GOUSEI)) {
 						Sound.QueueSe(1);
 						Manager.AddScreen(new KittyMixScreen());

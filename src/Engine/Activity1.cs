@@ -778,7 +778,7 @@ Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.
 		{
 			if (url.IndexOf("oauth2/signup") >= 0) {
 				view.StopLoading();
-				Utility.ﾕﾋ( url );
+				Utility.OpenUrl( url );
 				return;
 			}
 			

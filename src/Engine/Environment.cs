@@ -145,8 +145,8 @@ namespace Engine
                         //最後まで読み込む
                         String read = sr.ReadToEnd();
                         // The file holds the frequency as text; the conversion to an int is done
-                        // by Utility.ﾗﾋ.
-                        return Utility.ﾗﾋ(read);
+                        // by Utility.ParseInt.
+                        return Utility.ParseInt(read);
                     }
                 }
                 catch (Exception)

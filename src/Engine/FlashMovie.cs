@@ -512,8 +512,8 @@ namespace Engine
         private void LoadInfo(string ZipFileName)
         {
             string[] vals = FileStore.ReadLines(GetBasePath() + "info");
-            bitmapCount = Utility.ToInt(vals[0]);
-            symbolCount = Utility.ToInt(vals[1]);
+            bitmapCount = Utility.ParseInt(vals[0]);
+            symbolCount = Utility.ParseInt(vals[1]);
             symbols = new Symbol[symbolCount];
             textures = new Texture2D[bitmapCount];
             sharedTextures = new bool[bitmapCount];

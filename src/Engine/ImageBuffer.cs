@@ -50,7 +50,7 @@ namespace Engine
 
             // Decoding is by name, not by path; the name is lower-cased first, the same way Save
             // lower-cases it.
-            Stream stream = FileStore.OpenStream(FileStore.ｱｷｱ(ｺｴ), FileStore.FileSearchMode.ｿｷｱ);
+            Stream stream = FileStore.OpenStream(FileStore.NormalizePath(ｺｴ), FileStore.FileSearchMode.Image);
             Bitmap image = Android.Graphics.BitmapFactory.DecodeStream(stream);
 
             this.canvas.DrawBitmap(image, x, y, this.paint);

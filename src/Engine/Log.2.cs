@@ -68,7 +68,7 @@ namespace Engine
             String s = Text;
             if(args.Length >= 1)
                 s = String.Format(s, args);
-            Utility.ｳﾌ(s);
+            Utility.CopyToClipboard(s);
             Log.AddError(et.ToString(), LV.ToString(), s);
 
             if (LV == ErrorSeverity.重大)
@@ -133,22 +133,22 @@ namespace Engine
                 Int32[] widths = new Int32[3] { 0, 0, 0 };
                 foreach (System.Reflection.FieldInfo field in fields)
                 {
-                    if(Utility.ﾒﾋ(field.Name) > widths[0])
+                    if(Utility.GetDisplayWidth(field.Name) > widths[0])
                         widths[0] = field.Name.Length;
-                    if (Utility.ﾒﾋ(field.FieldType + "") > widths[1])
+                    if (Utility.GetDisplayWidth(field.FieldType + "") > widths[1])
                         widths[1] = field.FieldType.ToString().Length;
-                    if (field.GetValue(obj) != null && Utility.ﾒﾋ(field.GetValue(obj).ToString()) > widths[2])
+                    if (field.GetValue(obj) != null && Utility.GetDisplayWidth(field.GetValue(obj).ToString()) > widths[2])
                         widths[2] = field.GetValue(obj).ToString().Length;
                 }
                 foreach (System.Reflection.FieldInfo field in fields)
                 {
                     if (field.GetValue(obj) == null)
                     {
-                        builder.AppendLine(Utility.ﾓﾋ(field.Name, widths[0]) + " - " + Utility.ﾓﾋ("NULL", widths[2]) + " - " + Utility.ﾓﾋ(field.FieldType + "", widths[1]));
+                        builder.AppendLine(Utility.PadText(field.Name, widths[0]) + " - " + Utility.PadText("NULL", widths[2]) + " - " + Utility.PadText(field.FieldType + "", widths[1]));
                     }
                     else
                     {
-                        builder.AppendLine(Utility.ﾓﾋ(field.Name, widths[0]) + " - " + Utility.ﾓﾋ(field.GetValue(obj).ToString(), widths[2]) + " - " + Utility.ﾓﾋ(field.FieldType + "", widths[1]));
+                        builder.AppendLine(Utility.PadText(field.Name, widths[0]) + " - " + Utility.PadText(field.GetValue(obj).ToString(), widths[2]) + " - " + Utility.PadText(field.FieldType + "", widths[1]));
                     }
                 }
                 return builder + "";

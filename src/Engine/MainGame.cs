@@ -163,7 +163,7 @@ namespace Engine
             Graphics = new GraphicsDeviceManager(this);
             Content.RootDirectory = GameConfig.ContentDirectory;
             //テキスト資源の入力フォーマット方式は、DES暗号化方式を使用
-            FileStore.ｼｷｱ = FileStore.ｾｷｱ.DES;          //互換のため残す
+            FileStore.DefaultEncryption = FileStore.EncryptionMode.DES;          //互換のため残す
 
             this.IsMouseVisible = true;
 
@@ -292,7 +292,7 @@ namespace Engine
         {
             // The position is moved so that it is measured from the screen centre, then divided by
             // the scale.
-            v2 = new Vector2(v2.X - ScreenInfo.ｾ / 2, v2.Y - ScreenInfo.ｿ / 2);
+            v2 = new Vector2(v2.X - ScreenInfo.RealWidth / 2, v2.Y - ScreenInfo.RealHeight / 2);
             v2 = new Vector2((float)(v2.X / scale), (float)(v2.Y / scale));
             return v2;
         }
@@ -302,7 +302,7 @@ namespace Engine
             for (int i = 0; i < touches.Count; ++i)
             {
                 TouchLocation touch = touches[i];
-                double scale = ScreenInfo.ｺ();
+                double scale = ScreenInfo.GetScaleY();
                 Vector2 xy = ToScreenCoordinates(touch.Position, scale);
                 if (touch.State == TouchLocationState.Pressed)
                 {

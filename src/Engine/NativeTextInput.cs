@@ -46,7 +46,7 @@ namespace Engine
                     EntryPointAndroid.GetActivity().WindowManager.DefaultDisplay.GetMetrics(displayMetrics);
                     // tuning is given in base-resolution pixels and scaled to the real screen
                     // height.
-                    double wr = (double)ScreenInfo.ScreenHeight / ScreenInfo.BaseHeight;
+                    double wr = (double)ScreenInfo.RealHeight / ScreenInfo.BaseHeight;
                     tuning = (int)(tuning * wr);
                     edittext[id].LayoutParameters =
                         new AbsoluteLayout.LayoutParams((int)(displayMetrics.WidthPixels * 0.4f), (int)(displayMetrics.HeightPixels * 0.12f)

@@ -67,7 +67,7 @@ namespace Engine
                 if (tl.IsQuickTap(36))
                 {
                     // Iterates over a copy because ProcessSprite may add or remove sprites.
-                    Sprite[] sprites = SpriteGroup.Items.ToArray();
+                    Sprite[] sprites = SpriteGroup.Sprites.ToArray();
                     foreach (Sprite sprite in sprites)
                     {
                         if (sprite.Hit((float)tl.GetX(), (float)tl.GetY()))

@@ -133,7 +133,7 @@ namespace Engine
             {
                 // The file is read before AtlasRects is replaced, so if reading throws, the
                 // previous atlas map stays in use.
-                var str = FileStore.ReadAllLinesFromFile(filename);
+                var str = FileStore.ReadLines(filename);
                 // The map is assigned before parsing, so a parse error part way through leaves the
                 // entries read so far and drops the rest.
                 AtlasRects = new Dictionary<string, cRect>();
@@ -220,7 +220,7 @@ namespace Engine
             // every key, even one whose texture has been collected.
             foreach (var key in WeakTextureCache.Keys)
             {
-                using (var st = FileStore.OpenStream(key, FileStore.FileSearchMode.Content))
+                using (var st = FileStore.OpenStream(key, FileStore.FileSearchMode.Image))
                 {
                     if (WeakTextureCache[key].Target != null)
                         (WeakTextureCache[key].Target as Texture2D).ReloadFromStreamForPNGNonPremultipliedAlpha(st);
@@ -440,7 +440,7 @@ namespace Engine
                 Utility.CheckFilePath(path);
             }
             // Files are opened by lower-cased path, while the cache keys keep the normalized case.
-            using (var st = FileStore.OpenStream(path.ToLower(), FileStore.FileSearchMode.Content))
+            using (var st = FileStore.OpenStream(path.ToLower(), FileStore.FileSearchMode.Image))
             {
                 return LoadTexFromStream(st);
             }
@@ -787,39 +787,39 @@ namespace Engine
         {
             // Screen coordinates are centered on 0 with y growing downward. For a 960-high screen
             // and h=100, the top is -480+50 = -430.
-            y = -(ScreenInfo.ScreenHeight / 2) + h / 2;
+            y = -(ScreenInfo.BaseHeight / 2) + h / 2;
             return this;
         }
 
         public virtual Sprite MoveToBottom()
         {
-            y = ScreenInfo.ScreenHeight / 2 - h / 2;
+            y = ScreenInfo.BaseHeight / 2 - h / 2;
             return this;
         }
 
         public virtual Sprite MoveToRight()
         {
-            x = ScreenInfo.ScreenWidth / 2 - w / 2;
+            x = ScreenInfo.BaseWidth / 2 - w / 2;
             return this;
         }
 
         public virtual Sprite MoveToLeft()
         {
-            x = -(ScreenInfo.ScreenWidth / 2) + w / 2;
+            x = -(ScreenInfo.BaseWidth / 2) + w / 2;
             return this;
         }
 
         public virtual Sprite MoveToScreenRight()
         {
-            // These use ScreenInfo.GetScreenWidthU() instead of ScreenWidth, matching the
+            // These use ScreenInfo.GetAdjustedWidth() instead of BaseWidth, matching the
             // horizontal clipping in DrawClipped.
-            x = ScreenInfo.GetScreenWidthU() / 2 - w / 2;
+            x = ScreenInfo.GetAdjustedWidth() / 2 - w / 2;
             return this;
         }
 
         public virtual Sprite MoveToScreenLeft()
         {
-            x = -(ScreenInfo.GetScreenWidthU() / 2) + w / 2;
+            x = -(ScreenInfo.GetAdjustedWidth() / 2) + w / 2;
             return this;
         }
 
@@ -1034,12 +1034,12 @@ namespace Engine
         /// </summary>
         public virtual int ToGridX(int tx, int divx)
         {
-            return (tx + ScreenInfo.ScreenWidth / 2) / (ScreenInfo.ScreenWidth / divx);
+            return (tx + ScreenInfo.BaseWidth / 2) / (ScreenInfo.BaseWidth / divx);
         }
 
         public virtual int ToGridY(int ty, int divy)
         {
-            return (ty + ScreenInfo.ScreenHeight / 2) / (ScreenInfo.ScreenHeight / divy);
+            return (ty + ScreenInfo.BaseHeight / 2) / (ScreenInfo.BaseHeight / divy);
         }
 
         public virtual bool Hit(Sprite sp)
@@ -1160,19 +1160,19 @@ namespace Engine
         public static void DrawClipped(SpriteBatch spriteBatch, Texture2D texture, Rectangle destinationRectangle, Rectangle sourceRectangle, Color color, float rotation, Vector2 origin, SpriteEffects effect, float depth, bool xclipping = true, bool yclipping = true)
         {
             //Y軸Clipping
-            if (yclipping && destinationRectangle.Y + destinationRectangle.Height / 2 < -ScreenInfo.ScreenHeight / 2)
+            if (yclipping && destinationRectangle.Y + destinationRectangle.Height / 2 < -ScreenInfo.BaseHeight / 2)
             {
                 return;
             }
-            if (yclipping && destinationRectangle.Y - destinationRectangle.Height / 2 > ScreenInfo.ScreenHeight / 2)
+            if (yclipping && destinationRectangle.Y - destinationRectangle.Height / 2 > ScreenInfo.BaseHeight / 2)
             {
                 return;
             }
-            if (xclipping && destinationRectangle.X + destinationRectangle.Width / 2 < -ScreenInfo.GetScreenWidthU() / 2)
+            if (xclipping && destinationRectangle.X + destinationRectangle.Width / 2 < -ScreenInfo.GetAdjustedWidth() / 2)
             {
                 return;
             }
-            if (xclipping && destinationRectangle.X - destinationRectangle.Width / 2 > ScreenInfo.GetScreenWidthU() / 2)
+            if (xclipping && destinationRectangle.X - destinationRectangle.Width / 2 > ScreenInfo.GetAdjustedWidth() / 2)
             {
                 return;
             }

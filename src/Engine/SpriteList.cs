@@ -309,7 +309,7 @@ namespace Engine
 		{
 			// Scales by the device pixel factor, then moves the origin to the screen centre, so
 			// sprite coordinates are relative to the middle of the screen.
-			return Microsoft.Xna.Framework.Matrix.CreateScale((float)ScreenInfo.DevicePixelScaling(), (float)ScreenInfo.DevicePixelScaling(), 1) * Microsoft.Xna.Framework.Matrix.CreateTranslation(ScreenInfo.Width / 2, ScreenInfo.Height / 2, 0);
+			return Microsoft.Xna.Framework.Matrix.CreateScale((float)ScreenInfo.GetScaleY(), (float)ScreenInfo.GetScaleY(), 1) * Microsoft.Xna.Framework.Matrix.CreateTranslation(ScreenInfo.RealWidth / 2, ScreenInfo.RealHeight / 2, 0);
 		}
 	}
 }

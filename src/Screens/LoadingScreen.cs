@@ -63,7 +63,7 @@ namespace Screens
 
             // The global UI switch is turned back on every frame, so a state that turned it off
             // before the swap does not stay locked.
-            Engine.Ui.Enabled = true;
+            Engine.Ui.ShowRequested = false;
             
             // If all the previous screens have finished transitioning
             // off, it is time to actually perform the load.

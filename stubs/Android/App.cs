@@ -1,0 +1,97 @@
+// Stand-in for Android (Android.App): the activity base class, its attributes and lifecycle, as far as src/ calls them.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Views;
+
+namespace Android.App
+{
+	public enum Result { Canceled = 0, Ok = -1 }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ActivityAttribute : Attribute
+	{
+		public string Label, Icon, Theme;
+		public bool MainLauncher, AlwaysRetainTaskState;
+		public LaunchMode LaunchMode;
+		public ScreenOrientation ScreenOrientation;
+		public ConfigChanges ConfigurationChanges;
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class IntentFilterAttribute : Attribute
+	{
+		public IntentFilterAttribute(string[] actions) { Actions = actions; }
+		public string[] Actions;
+		public string[] Categories;
+		public string DataScheme;
+	}
+
+	public class Activity : Context
+	{
+		public Activity()
+		{
+			Intent = new Intent(Intent.ActionMain, null);
+			Title = AppDomain.CurrentDomain.FriendlyName;
+			WindowManager = new WindowManagerImpl(this);
+		}
+
+		public Intent Intent { get; set; }
+		public string Title { get; set; }
+		public ScreenOrientation RequestedOrientation { get; set; }
+		public IWindowManager WindowManager { get; }
+		public View CurrentFocus { get; internal set; }
+		internal View ContentView;
+		internal bool ProgressBarIndeterminateVisible;
+		// The game window once a layout of this activity holds it (see ViewGroup.AddView).
+		internal Microsoft.Xna.Framework.GameWindow GameWindow;
+
+		// What Android's system does to an activity: the launcher calls these in the lifecycle's order.
+		internal void PerformCreate(Bundle bundle) => OnCreate(bundle);
+		internal void PerformPause() => OnPause();
+		internal void PerformStop() => OnStop();
+		internal void PerformDestroy() => OnDestroy();
+
+		protected virtual void OnCreate(Bundle savedInstanceState) { }
+		protected virtual void OnStart() { }
+		protected virtual void OnResume() { }
+		protected virtual void OnPause() { }
+		protected virtual void OnStop() { }
+		protected virtual void OnDestroy() { }
+		protected virtual void OnSaveInstanceState(Bundle outState) { }
+		protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
+		protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+		public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
+		public virtual void OnWindowFocusChanged(bool hasFocus) { }
+		public virtual bool OnCreateOptionsMenu(IMenu menu) { return true; }
+		// Nothing below the activity handles a key here.
+		public virtual bool DispatchKeyEvent(KeyEvent e) { return false; }
+
+		public void SetContentView(View view) { ContentView = view; }
+		public void SetProgressBarIndeterminateVisibility(bool visible) { ProgressBarIndeterminateVisible = visible; }
+		// The game loop is the only UI thread here; the action runs at once, as Android does when called on it.
+		public void RunOnUiThread(Action action) { action(); }
+
+		// No activity on this machine answers an intent for a result, so the request ends cancelled.
+		public void StartActivityForResult(Intent intent, int requestCode)
+		{
+			OnActivityResult(requestCode, Result.Canceled, null);
+		}
+
+		// The desktop's Back key (Escape) reaches the activity as Android's Back key does.
+		internal void AttachGameWindow(Microsoft.Xna.Framework.GameWindow window)
+		{
+			GameWindow = window;
+			window.KeyDown += (s, e) => { if (e.Key == Microsoft.Xna.Framework.Input.Keys.Escape) DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Back)); };
+			window.KeyUp += (s, e) => { if (e.Key == Microsoft.Xna.Framework.Input.Keys.Escape) DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.Back)); };
+		}
+
+		class WindowManagerImpl : IWindowManager
+		{
+			public WindowManagerImpl(Activity activity) { DefaultDisplay = new Display(activity); }
+			public Display DefaultDisplay { get; }
+		}
+	}
+}

@@ -985,7 +985,7 @@ namespace App
             Anime.Update();
             if (FrameCount == 1)
             {
-                Sound.ﾗｲｱ(2);
+                Sound.BGMLoopPlay(2);
             }
             // At the goal, these flags are cleared on monsters and kitties. The same check also
             // makes Touch ignore jump and attack.
@@ -1182,7 +1182,7 @@ namespace App
                     ｼﾇ.Add(bossEnemy);
                     bossPhase = 1;
                     boss_state = BOSS.BATTLE;
-                    Sound.ﾗｲｱ(3);
+                    Sound.BGMLoopPlay(3);
                 }
             }
             else if (boss_state == BOSS.BATTLE)
@@ -1191,7 +1191,7 @@ namespace App
                 {
                     boss_state = BOSS.DIE;
                     bossGauge.visible = false;
-                    Sound.ﾗｲｱ(2);
+                    Sound.BGMLoopPlay(2);
                     return;
                 }
                 // The boss object was removed without its HP reaching zero. Walk speed is restored
@@ -1208,7 +1208,7 @@ namespace App
                     }
                     boss_state = BOSS.DIE;
                     bossGauge.visible = false;
-                    Sound.ﾗｲｱ(2);
+                    Sound.BGMLoopPlay(2);
                     return;
                 }
                 bossGauge.visible = true;
@@ -1224,7 +1224,7 @@ namespace App
                         bossPhase++;
                         bossEnemy.ﾃｲｱ();
                         boss_state = BOSS.ESCAPE;
-                        Sound.ﾗｲｱ(2);
+                        Sound.BGMLoopPlay(2);
                     }
                     // HP-based escape: once the boss's HP percent drops below the next threshold,
                     // it flees once for that threshold. escapeIndex stops each threshold from
@@ -1235,7 +1235,7 @@ namespace App
                         escapeIndex++;
                         bossEnemy.ﾃｲｱ();
                         boss_state = BOSS.ESCAPE;
-                        Sound.ﾗｲｱ(2);
+                        Sound.BGMLoopPlay(2);
                     }
                 }
             }
@@ -1263,7 +1263,7 @@ namespace App
                 bossEnemy.ﾜｹ("通常").SetPosition(travelled + 100, -240f);
                 bossEnemy.ﾄｲｱ();
                 boss_state = BOSS.BATTLE;
-                Sound.ﾗｲｱ(3);
+                Sound.BGMLoopPlay(3);
             }
         }
 
@@ -2272,7 +2272,7 @@ namespace App
             // Removes the temporary helper character added in CreateKitties.
             GameState.RemoveCharacterByDbId(int.MinValue);
             GameState.RemoveHelpUser(helpuserid);
-            Sound.ﾗｲｱ(1);
+            Sound.BGMLoopPlay(1);
             DrawBackground.isDraw = true;
             ｼﾇ.Release();
             FooterScreen.GetInstance().IsActive = true;

@@ -87,8 +87,8 @@ namespace App
 			// & on bools is a non-short-circuit AND here, so setup is skipped only if it was
 			// already done and force is false.
 			if(bSetUp&force==false)return;
-			ConnectionUtil.SetTargetServer(Share.TargetServer);
-			NetUtil.SetApiRequestUrl("https://" + ConnectionUtil.GetDomain() + "/api/v1");
+			ConnectionUtil.SetTargetServer(Share.ProductType);
+			NetUtil.SetApiRequestUrl(ConnectionUtil.GetScheme() + "://" + ConnectionUtil.GetDomain() + "/api/v1");
 			bSetUp=true;
 		}
 	}

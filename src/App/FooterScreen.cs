@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using App;
 using Engine;
-using JsonFx.Json;
 
 namespace App
 {

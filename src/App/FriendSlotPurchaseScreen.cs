@@ -1,25 +1,17 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Json;
 
-using OpenTK.Graphics;
-using OpenTK.Graphics.ES11;
 
 using Engine;
-using JsonFx.Json;
 
 using Net;
-using Net.Common;
 using Net.Master;
-using User;
 
-using App.Kit;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input.Touch;
-using Microsoft.Xna.Framework.GamerServices;
 
 namespace App
 {

@@ -214,7 +214,7 @@ namespace App {
 
 			// A tap on a button exits this state and pushes a confirm dialog. Declining re-adds a
 			// fresh OpenChoiceState.
-			if (TouchManager.GetFirstTouch().HasState(36)) {
+			if (TouchManager.GetFirstTouch().IsQuickTap(36)) {
 				if (Scene.ticketOpenButton.HitTouchPoint(true)) {
 					Exit ();
 					State nextState;
@@ -344,7 +344,7 @@ namespace App {
 				}
 				// Leaving to stage selection is allowed only once the result or complete phase is
 				// reached. Taps earlier in the animation are ignored.
-				if (TouchManager.GetFirstTouch().HasState(36)) {
+				if (TouchManager.GetFirstTouch().IsQuickTap(36)) {
 					if (Scene.anime_phase != Scene.NonePhase) {
 						if (Scene.anime_phase == Scene.ResultPhase){
 							FooterScreen.GetInstance().IsVisibleBelow = true;
@@ -521,7 +521,7 @@ namespace App {
 						}
 					}
 				}
-				if (TouchManager.GetFirstTouch().HasState(36)) {
+				if (TouchManager.GetFirstTouch().IsQuickTap(36)) {
 					if(Scene.anime_phase != Scene.NonePhase) {
 						if (Scene.anime_phase == Scene.ResultPhase){
 							FooterScreen.GetInstance().IsVisibleBelow = true;

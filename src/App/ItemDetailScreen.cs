@@ -1,4 +1,3 @@
-using JsonFx.Json;
 using System.Collections.Generic;
 using Engine;
 using Net;
@@ -6,9 +5,7 @@ using Net.Master;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using OpenTK;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.GamerServices;
 
 namespace App
 {

@@ -3,13 +3,7 @@ using System.Threading;
 using Microsoft.Xna.Framework;
 using Engine;
 using Net;
-using Net.ALL;
-using Net.Api;
-using Net.Http;
 using Net.Master;
-using Net.Regist;
-using Net.Call;
-using Net.Server;
 
 namespace App
 {

@@ -1,6 +1,3 @@
-using Android.Content;
-using Android.Views;
-using Android.Graphics;
 
 namespace App
 {

@@ -254,7 +254,7 @@ namespace App
 				
 				Screens.ScreenManager.GetInstance().LoadFont();
 				
-				Sound.PlayBgm(1);
+				Sound.BGMLoopPlay(1);
 				
 				// 言語設定
 				GameState.TextProvider = new TextManager( Environment.Language, "string" );
@@ -381,15 +381,15 @@ namespace App
 				string sub = (Environment.os == Environment.OS.IPHONE) ? iphoneSub : androidSub;
 				// Any server name containing "product" shows only the version. Other servers show
 				// a second line with the server names, so the text moves to (100,-200).
-				if( Share.ServerName.IndexOf("product") >= 0 ){
+				if( Share.ProductType.IndexOf("product") >= 0 ){
 					sver = "Version " + major + "." + sub;
 				}else{
 					// firstServer is static, so it keeps the first server name seen across later
 					// title visits.
-					if( firstServer == null ) firstServer = Share.ServerName;
+					if( firstServer == null ) firstServer = Share.ProductType;
 					vy = -200;
 					vx = 100;
-					sver = "Version " + major + "." + sub + System.Environment.NewLine + "ﾌｷｱ " + firstServer + "    NowServer " + Share.ServerName;
+					sver = "Version " + major + "." + sub + System.Environment.NewLine + "ﾌｷｱ " + firstServer + "    NowServer " + Share.ProductType;
 				}
 				sver = TextManager.removeDoubleByte(sver).Trim();
 				// The version and device ID are drawn only off Windows.
@@ -401,7 +401,7 @@ namespace App
 					Parent.SpriteGroup.AddText(device,0,0).Move(vx+1, vy-24).SetScale(0.6f).SetColor(Color.Black);
 					Parent.SpriteGroup.AddText(device,0,0).Move(vx, vy-25).SetScale(0.6f).SetColor(Color.White);
 				}
-				if( Environment.os == Environment.OS.WINDOWS && Share.ServerName.Equals("product") ){
+				if( Environment.os == Environment.OS.WINDOWS && Share.ProductType.Equals("product") ){
 					Utility2.Log("警告：本番サーバーに接続しようとしています");
 				}
 			}

@@ -465,7 +465,7 @@ namespace App
                 {
                     Scene.Close();
                 }
-                else if (TouchManager.GetFirstTouch().ﾆﾀ(36))
+                else if (TouchManager.GetFirstTouch().IsQuickTap(36))
                 {
                     // A result of -1 means the touch hit no item on the current page. In that case
                     // the touch is checked against the pager arrows instead.

@@ -481,7 +481,7 @@ namespace App
 		
 		public static MasterItemResponseDto GetEvolveItemByIndex(int no)
 		{
-			return Item(GetCharacterEvolveItemList()[no].id);
+			return Item(GetCharacterEvolveItemList()[no].itemId);
 		}
 		
 		public static MasterItemResponseDto Item(int itemid)
@@ -683,7 +683,7 @@ namespace App
 						new Benchmark();
 						// The plain XML file is written first, then encrypted into the .enc file,
 						// then deleted. With encryption on, only the encrypted copy stays on disk.
-						FileCipher.EncryptFile(GetFileName(), GetEncryptedFileName(), GetCacheKey());
+						FileCrypto.EncryptFile(GetFileName(), GetEncryptedFileName(), GetCacheKey());
 						File.Delete(GetFileName());
 					}
 				}
@@ -713,7 +713,7 @@ namespace App
 				try {
 					if (UseEncryption) {
 						File.Delete(GetFileName());
-						FileCipher.DecryptFile(GetEncryptedFileName(), GetFileName(), GetCacheKey());
+						FileCrypto.DecryptFile(GetEncryptedFileName(), GetFileName(), GetCacheKey());
 					}
 					new Benchmark();
 					using (StreamReader sr = new StreamReader(GetFileName(), System.Text.Encoding.UTF8)) {

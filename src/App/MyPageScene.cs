@@ -136,7 +136,7 @@ namespace  App
 			
 			FooterScreen.GetInstance().SetHintPosition( false );
 			FooterScreen.GetInstance().SetFooterVisible(true);
-			Engine.Sound.ﾗｲｱ(1);
+			Engine.Sound.BGMLoopPlay(1);
 
 			statusPanel = BuildStatusPanel();
 			CreateNotificationIcons();

@@ -1,13 +1,10 @@
 using Engine;
 using Net;
 using System.Collections.Generic;
-using JsonFx.Json;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using OpenTK;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.GamerServices;
 
 namespace App
 {

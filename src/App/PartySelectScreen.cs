@@ -4,13 +4,9 @@ using Engine;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using Utility;
 
 using Master = Net.Master;
-using Rest = Net.Rest;
 using User = Net.User;
-using Login = Net.Login;
-using Enums = Net.Enums;
 
 namespace App
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Net;
-using Net.Command;
 using Net.User;
 using Net.Payment;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Net.Response;
 
 using Engine;
 
@@ -245,8 +244,8 @@ namespace App
 
             public override void Update()
             {
-                // Input stays off every frame while the request runs. LoadingScreen.Update turns
-                // it back on.
+                // The loading overlay is requested every frame while the request runs. LoadingScreen.Update
+                // clears the request.
                 Engine.Ui.ShowRequested = true;
 
                 if (connect.GetState() == ApiRequestBase.状態.通信終了)

@@ -70,7 +70,7 @@ namespace App {
 
         static string GetEncryptionKey() {
             // Scrambling and then unscrambling with the same word returns the key used by
-            // FileCipher; save and load must use the same key.
+            // FileCrypto; save and load must use the same key.
             return Engine.Utility.DecryptString(Engine.Utility.EncryptString("SAVE_ENCRYPTION_KEY_PLACEHOLDER", "absolute"), "absolute");
         }
 
@@ -127,7 +127,7 @@ namespace App {
             if (UseEncryption) {
                 // TickCount is read again, so this name can differ from the plain temp file.
                 string secureFileNameTemp = Engine.Environment.GetSavePath(System.Environment.TickCount + ".enc");
-                Engine.FileCipher.Encrypt(filenameTemp, secureFileNameTemp, GetEncryptionKey());
+                Engine.FileCrypto.EncryptFile(filenameTemp, secureFileNameTemp, GetEncryptionKey());
                 // The encrypted copy replaces the save, then both temp files are removed; an
                 // exception here can leave temp files behind.
                 System.IO.File.Copy(secureFileNameTemp, GetFileName(), true);
@@ -152,7 +152,7 @@ namespace App {
                         System.IO.File.Delete(secureFileName);
                     }
 
-                    Engine.FileCipher.Decrypt(GetFileName(), secureFileName, GetEncryptionKey());
+                    Engine.FileCrypto.DecryptFile(GetFileName(), secureFileName, GetEncryptionKey());
 
                     XmlSerializer serializer = new XmlSerializer(typeof(SaveCache));
                     using (StreamReader reader = new StreamReader(secureFileName, Encoding.UTF8)) {

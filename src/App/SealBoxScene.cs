@@ -674,7 +674,7 @@ namespace App
 			{
 				for (int i = 0; i < this.Seals.Count; i++)
 				{
-					if (Engine.Collision.HitCircle(this.Seals[i].HomeLocation.X, this.Seals[i].HomeLocation.Y, 25, Engine.TouchManager.GetFirstTouch().GetX(), Engine.TouchManager.GetFirstTouch().GetY(), 25))
+					if (Engine.Collision.CirclesCollide(this.Seals[i].HomeLocation.X, this.Seals[i].HomeLocation.Y, 25, Engine.TouchManager.GetFirstTouch().GetX(), Engine.TouchManager.GetFirstTouch().GetY(), 25))
 					{
 						// HomeLocation.Y == 0 marks a seal hidden by the filter, so hits on it are
 						// ignored.

@@ -315,8 +315,8 @@ namespace App
                         else if (displayExperience >= CurRank.experience)
                         {
                             Sprite rankUpText = SpriteGroup.AddSprite("result/result_txt_rankup").SetPosition(122.0f, -36.0f);
-                            rankUpText.Add(new AnimeWait(5), new AnimeEffect(5), new AnimeFadeOut(5), new Engine.Anime.削除());
-                            rankUpText.Add(new MoveAnime(30, 0, -25), new Engine.Anime.削除());
+                            Anime.Add(rankUpText, new AnimeWait(5), new AnimeEffect(5), new AnimeFadeOut(5), new Engine.Anime.削除());
+                            Anime.Add(rankUpText, new MoveAnime(30, 0, -25), new Engine.Anime.削除());
 
                             displayExperience = 0;
                             displayRankId = MasterDataCache.FindNextRank(displayRankId).id;
@@ -655,7 +655,7 @@ namespace App
                 box.SetVisible(false);
                 // Boxes appear one after another 8 frames apart. Then each flashes and fades, and
                 // its icon shows after that.
-                box.Add(new AnimeEffect(8 * i), new AnimeWait(8), new AnimeEffect(8 * itemCount + 8 * i), new ColorFlash(8, Color.White), new AnimeFadeOut(8), new 削除());
+                Anime.Add(box, new AnimeEffect(8 * i), new AnimeWait(8), new AnimeEffect(8 * itemCount + 8 * i), new ColorFlash(8, Color.White), new AnimeFadeOut(8), new 削除());
 
                 if (chest.CategoryType == 1) {
 					icon = SpriteGroup.Add(GameState.CreateItemSprite(chest.id, 2001));
@@ -669,7 +669,7 @@ namespace App
                 icon.SetColor( Color.White );
 
                 icon.SetVisible(false);
-				icon.Add(new AnimeEffect(8 * itemCount + 16 * i + 16), new AnimeWait(8));
+				Anime.Add(icon, new AnimeEffect(8 * itemCount + 16 * i + 16), new AnimeWait(8));
 
 				column++;
 			}

@@ -290,6 +290,28 @@ namespace App {
 						}
 					}
 				}
+				else
+				{
+					// The top menu: "start" begins a new game, "inh_id_input" opens the transfer
+					// code entry.
+					Engine.Sprite sp = SpriteGroup.Search("start");
+					
+					if (sp != null && sp.Hit(tl, true))
+					{
+						this.top_dlg_remove();
+						this.start_newgame();
+						return;
+					}
+					
+					sp = SpriteGroup.Search("inh_id_input");
+					
+					if (sp != null && sp.Hit(tl, true))
+					{
+						this.top_dlg_remove();
+						this.hikitsugi_dlg_start();
+						return;
+					}
+				}
 
 				
 				// ダイアログ

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Net;
-using Net.Command;
 using Net.User;
 using Net.Payment;
 
 using Net.Character;
-using Net.Home;
 
 using Engine;
 using Net.Friend;

@@ -3,7 +3,6 @@ using Engine;
 using Net;
 using Net.Character;
 using Net.User;
-using Net.Command;
 
 namespace App
 {

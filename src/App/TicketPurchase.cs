@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Net;
-using Net.Command;
 using Net.User;
 using Net.Payment;
 using Net.Character;

@@ -33,7 +33,7 @@ namespace App
 		static private Engine.Sprite BlackFrame=null,BlackFrameL=null,BlackFrameR=null;
 		
 		static private MessageScreen msgbox;
-		static private Sys.SceneBase scene;//現在の場面
+		static private Engine.TouchScreen scene;//現在の場面
 		static private LoadingScreen connectScreen;//APIリクエスト中
 		static private TutorialFinishTask finishTask;//APIリクエスト中
 		static private TutorialTask tutorialTask;//APIリクエスト中
@@ -293,7 +293,7 @@ namespace App
 		/// Sets up per-scene state only for users whose userTutorialId is 1 or at least 3.
 		/// Otherwise it drops every reference so Update and exec have nothing to act on.
 		/// </summary>
-		public static void Begin(Sys.SceneBase sc) {
+		public static void Begin(Engine.TouchScreen sc) {
 			if(!CanRunTutorial()) {
 				scene = null;
 				msgbox = null;
@@ -625,7 +625,7 @@ namespace App
 		/// the BLACKFRAME step after the first wait. If either id is absent from master data, null
 		/// is passed on.
 		/// </summary>
-		public static Sys.SceneBase GetTutorialGameRun()
+		public static Engine.TouchScreen GetTutorialGameRun()
 		{
 			Tutorial.Offset = 6;
 			GameState.IntSlotB = 4;

@@ -1,5 +1,4 @@
 using Net;
-using Net.Command;
 using Net.User;
 using Net.Payment;
 

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Engine;
 using App;
-using Net.Http;
 using Net.Master;
 
 namespace App

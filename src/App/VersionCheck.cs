@@ -1,9 +1,7 @@
 using Net;
-using Net.Command;
 using Net.User;
 using Net.Payment;
 
-using Net.Battle;
 using Net.Character;
 using Net.Master;
 
@@ -11,7 +9,6 @@ using Engine;
 
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
-using JsonFx.Json;
 
 /// <summary>
 /// Api
@@ -50,7 +47,7 @@ namespace App
             {
                 // The server field from the response replaces the shared setting, then
                 // ConfigureServer reconfigures with it.
-                Share.Server = response_dto.server;
+                Share.ProductType = response_dto.server;
                 ApiRequestBase.ConfigureServer(true);
             }
         }

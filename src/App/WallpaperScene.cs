@@ -273,7 +273,7 @@ namespace App
 					Scene.ReturnToMyPage();
 					return ;
 				}
-				if (TouchManager.GetFirstTouch().IsTouchState(36))
+				if (TouchManager.GetFirstTouch().IsQuickTap(36))
 				{
 					// Thumbnails are tested before the pager arrows, so a tap falls to at most one
 					// handler per frame.
@@ -435,7 +435,7 @@ namespace App
 				Scene.panel.Visible = false;
 				if( loadingScreen == null )
 				{
-					if (TouchManager.GetFirstTouch().IsTouchState(36) && FooterScreen.GetInstance().IsTouchBlocked(TouchManager.GetFirstTouch()))
+					if (TouchManager.GetFirstTouch().IsQuickTap(36) && FooterScreen.GetInstance().IsTouchBlocked(TouchManager.GetFirstTouch()))
 					{
 						Exit();
 						return ;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Engine;
 using Net.Character;
-using JsonFx.Json;
 using Net;
-using Net.Dictionary;
 
 
 namespace App{

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
@@ -110,7 +109,6 @@ Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.
 				}
 				
 				SetContentView(this.layout);
-				MainGame.GetInstance().Run();
 			}
 			AchievementLoginButton = new Android.Gms.Common.SignInButton( this );
 			AchievementLoginButton.Visibility = ViewStates.Invisible;
@@ -119,6 +117,7 @@ Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.
 			{
 				AchievementService.beginUserInitiatedSignIn();              
 			};
+			MainGame.GetInstance().Run();
 		}
 
 

@@ -24,7 +24,7 @@ namespace Engine {
 
 		private static Button Create(string texturePath, string Text) {
 			Button button = new Button();
-			Sprite.cRect rect = Sprite.FindRect(texturePath);
+			Sprite.cRect rect = Engine.Sprite.FindRect(texturePath);
 			// A negative PackIndex means the path is not in a packed sheet, so it is loaded as a
 			// standalone texture.
 			if (rect.PackIndex >= 0) {

@@ -54,6 +54,14 @@ namespace Engine
 			return ContentName;
 		}
 
+		/// <summary>
+		/// Writes each '&amp;' as "%26", so a download URL keeps it as part of the file name.
+		/// </summary>
+		public static string EscapeAmpersand(string path)
+		{
+			return path.Replace("&", "%26");
+		}
+
 		public static long GetFileSize(string ContentName, FileStore.FileSearchMode ft = FileStore.FileSearchMode.ALL)
 		{
 			try

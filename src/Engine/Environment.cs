@@ -81,9 +81,7 @@ namespace Engine
         }
         public static String GetSavePath(String FileName = "")
         {
-            // Built as a fixed path from the package name instead of asking the activity for its
-            // files directory.
-            return "/data/data/" + EntryPointAndroid.GetActivity().PackageName + "/files/" + FileName;
+            return EntryPointAndroid.GetActivity().FilesDir + "/" + FileName;
         }
         private static String language = null;
         private static ID uid = null;

@@ -86,7 +86,7 @@ namespace Engine
         public static void LogCallerTrace(String text)
         {
             //Windows環境のみ行数を明示
-            if (Engine.Environment.os == Environment.OS.WINDOWS && Environment.IsJapanese() == false && TextManager.ﾃｳｱ(text))
+            if (Engine.Environment.os == Environment.OS.WINDOWS && Environment.IsJapanese() == false && TextManager.ContainsDoubleByte(text))
             {
                 String s = System.Environment.StackTrace;
                 int start = s.IndexOf("場所 System.Environment.get_StackTrace()");

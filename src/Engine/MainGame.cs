@@ -60,7 +60,7 @@ namespace Engine
             // overrides it.
             if (GameConfig.BUILD == GameConfig.BuildKind.PRODUCT)
             {
-                Share.ﾄﾂｲ = "product";
+                Share.ProductType = "product";
             }
 
             if (Engine.Environment.os == Environment.OS.WINDOWS)
@@ -94,7 +94,7 @@ namespace Engine
                         }
                         if (line.IndexOf("/server:") >= 0)
                         {
-                            Share.ﾄﾂｲ = line.Replace("/server:", String.Empty).Trim();
+                            Share.ProductType = line.Replace("/server:", String.Empty).Trim();
                         }
                         if (line.IndexOf("/imagedownloadnouse") >= 0)
                         {
@@ -149,10 +149,10 @@ namespace Engine
             if (Engine.Environment.IsJapanese() == false)
             {
                 //日本語以外の言語環境になっている場合は、海外サーバーに接続
-                if (Share.ﾄﾂｲ.IndexOf("ww") != 0)
+                if (Share.ProductType.IndexOf("ww") != 0)
                 {
                     // The "ww" prefix is added only once, even when Init runs more than once.
-                    Share.ﾄﾂｲ = "ww" + Share.ﾄﾂｲ;
+                    Share.ProductType = "ww" + Share.ProductType;
                 }
                 //海外は強制オプションを有効
                 App.CONST.SkipTutorialFlag = true;

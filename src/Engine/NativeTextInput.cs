@@ -6,16 +6,12 @@ using Android.Widget;
 
 using Android.App;
 using Android.Content;
-using Android.Runtime;
 using Android.Views;
 using Android.Views.InputMethods;
-using Android.Graphics.Drawables;
 using Android.OS;
-using Environment = Android.OS.Environment;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework;
 using Android.Util;
-using Android.Graphics.Drawables;
 using Android.Content.Res;
 
 namespace Engine

@@ -1,9 +1,5 @@
 using Microsoft.Xna.Framework.Input;
 
-using Default;
-using Engine.Data;
-using Engine.Menu;
-using Engine.ui;
 
 namespace Engine
 {

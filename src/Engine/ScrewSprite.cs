@@ -22,7 +22,7 @@ namespace Engine
 		{
 			this.screw = screwid;
 			LoadAnimation( GetImageName( jobid ) ) ;
-			iconSprite = Sprite.CreateFromPath( "screw/" + screwid.ToString("D04") ) ;
+			iconSprite = Engine.Sprite.CreateFromPath( "screw/" + screwid.ToString("D04") ) ;
 		}
 
 		public static string GetImageName( int jobid )

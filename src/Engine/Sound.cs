@@ -294,7 +294,7 @@ namespace Engine
 		{
 			try
 			{
-				string name = AssetPaths.GetResourcePath(seid.ToString("D2"), AssetPaths.AssetKind.SOUND);
+				string name = FileStore.ResolvePath(seid.ToString("D2"), FileStore.FileSearchMode.SOUND);
                 // Created lazily with at most 8 simultaneous streams; Release nulls it so the next
                 // load rebuilds it.
                 if(soundPool_ == null) soundPool_ = new SoundPool(8, Stream.Music, 1);
@@ -341,7 +341,7 @@ namespace Engine
 			try
 			{
 				// Music ids map to names like "bgm03"; ids are padded to two digits.
-				string name = AssetPaths.GetResourcePath("bgm" + bgmid.ToString("D2"), AssetPaths.AssetKind.SOUND);
+				string name = FileStore.ResolvePath("bgm" + bgmid.ToString("D2"), FileStore.FileSearchMode.SOUND);
 
 				if (media != null)
 				{
@@ -379,7 +379,7 @@ namespace Engine
 
 		public static void SecondBGMPlay()
 		{
-			string name = AssetPaths.GetResourcePath("bgm" + NowBgm.ToString("D2"), AssetPaths.AssetKind.SOUND);
+			string name = FileStore.ResolvePath("bgm" + NowBgm.ToString("D2"), FileStore.FileSearchMode.SOUND);
 			
 			// The finished player is muted before the swap so it cannot be heard if it is still
 			// producing output.

@@ -190,9 +190,8 @@ namespace Engine
                     if (item.PackIndex >= 0)
                     {
                         // A packed sprite is named "pac" plus a two-digit sheet index, e.g.
-                        // PackIndex 3 gives "pac03". This path returns before x and y are applied,
-                        // so the position arguments are ignored for atlas hits.
-                        return AnimatedSprite.CreatePacked("pac" + item.PackIndex.ToString("D2"), new Rectangle(item.X, item.Y, item.Width, item.Height));
+                        // PackIndex 3 gives "pac03".
+                        return AnimatedSprite.CreatePacked("pac" + item.PackIndex.ToString("D2"), new Rectangle(item.X, item.Y, item.Width, item.Height)).SetPosition(x, y);
                     }
                 }
             }
@@ -686,10 +685,10 @@ namespace Engine
         /// <summary>
         /// 表示の有無
         /// </summary>
-        /// <param name="v">真なら表示</param>
-        public virtual Sprite SetVisible(bool v)
+        /// <param name="visibility">真なら表示</param>
+        public virtual Sprite SetVisible(bool visibility)
         {
-            visible = v;
+            visible = visibility;
             return this;
         }
 
@@ -872,11 +871,11 @@ namespace Engine
         /// <summary>
         /// ボタン機能の設置
         /// </summary>
-        /// <param name="b"></param>
+        /// <param name="visibility"></param>
         /// <returns></returns>
-        public virtual Sprite SetButton(bool b)
+        public virtual Sprite SetButton(bool visibility = true, bool toctouch = true)
         {
-            IsButton = b;
+            IsButton = visibility;
             return this;
         }
 
@@ -884,12 +883,12 @@ namespace Engine
         {
             // This tests the point as a 1x1 rectangle against the sprite's box centered on x,y.
             // Scaling and rotation are not taken into account.
-            return Collision.RectangleHitCheck((double)(x - w / 2), (double)(y - h / 2), (double)(this.w), (double)(this.h), (double)(tx), (double)(ty), 1, 1);
+            return Collision.RectanglesCollide((double)(x - w / 2), (double)(y - h / 2), (double)(this.w), (double)(this.h), (double)(tx), (double)(ty), 1, 1);
         }
         public virtual bool HitScaled(float tx, float ty, float scaleX, float scaleY)
         {
             SetButton(true);
-            return Collision.RectangleHitCheck((double)(x - w * scaleX / 2), (double)(y - h * scaleY / 2), (double)(this.w * scaleX), (double)(this.h * scaleY), (double)(tx), (double)(ty), 1, 1);
+            return Collision.RectanglesCollide((double)(x - w * scaleX / 2), (double)(y - h * scaleY / 2), (double)(this.w * scaleX), (double)(this.h * scaleY), (double)(tx), (double)(ty), 1, 1);
         }
 
         public virtual bool HitTouchPoint(bool isBotton = true)
@@ -910,12 +909,12 @@ namespace Engine
         public virtual bool HitColumn(float tx)
         {
             // A 99999-high band centered on y makes this a test on x alone.
-            return Collision.RectangleHitCheck((double)(x - w / 2), (double)(y - 49999), (double)(this.w), 99999d, (double)(tx), (double)(0), 1, 1);
+            return Collision.RectanglesCollide((double)(x - w / 2), (double)(y - 49999), (double)(this.w), 99999d, (double)(tx), (double)(0), 1, 1);
         }
 
         public virtual bool HitRow(float ty)
         {
-            return Collision.RectangleHitCheck((double)(x - 49999), (double)(y - h / 2), 99999d, (double)(this.h), (double)(0), (double)(ty), 1, 1);
+            return Collision.RectanglesCollide((double)(x - 49999), (double)(y - h / 2), 99999d, (double)(this.h), (double)(0), (double)(ty), 1, 1);
         }
 
         /// <summary>
@@ -1044,12 +1043,12 @@ namespace Engine
 
         public virtual bool Hit(Sprite sp)
         {
-            return Collision.RectangleHitCheck((double)(x - w / 2), (double)(y - (h / 2)), (double)(this.w), (double)(h), (double)(sp.x - (sp.w / 2)), (double)(sp.y - (sp.h / 2)), (double)(sp.w), (double)(sp.h));
+            return Collision.RectanglesCollide((double)(x - w / 2), (double)(y - (h / 2)), (double)(this.w), (double)(h), (double)(sp.x - (sp.w / 2)), (double)(sp.y - (sp.h / 2)), (double)(sp.w), (double)(sp.h));
         }
 
         public virtual bool HitsPoint(Sprite sp)
         {
-            return Collision.RectangleHitCheck((double)(x - (w / 2)), (double)(y - (h / 2)), (double)(this.W), (double)(this.H), (double)sp.x, (double)sp.y, 1, 1);
+            return Collision.RectanglesCollide((double)(x - (w / 2)), (double)(y - (h / 2)), (double)(this.W), (double)(this.H), (double)sp.x, (double)sp.y, 1, 1);
         }
 
         public virtual int DistanceTo(int x, int y)
@@ -1088,7 +1087,7 @@ namespace Engine
             DrawClipped(spriteBatch,
                 Tex,
                 new Rectangle(dx, dy, w, h),
-                new Rectangle(0, 0, Tex.Width, Tex.Height),
+                GetSourceRect(),
                 c,
                 radian,
                 origin,
@@ -1128,7 +1127,7 @@ namespace Engine
                 int sy = TouchManager.GetFirstTouch().GetY();
                 // The touch is shifted by half the size, which equals testing the raw touch
                 // against a box centered on dx,dy.
-                if (Collision.RectangleHitCheck(dx, dy, this.w, this.h, sx + this.w / 2, sy + this.h / 2, 1, 1))
+                if (Collision.RectanglesCollide(dx, dy, this.w, this.h, sx + this.w / 2, sy + this.h / 2, 1, 1))
                 {
                     return true;
                 }

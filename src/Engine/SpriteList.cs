@@ -233,7 +233,7 @@ namespace Engine
 						{
 							break;
 						}
-						Logger.Log(this.list[i].ToString());
+						Utility2.Log(this.list[i].ToString());
 						break;
 					}
 				}

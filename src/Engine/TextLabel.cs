@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 
-using Default;
-using Engine.Data;
-using Engine.ui;
 using Screens;
 
 using Microsoft.Xna.Framework;
@@ -11,7 +8,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.GamerServices;
 
 namespace Engine
 {
@@ -29,7 +25,7 @@ namespace Engine
                 // Order matters here: the language filter runs before measuring, and the size is
                 // measured before the '*' replacement changes the string that gets drawn.
                 text = value;
-                if (!Environment.IsJapanese() && TextManager.ContainsJapanese(text))
+                if (!Environment.IsJapanese() && TextManager.ContainsDoubleByte(text))
                 {
                     // When the device is not in Japanese mode, text that contains Japanese is
                     // blanked instead of being drawn as missing glyphs.

@@ -36,7 +36,7 @@ namespace Engine {
         }
 
 
-        public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen) {
+        public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen = false) {
             // After UnloadContent nothing is updated, so no touches reach a screen that is being
             // torn down.
             if (IsUnloaded) { return; }

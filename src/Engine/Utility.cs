@@ -172,6 +172,49 @@ namespace Engine {
             }
         }
 
+        /// <summary>
+        /// Like ParseInt: surrounding whitespace is ignored, and null or unparsable text gives 0.
+        /// </summary>
+        public static long ParseLong(string Str) {
+            if (Str == null) {
+                return 0;
+            }
+
+            try {
+                return long.Parse(Str.Trim());
+            } catch (System.Exception) {
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// Digits only, e.g. 2014-05-06 07:08:09 gives "20140506070809".
+        /// </summary>
+        public static string DateTimeToNumString(System.DateTime time) {
+            return time.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Debug check of a text to be shown: one holding control characters is logged.
+        /// </summary>
+        public static void CheckText(string text) {
+            if (text != RemoveControlChars(text)) {
+                Log.LogWarning("CheckText: " + text);
+            }
+        }
+
+        /// <summary>
+        /// Debug check before an image is loaded: a path that no content folder holds is logged.
+        /// </summary>
+        public static void CheckFilePath(string path) {
+            try {
+                using (FileStore.OpenStream(path.ToLower(), FileStore.FileSearchMode.Image)) {
+                }
+            } catch (System.Exception) {
+                Log.LogWarning("CheckFilePath: " + path);
+            }
+        }
+
         public static double ParseDouble(string Str) {
             if (Str == null) {
                 return 0;

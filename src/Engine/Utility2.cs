@@ -5,15 +5,10 @@ using System.Xml;
 
 using Microsoft.Xna.Framework.Input;
 
-using Default;
 using Engine;
-using Engine.Data;
-using Engine.Menu;
-using Engine.ui;
 using System.Diagnostics;
 using System.Runtime;
 
-using Java.Net;
 
 namespace Engine
 {
@@ -70,7 +65,7 @@ namespace Engine
         #region WriteIfJapanese
         private static void WriteIfJapanese(String s, StreamWriter sw)
         {
-            if (TextManager.ContainsJapanese(s))
+            if (TextManager.ContainsDoubleByte(s))
             {
                 // Only lines that contain Japanese are written, trimmed of surrounding whitespace.
                 sw.WriteLine(s.Trim());

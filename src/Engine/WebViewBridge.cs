@@ -8,10 +8,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
-using Microsoft.Xna.Framework.GamerServices;
 
-using Engine.Data;
 
 using Debug = System.Diagnostics.Debug;
 
@@ -100,7 +97,7 @@ namespace Engine
             // a new header.
             String authorization = auth.GetAuthorization();
             header["Authorization"] = authorization;
-            header["Target-Server"] = Share.TargetServer;
+            header["Target-Server"] = Share.ProductType;
         }
         #endregion
         #region HideWebView(非表示)

@@ -28,11 +28,11 @@ namespace Screens
         /// The object argument is never read. Every screen already on the manager is told to exit
         /// before the loading screen is added.
         /// </summary>
-        public static void Load(ScreenManager manager, bool loadingIsSlow, Object dammy, params GameScreen[] screensToLoad)
+        public static void Load(ScreenManager manager, bool async, Object dammy, params GameScreen[] screensToLoad)
         {
             manager.AllSceneExit();
             
-            LoadingScreen loadingScreen = new LoadingScreen(manager, loadingIsSlow, screensToLoad);
+            LoadingScreen loadingScreen = new LoadingScreen(manager, async, screensToLoad);
 
             manager.AddScreen(loadingScreen);
         }
@@ -61,7 +61,7 @@ namespace Screens
 
             IsEnabled = false;
 
-            // The global UI switch is turned back on every frame, so a state that turned it off
+            // The overlay request is cleared every frame, so a state that requested it
             // before the swap does not stay locked.
             Engine.Ui.ShowRequested = false;
             

@@ -80,10 +80,12 @@ namespace Android.App
 			OnActivityResult(requestCode, Result.Canceled, null);
 		}
 
-		// The desktop's Back key (Escape) reaches the activity as Android's Back key does.
+		// The window shown in this activity: the mouse acts as its touch screen (MonoGame allows setting this only
+		// once the game window exists), and the desktop's Back key (Escape) reaches the activity as Android's Back key does.
 		internal void AttachGameWindow(Microsoft.Xna.Framework.GameWindow window)
 		{
 			GameWindow = window;
+			Microsoft.Xna.Framework.Input.Touch.TouchPanel.EnableMouseTouchPoint = true;
 			window.KeyDown += (s, e) => { if (e.Key == Microsoft.Xna.Framework.Input.Keys.Escape) DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Back)); };
 			window.KeyUp += (s, e) => { if (e.Key == Microsoft.Xna.Framework.Input.Keys.Escape) DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.Back)); };
 		}

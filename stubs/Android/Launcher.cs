@@ -3,5 +3,12 @@ static class Launcher
 {
 	static void Main(string[] args)
 	{
+		var activity = new Engine.EntryPointAndroid();
+		// OnCreate runs the game; on DesktopGL Run() returns when the window closes, and the activity then goes down.
+		// (The mouse is made the touch screen by the activity stand-in, once the game window exists: see AttachGameWindow.)
+		activity.PerformCreate(null);
+		activity.PerformPause();
+		activity.PerformStop();
+		activity.PerformDestroy();
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using Json.Friend;
  
 namespace Net.Friend
 {

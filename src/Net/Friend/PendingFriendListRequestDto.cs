@@ -1,4 +1,3 @@
-using System.Runtime.Serialization.Json;
  
 namespace Net.Friend
 {

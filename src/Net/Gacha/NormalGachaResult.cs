@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JsonFx.Json;
 namespace Net.Gacha {
 	public class NormalGachaResult : BaseClient {
 

@@ -1,4 +1,3 @@
-using JsonFx.Json;
 namespace Net.Gacha {
 	public class StageGachaResult : BaseClient {
 

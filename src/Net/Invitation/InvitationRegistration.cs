@@ -1,4 +1,3 @@
-using JsonFx.Json;
 namespace Net.Invitation {
 	public class InvitationRegistration : BaseClient {
 

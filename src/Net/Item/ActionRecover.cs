@@ -1,4 +1,3 @@
-using JsonFx.Json;
 namespace Net.Item {
 	/// <summary>
 	/// アクションを回復します

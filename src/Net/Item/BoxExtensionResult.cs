@@ -1,4 +1,3 @@
-using JsonFx.Json;
 namespace Net.Item {
 	/// <summary>
 	/// アイテムボックスに保存出来る容量を拡張します

@@ -1,4 +1,3 @@
-using JsonFx.Json;
 namespace Net.Item {
 	/// <summary>
 	/// Buys by shopId; the reply carries gameMoney and a single userItem.

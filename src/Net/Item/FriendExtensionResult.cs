@@ -1,4 +1,3 @@
-using JsonFx.Json;
 namespace Net.Item {
 	/// <summary>
 	/// フレンド枠を拡張します

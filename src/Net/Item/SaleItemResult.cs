@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JsonFx.Json;
 
 namespace Net.Item {
 	/// <summary>

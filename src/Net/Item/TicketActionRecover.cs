@@ -1,4 +1,3 @@
-using JsonFx.Json;
 namespace Net.Item {
 	/// <summary>
 	/// アクションチケットを使用します

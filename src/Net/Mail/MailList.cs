@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JsonFx.Json;
 namespace Net.Mail {
 	/// <summary>
 	/// メール一覧を取得します

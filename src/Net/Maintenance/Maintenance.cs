@@ -1,4 +1,3 @@
-using JsonFx.Json;
 namespace Net.Maintenance {
 	/// <summary>
 	/// メンテナンス情報を取得します

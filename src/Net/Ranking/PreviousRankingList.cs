@@ -1,7 +1,6 @@
 using System;
 
 using Net;
-using Telvavia;
 
 namespace Net.Ranking
 {
@@ -50,7 +49,7 @@ namespace Net.Ranking
 			}
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<PreviousRankingListResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<PreviousRankingListResponseDto>(msg);
 			return parse;
 		}
 	}

@@ -1,7 +1,6 @@
 using System;
 
 using Net;
-using Telvavia;
 
 namespace Net.Ranking
 {
@@ -48,7 +47,7 @@ namespace Net.Ranking
 			}
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<RankingListResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<RankingListResponseDto>(msg);
 			return parse;
 		}
 	}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Net;
-using Telvavia;
 
 namespace Net.RankingArea
 {
@@ -45,7 +44,7 @@ namespace Net.RankingArea
             // included.
             request.stageMonsterList = stageMonsterList;
 
-            var json_string = Telvavia.JsonUtil.GetSerialize<StageResultRequestDto>(request);
+            var json_string = JsonUtil.GetSerialize<StageResultRequestDto>(request);
 
 			// The body must be set before AuthRequest, which sends it.
 			auth.SetPostData(json_string);
@@ -54,7 +53,7 @@ namespace Net.RankingArea
 			var msg = auth.AuthRequest();
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<StageResultResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<StageResultResponseDto>(msg);
 			return parse;
 		}
 	}

@@ -38,7 +38,7 @@ namespace Net.RankingArea
             // helpUserId uses the same field name that StageResult sends.
             request.helpUserId = helpUserId;
 
-			var json_string = Telvavia.JsonUtil.GetSerialize<StageStartRequestDto>(request);
+			var json_string = JsonUtil.GetSerialize<StageStartRequestDto>(request);
 
 			// The body must be in place before AuthRequest is called.
 			auth.SetPostData(json_string);
@@ -47,7 +47,7 @@ namespace Net.RankingArea
 			var msg = auth.AuthRequest();
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<StageStartResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<StageStartResponseDto>(msg);
 			return parse;
 		}
 	}

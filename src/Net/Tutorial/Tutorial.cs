@@ -1,7 +1,6 @@
 using System;
 
 using Net;
-using Telvavia;
 
 namespace Net.Tutorial
 {

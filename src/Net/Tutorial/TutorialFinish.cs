@@ -1,7 +1,6 @@
 using System;
 
 using Net;
-using Telvavia;
 
 namespace Net.Tutorial
 {
@@ -45,7 +44,7 @@ namespace Net.Tutorial
 			}
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<TutorialFinishResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<TutorialFinishResponseDto>(msg);
 			return parse;
 		}
 	}

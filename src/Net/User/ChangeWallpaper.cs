@@ -1,7 +1,6 @@
 using System;
 
 using Net;
-using Telvavia;
 
 namespace Net.User
 {
@@ -49,7 +48,7 @@ namespace Net.User
 			}
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<ChangeWallpaperResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<ChangeWallpaperResponseDto>(msg);
 			return parse;
 		}
 	}

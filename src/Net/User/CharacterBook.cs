@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Net;
-using Telvavia;
 
 namespace Net.User
 {
@@ -46,7 +45,7 @@ namespace Net.User
 			}
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<CharacterBookResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<CharacterBookResponseDto>(msg);
 			return parse;
 		}
 	}

@@ -1,7 +1,6 @@
 using System;
 
 using Net;
-using Telvavia;
 
 namespace Net.User
 {
@@ -47,7 +46,7 @@ namespace Net.User
 			var msg = auth.AuthRequest();
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<CreateUniqueKeyResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<CreateUniqueKeyResponseDto>(msg);
 			return parse;
 		}
 	}

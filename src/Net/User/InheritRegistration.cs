@@ -1,7 +1,6 @@
 using System;
 
 using Net;
-using Telvavia;
 
 namespace Net.User
 {
@@ -45,7 +44,7 @@ namespace Net.User
 			}
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<InheritRegistrationResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<InheritRegistrationResponseDto>(msg);
 			return parse;
 		}
 	}

@@ -1,7 +1,6 @@
 using System;
 
 using Net;
-using Telvavia;
 
 namespace Net.User
 {
@@ -51,7 +50,7 @@ namespace Net.User
 			}
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<InheritResultResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<InheritResultResponseDto>(msg);
 			return parse;
 		}
 	}

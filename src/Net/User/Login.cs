@@ -1,5 +1,4 @@
 using Net;
-using Telvavia;
 
 namespace Net.User
 {
@@ -46,7 +45,7 @@ namespace Net.User
 			}
 
 			// データを取り出して返す
-			var parse = Telvavia.JsonUtil.GetDeserialize<LoginResponseDto>(msg);
+			var parse = JsonUtil.GetDeserialize<LoginResponseDto>(msg);
 
 			return parse;
 		}

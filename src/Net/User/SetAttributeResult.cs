@@ -1,4 +1,3 @@
-using JsonFx.Json;
 
 namespace Net.User {
 	public class SetAttributeResult : BaseClient {

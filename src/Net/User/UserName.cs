@@ -1,5 +1,3 @@
-using com.Rallavik.misc;
-using Fw.Net.AppAuth;
 
 namespace Net.User {
 	/// <summary>

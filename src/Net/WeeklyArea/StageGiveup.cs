@@ -1,6 +1,4 @@
 using System;
-using com.Rallavik.misc;
-using Fw.Net.AppAuth;
 
 namespace Net.WeeklyArea {
 	/// <summary>

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using com.Rallavik.misc;
-using Fw.Net.AppAuth;
 
 namespace Net.WeeklyArea {
 	/// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Engine;
 
-namespace Sys.Anime
+namespace Engine.Anime
 {
 	public class AnimationController
 	{

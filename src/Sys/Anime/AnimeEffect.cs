@@ -1,6 +1,6 @@
 using Engine;
 
-namespace Sys.Anime
+namespace Engine.Anime
 {
 	public class AnimeEffect
 	{

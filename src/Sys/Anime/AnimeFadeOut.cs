@@ -1,4 +1,4 @@
-namespace Sys.Anime
+namespace Engine.Anime
 {
 	public class AnimeFadeOut : AnimeEffect
 	{
@@ -44,7 +44,7 @@ namespace Sys.Anime
 		{
 			var oc = sp.GetColor();
 			// Ends fully transparent and hidden, whatever rounding the casts left.
-			sp.SetColor(Microsoft.Xna.Framework.Color.TransparentBlack);
+			sp.SetColor(Microsoft.Xna.Framework.Color.Transparent);
 			sp.visible = false;
 			base.Finish();
 		}

@@ -1,4 +1,4 @@
-namespace Sys.Anime
+namespace Engine.Anime
 {
 	/// <summary>
 	/// Lasts one frame and hides the sprite as it finishes.

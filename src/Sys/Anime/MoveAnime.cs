@@ -1,4 +1,4 @@
-namespace Sys.Anime
+namespace Engine.Anime
 {
 	public class MoveAnime : AnimeEffect
 	{

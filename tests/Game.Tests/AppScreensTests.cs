@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using App;
+using Net.Master;
+using Net.User;
+using Xunit;
+
+/// <summary>
+/// The stage select, the evolution screen and the stamina clock, through the steps their screens
+/// take on a tap. The stage select hands its next screen to the screen manager, which needs the
+/// game object (run under xvfb-run); no graphics device is made.
+/// </summary>
+public class AppScreensTests
+{
+	[Fact]
+	public void StageSelectOpensTheChosenUnlockedStageOnly()
+	{
+		SaveCache.Init();
+		GameState.IntSlotB = 0;
+		GameState.user = new LoginResponseDto
+		{
+			userTutorialId = 2,
+			userStage = new UserStageResponseDto { areaId = 2, stageId = 4, status = 4 },
+		};
+		MasterDataCache.data = new MasterDataListResponseDto
+		{
+			masterAreaList = new List<MasterAreaResponseDto>
+			{
+				new MasterAreaResponseDto { id = 1, areaTypeId = 1, name = "meadow", imageName = "area/area_01" },
+				new MasterAreaResponseDto { id = 2, areaTypeId = 1, name = "forest", imageName = "area/area_02" },
+			},
+			masterStageList = new List<MasterStageResponseDto>
+			{
+				new MasterStageResponseDto { id = 1, areaId = 1 }, new MasterStageResponseDto { id = 2, areaId = 1 },
+				new MasterStageResponseDto { id = 3, areaId = 2 }, new MasterStageResponseDto { id = 4, areaId = 2 }, new MasterStageResponseDto { id = 5, areaId = 2 },
+			},
+			masterTimeBonusList = new List<MasterTimeBonusResponseDto>
+			{
+				new MasterTimeBonusResponseDto { areaId = 2, bonusTypeId = 2, startTime = "2000-01-01 00:00:00", endTime = "2999-12-31 23:59:59" },
+			},
+		};
+		// The system has created the launcher activity, and with it the game and its screen manager.
+		if (Engine.EntryPointAndroid.GetActivity() == null)
+		{
+			typeof(Engine.EntryPointAndroid).GetField("act", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Engine.EntryPointAndroid());
+		}
+		Screens.ScreenManager manager = Screens.ScreenManager.CreateInstance(Engine.MainGame.GetInstance());
+
+		// Opened on the player's area (forest): stages 3 and 4 are open, 5 is not yet.
+		var scene = new StageSelectScene(0, 2, 0);
+		manager.AddScreen(scene);
+		Assert.Null(scene.SelectStage(2));
+		Assert.Contains(scene, manager.GetScreens());
+
+		StageStartScreen start = scene.SelectStage(1);
+		Assert.NotNull(start);
+		Assert.Equal(0, Field(start, "areaIndex"));
+		Assert.Equal(1, Field(start, "stageIndex"));
+		// The helper list is fetched before the stage start shows; the stage select has gone.
+		Assert.Contains(manager.GetScreens(), s => s is LoadingScreen && ((LoadingScreen)s).Api is HelpListTask);
+		Assert.DoesNotContain(scene, manager.GetScreens());
+		// The forest's time bonus doubles the money of the run.
+		Assert.Equal(2, GameState.IntSlotE);
+		manager.GetScreens().RemoveAll(s => s is LoadingScreen);
+	}
+
+	[Fact]
+	public void EvolutionRequestIsSentAndItsKittyReplacesTheUsedOnes()
+	{
+		SaveCache.Init();
+		MasterDataCache.data = new MasterDataListResponseDto
+		{
+			masterCharacterList = new List<MasterCharacterResponseDto>
+			{
+				new MasterCharacterResponseDto { id = 1, name = "red", characterEvolveGroupId = 1 },
+				new MasterCharacterResponseDto { id = 2, name = "blue", maxEvolveFlag = 1 },
+				new MasterCharacterResponseDto { id = 6, name = "royal red", maxEvolveFlag = 1 },
+			},
+			masterCharacterEvolveGroupList = new List<MasterCharacterEvolveGroupResponseDto>
+			{
+				new MasterCharacterEvolveGroupResponseDto { id = 1, nextCharacterId = 6, characterLevelNum = 5, gameMoney = 500, evolveMaterialGroupId = 1, characterEvolveItemGroupId = 1 },
+			},
+			masterCharacterEvolveList = new List<MasterCharacterEvolveResponseDto>
+			{
+				new MasterCharacterEvolveResponseDto { id = 1, evolveMaterialGroupId = 1, characterEvolveGroupId = 1, characterId = 2 },
+			},
+			masterCharacterEvolveItemList = new List<MasterCharacterEvolveItemResponseDto>
+			{
+				new MasterCharacterEvolveItemResponseDto { id = 1, characterEvolveItemGroupId = 1, itemId = 201 },
+			},
+			masterItemList = new List<MasterItemResponseDto> { new MasterItemResponseDto { id = 201, itemCategoryId = 10 } },
+		};
+		var red = new UserCharacterResponseDto { id = 10, characterId = 1, characterLevelNum = 5, orderNum = 1 };
+		var blue = new UserCharacterResponseDto { id = 11, characterId = 2, characterLevelNum = 1 };
+		GameState.user = new LoginResponseDto
+		{
+			user = new UserResponseDto { gameMoney = 1000, characterBox = 30 },
+			userCharacterList = new List<UserCharacterResponseDto> { red, blue },
+			userItemList = new List<UserItemResponseDto> { new UserItemResponseDto { id = 20, itemId = 201 } },
+		};
+
+		var screen = new EvoMixScreen();
+		// A kitty of no evolution group is no base.
+		Assert.False(screen.SelectBase(blue));
+		Assert.True(screen.SelectBase(red));
+		Assert.False(screen.IsReady());
+		Assert.True(screen.AddMaterial(blue));
+		Assert.True(screen.IsReady());
+
+		EvolutionRequest request = screen.CreateRequest();
+		string path = RunWithReply(request, "{\"resultCode\":\"0\",\"userCharacterId\":10,\"characterId\":6,\"characterLevelNum\":1,"
+			+ "\"characterLevelExperience\":0,\"characterPartsId\":0,\"status\":1,\"gameMoney\":500,\"userItemId\":0}");
+		screen.ApplyResult(request);
+
+		Assert.EndsWith("/character/evolutionResult", path);
+		UserCharacterResponseDto evolved = Assert.Single(GameState.user.userCharacterList);
+		Assert.Equal(6, evolved.characterId);
+		Assert.Equal(10, evolved.id);
+		Assert.Equal(1, evolved.orderNum);
+		Assert.Empty(GameState.user.userItemList);
+		Assert.Equal(500, GameState.user.user.gameMoney);
+	}
+
+	[Fact]
+	public void StaminaClockRestoresAPointAndStopsAtTheMaximum()
+	{
+		MasterDataCache.data = new MasterDataListResponseDto
+		{
+			masterRankList = new List<MasterRankResponseDto> { new MasterRankResponseDto { id = 1, rankNum = 1, maxAction = 30 } },
+		};
+		GameState.user = new LoginResponseDto { userRank = new UserRankResponseDto { rankId = 1 } };
+		AppLifecycle.Update();
+
+		// Just short of a point: a moment later the point is there and the next one is a full
+		// interval away.
+		GameState.LastSyncSeconds = 28.9999f;
+		Thread.Sleep(100);
+		AppLifecycle.Update();
+		Assert.Equal(29, (int)GameState.LastSyncSeconds);
+		Assert.InRange(GameState.GetPlayTimeSeconds(), 290, 300);
+
+		// The last point fills the rank's maximum and the clock stops there, paused time included.
+		GameState.LastSyncSeconds = 29.9999f;
+		AppLifecycle.OnPause();
+		Thread.Sleep(100);
+		AppLifecycle.OnResume();
+		AppLifecycle.Update();
+		Assert.Equal(30f, GameState.LastSyncSeconds);
+		Assert.Equal(0, GameState.GetPlayTimeSeconds());
+	}
+
+	static int Field(object screen, string name)
+	{
+		return (int)screen.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+	}
+
+	// Runs the request against a local listener that answers with the given JSON reply (plain, as
+	// no game config turns encryption on), and gives the path it was sent to.
+	static string RunWithReply(ApiRequestBase task, string json)
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		using (var listener = new HttpListener())
+		{
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			GameState.gameConfigResponseDto = null;
+			NetUtil.SetApiRequestUrl("http://127.0.0.1:" + port + "/api/v1");
+			Task<string> answer = Task.Run(() =>
+			{
+				HttpListenerContext context = listener.GetContext();
+				byte[] body = Encoding.UTF8.GetBytes(json);
+				context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+				return context.Request.Url.AbsolutePath;
+			});
+			task.Request();
+			return answer.Result;
+		}
+	}
+}

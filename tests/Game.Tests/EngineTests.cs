@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Engine;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+/// <summary>
+/// The engine rules the screens rest on. The screen stack needs the game object and the frame
+/// lookup the game's graphics device (run under xvfb-run).
+/// </summary>
+[Collection("GraphicsDevice")]
+public class EngineTests
+{
+	private class Layer : Screens.GameScreen
+	{
+	}
+
+	private class Box : Sprite
+	{
+	}
+
+	/// <summary>
+	/// Lets the test put an atlas map in place without a pac.map file.
+	/// </summary>
+	private class Atlas : AnimatedSprite
+	{
+		public static void Set(Dictionary<string, cRect> map)
+		{
+			AtlasRects = map;
+		}
+	}
+
+	/// <summary>
+	/// The game as the launcher activity's OnCreate makes it, without running it.
+	/// </summary>
+	private static Engine.MainGame StartGame()
+	{
+		if (EntryPointAndroid.GetActivity() == null)
+		{
+			typeof(EntryPointAndroid).GetField("act", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new EntryPointAndroid());
+		}
+		if (Microsoft.Xna.Framework.Game.Activity == null)
+		{
+			Microsoft.Xna.Framework.Game.Activity = EntryPointAndroid.GetActivity();
+		}
+		return Engine.MainGame.GetInstance();
+	}
+
+	[Fact]
+	public void ScreenStackAddsOnceBringsToFrontAndRemoves()
+	{
+		Screens.ScreenManager manager = Screens.ScreenManager.CreateInstance(StartGame());
+		manager.GetScreens().Clear();
+		var a = new Layer();
+		var b = new Layer();
+		manager.AddScreen(a);
+		manager.AddScreen(b);
+		manager.AddScreen(a);
+		Assert.Equal(new Screens.GameScreen[] { a, b }, manager.GetScreenArray());
+		manager.BringToFront(a);
+		Assert.Equal(new Screens.GameScreen[] { b, a }, manager.GetScreenArray());
+		// With no fade-off time a screen leaves the stack as soon as it exits.
+		b.ExitScreen();
+		Assert.Equal(new Screens.GameScreen[] { a }, manager.GetScreenArray());
+		Assert.True(manager.ContainsScreenOfType(typeof(Layer)));
+		manager.GetScreens().Clear();
+	}
+
+	[Fact]
+	public void SpriteHitsOnlyInsideTheBoxCentredOnItsPosition()
+	{
+		var s = new Box();
+		s.SetSize(40, 20);
+		s.SetPosition(100, 50);
+		Assert.True(s.Hit(80, 40));
+		Assert.True(s.Hit(119, 59));
+		Assert.False(s.Hit(120, 50));
+		Assert.False(s.Hit(100, 60));
+		var other = new Box();
+		other.SetSize(10, 10);
+		Assert.True(s.Hit(other.SetPosition(124, 50)));
+		Assert.False(s.Hit(other.SetPosition(125, 50)));
+	}
+
+	[Fact]
+	public void TextWidthCountsKanaAsTwoAndHalfWidthKanaAsOne()
+	{
+		Assert.Equal(3, Utility.GetDisplayWidth("aあ"));
+		Assert.Equal(2, Utility.GetDisplayWidth("ｱｲ"));
+	}
+
+	[Fact]
+	public void AnimatedSpriteFrameComesFromTheAtlasAndAMissingOneIsBlank()
+	{
+		Engine.MainGame game = StartGame();
+		if (game.GraphicsDevice == null)
+		{
+			((IGraphicsDeviceManager)game.Services.GetService(typeof(IGraphicsDeviceManager))).CreateDevice();
+		}
+		Atlas.Set(new Dictionary<string, Sprite.cRect>
+		{
+			{ "common/number/bluenum18_7", new Sprite.cRect { PackIndex = 0, X = 10, Y = 20, Width = 12, Height = 18 } },
+		});
+		try
+		{
+			AnimatedSprite sheet = AnimatedSprite.Create("common/number");
+			sheet.SetFrame("bluenum18_7");
+			Assert.Equal(new Rectangle(10, 20, 12, 18), sheet.GetSourceRect());
+			Assert.Equal(12, sheet.W);
+			Assert.Equal(18, sheet.H);
+			Assert.True(sheet.isTexture("bluenum18_7"));
+			Assert.False(sheet.isTexture("bluenum18_x"));
+
+			sheet.SetFrame("bluenum18_x");
+			Sprite blank = Sprite.CreateFromPath("blank");
+			Assert.Equal(new Rectangle(0, 0, blank.W, blank.H), sheet.GetSourceRect());
+			Assert.Equal(blank.W, sheet.W);
+		}
+		finally
+		{
+			Atlas.Set(null);
+		}
+	}
+}

@@ -27,8 +27,8 @@ namespace App
 			double elapsed = (now - lastTime).TotalSeconds;
 			lastTime = now;
 
-			// Not logged in yet: nothing to restore.
-			if (GameState.user == null || GameState.LastSyncSeconds < 0) return;
+			// Not logged in yet, or the master data (with the ranks) not loaded yet: nothing to restore.
+			if (GameState.user == null || GameState.LastSyncSeconds < 0 || !MasterDataCache.HasData()) return;
 			Net.Master.MasterRankResponseDto rank = GameState.GetUserMasterRank();
 			if (rank == null) return;
 

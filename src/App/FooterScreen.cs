@@ -244,6 +244,7 @@ namespace App
 
         public bool IsTouchBlocked(TouchPoint tl)
         {
+            if (backButton == null) return false;
             // While a resume is pending and a back or close control is showing, every touch is
             // reported as blocked.
             if (backButton.visible || closeButton.visible)

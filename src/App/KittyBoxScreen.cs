@@ -496,8 +496,6 @@ namespace App
 		public override void OnFirstFrame()
 		{
 			base.OnFirstFrame();
-			// The footer is added during loading and removed on the first drawn frame.
-			Manager.RemoveScreen(FooterScreen.CreateInstance(this));
 		}
 
 		public override void UnloadContent()

@@ -694,9 +694,7 @@ namespace App
 		public override void LoadContent()
 		{
 			base.LoadContent();
-			// The screen removes itself from the manager while it loads, and its dialog is created
-			// afterwards, so the popup must not be touched before LoadContent has run.
-			Manager.RemoveScreen(this);
+			// The dialog is created here, so the popup must not be touched before LoadContent has run.
 			SpriteGroup.Add(msgbox = new PopupDialog(bts, windowsprite));
 			msgbox.SetLocalizedText(mesres);
 		}

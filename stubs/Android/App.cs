@@ -86,8 +86,38 @@ namespace Android.App
 		{
 			GameWindow = window;
 			Microsoft.Xna.Framework.Input.Touch.TouchPanel.EnableMouseTouchPoint = true;
+			MouseTouchScreen.Attach();
 			window.KeyDown += (s, e) => { if (e.Key == Microsoft.Xna.Framework.Input.Keys.Escape) DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Back)); };
 			window.KeyUp += (s, e) => { if (e.Key == Microsoft.Xna.Framework.Input.Keys.Escape) DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.Back)); };
+		}
+
+		// DesktopGL feeds no mouse into the touch panel (EnableMouseTouchPoint only lets a fed mouse point through),
+		// so this plays the touch screen as MonoGame's Android view does with its touch events: once a frame the left
+		// button becomes touch point 0 (pressed, moved while held, released), through the panel's own internal AddEvent.
+		sealed class MouseTouchScreen : Microsoft.Xna.Framework.GameComponent
+		{
+			static readonly System.Reflection.MethodInfo addEvent = typeof(Microsoft.Xna.Framework.Input.Touch.TouchPanel).GetMethod("AddEvent",
+				System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic, null,
+				new[] { typeof(int), typeof(Microsoft.Xna.Framework.Input.Touch.TouchLocationState), typeof(Microsoft.Xna.Framework.Vector2), typeof(bool) }, null);
+			bool down;
+
+			MouseTouchScreen(Microsoft.Xna.Framework.Game game) : base(game) { }
+
+			internal static void Attach()
+			{
+				var game = (Microsoft.Xna.Framework.Game)typeof(Microsoft.Xna.Framework.Game).GetProperty("Instance",
+					System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+				game.Components.Add(new MouseTouchScreen(game));
+			}
+
+			public override void Update(Microsoft.Xna.Framework.GameTime gameTime)
+			{
+				var mouse = Microsoft.Xna.Framework.Input.Mouse.GetState();
+				bool pressed = mouse.LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Pressed;
+				if (pressed || down)
+					addEvent.Invoke(null, new object[] { 0, pressed ? (down ? Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Moved : Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Pressed) : Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Released, new Microsoft.Xna.Framework.Vector2(mouse.X, mouse.Y), true });
+				down = pressed;
+			}
 		}
 
 		class WindowManagerImpl : IWindowManager

@@ -257,15 +257,20 @@ namespace GameServerStandIn
 			return u.action;
 		}
 
+		/// <summary>A rank's experience is what it takes to leave that rank, and the user's experience counts within
+		/// the rank (as the client's rank gauge and result screen read them); at the top rank it stops at the rank's.</summary>
 		void AddExperience(User u, int exp)
 		{
 			u.experience += exp;
-			foreach (JObject r in T("masterRankList").OrderBy(x => I(x, "rankNum")))
-				if (u.experience >= I(r, "experience") && I(r, "rankNum") > Rank(u, "rankNum")) {
-					u.rankId = I(r, "id");
-					u.action = Math.Max(u.action, I(r, "maxAction")); // a rank up refills stamina
-					u.friendCapacity = Math.Max(u.friendCapacity, I(r, "maxFriend"));
-				}
+			JObject r = Row("masterRankList", u.rankId), next;
+			while (u.experience >= I(r, "experience") && (next = T("masterRankList").FirstOrDefault(x => I(x, "rankNum") == I(r, "rankNum") + 1)) != null) {
+				u.experience -= I(r, "experience");
+				r = next;
+				u.rankId = I(r, "id");
+				u.action = Math.Max(u.action, I(r, "maxAction")); // a rank up refills stamina
+				u.friendCapacity = Math.Max(u.friendCapacity, I(r, "maxFriend"));
+			}
+			u.experience = Math.Min(u.experience, I(r, "experience"));
 		}
 
 		/// <summary>Adds character experience and raises the level along the character's level table.</summary>

@@ -1,12 +1,6 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using App;
 using Net.Master;
 using Net.User;
@@ -14,13 +8,14 @@ using Xunit;
 
 /// <summary>
 /// The stage select, the evolution screen and the stamina clock, through the steps their screens
-/// take on a tap. The stage select hands its next screen to the screen manager, which needs the
-/// game object (run under xvfb-run); no graphics device is made.
+/// take on a tap. The stage select hands its next screen to the started game's screen manager, on
+/// the game's thread (see TestHost; run under xvfb-run).
 /// </summary>
+[Collection("Game")]
 public class AppScreensTests
 {
 	[Fact]
-	public void StageSelectOpensTheChosenUnlockedStageOnly()
+	public void StageSelectOpensTheChosenUnlockedStageOnly() => TestHost.OnGame(() =>
 	{
 		SaveCache.Init();
 		GameState.IntSlotB = 0;
@@ -46,12 +41,7 @@ public class AppScreensTests
 				new MasterTimeBonusResponseDto { areaId = 2, bonusTypeId = 2, startTime = "2000-01-01 00:00:00", endTime = "2999-12-31 23:59:59" },
 			},
 		};
-		// The system has created the launcher activity, and with it the game and its screen manager.
-		if (Engine.EntryPointAndroid.GetActivity() == null)
-		{
-			typeof(Engine.EntryPointAndroid).GetField("act", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Engine.EntryPointAndroid());
-		}
-		Screens.ScreenManager manager = Screens.ScreenManager.CreateInstance(Engine.MainGame.GetInstance());
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
 
 		// Opened on the player's area (forest): stages 3 and 4 are open, 5 is not yet.
 		var scene = new StageSelectScene(0, 2, 0);
@@ -64,12 +54,14 @@ public class AppScreensTests
 		Assert.Equal(0, Field(start, "areaIndex"));
 		Assert.Equal(1, Field(start, "stageIndex"));
 		// The helper list is fetched before the stage start shows; the stage select has gone.
-		Assert.Contains(manager.GetScreens(), s => s is LoadingScreen && ((LoadingScreen)s).Api is HelpListTask);
+		var loading = (LoadingScreen)Assert.Single(manager.GetScreens(), s => s is LoadingScreen && ((LoadingScreen)s).Api is HelpListTask);
 		Assert.DoesNotContain(scene, manager.GetScreens());
 		// The forest's time bonus doubles the money of the run.
 		Assert.Equal(2, GameState.IntSlotE);
-		manager.GetScreens().RemoveAll(s => s is LoadingScreen);
-	}
+		// Its worker (started as the screen loads) ends before the next test changes the shared state.
+		Assert.True(SpinWait.SpinUntil(() => loading.GetState() == ApiRequestBase.状態.通信終了, 30000));
+		manager.GetScreens().Remove(loading);
+	});
 
 	[Fact]
 	public void EvolutionRequestIsSentAndItsKittyReplacesTheUsedOnes()
@@ -115,7 +107,7 @@ public class AppScreensTests
 		Assert.True(screen.IsReady());
 
 		EvolutionRequest request = screen.CreateRequest();
-		string path = RunWithReply(request, "{\"resultCode\":\"0\",\"userCharacterId\":10,\"characterId\":6,\"characterLevelNum\":1,"
+		string path = TestHost.Reply(request, "{\"resultCode\":\"0\",\"userCharacterId\":10,\"characterId\":6,\"characterLevelNum\":1,"
 			+ "\"characterLevelExperience\":0,\"characterPartsId\":0,\"status\":1,\"gameMoney\":500,\"userItemId\":0}");
 		screen.ApplyResult(request);
 
@@ -159,32 +151,5 @@ public class AppScreensTests
 	static int Field(object screen, string name)
 	{
 		return (int)screen.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
-	}
-
-	// Runs the request against a local listener that answers with the given JSON reply (plain, as
-	// no game config turns encryption on), and gives the path it was sent to.
-	static string RunWithReply(ApiRequestBase task, string json)
-	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		using (var listener = new HttpListener())
-		{
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
-			GameState.gameConfigResponseDto = null;
-			NetUtil.SetApiRequestUrl("http://127.0.0.1:" + port + "/api/v1");
-			Task<string> answer = Task.Run(() =>
-			{
-				HttpListenerContext context = listener.GetContext();
-				byte[] body = Encoding.UTF8.GetBytes(json);
-				context.Response.OutputStream.Write(body, 0, body.Length);
-				context.Response.Close();
-				return context.Request.Url.AbsolutePath;
-			});
-			task.Request();
-			return answer.Result;
-		}
 	}
 }

@@ -1,42 +1,10 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Text;
-using System.Threading.Tasks;
 using App;
 using Xunit;
 
+[Collection("Game")]
 public class AppTasksTests
 {
-	// Runs the task's request against a local listener that answers with the given JSON reply
-	// (plain, as no game config turns encryption on).
-	static void RunWithReply(ApiRequestBase task, string json)
-	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		using (var listener = new HttpListener())
-		{
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
-			GameState.gameConfigResponseDto = null;
-			NetUtil.SetApiRequestUrl("http://127.0.0.1:" + port + "/api/v1");
-			Task answer = Task.Run(() =>
-			{
-				HttpListenerContext context = listener.GetContext();
-				byte[] body = Encoding.UTF8.GetBytes(json);
-				context.Response.OutputStream.Write(body, 0, body.Length);
-				context.Response.Close();
-			});
-			task.Request();
-			answer.Wait();
-		}
-	}
-
 	static void NewUser()
 	{
 		GameState.user = new Net.User.LoginResponseDto
@@ -53,7 +21,7 @@ public class AppTasksTests
 	{
 		NewUser();
 		var task = new NormalGachaTask(1);
-		RunWithReply(task, "{\"resultCode\":\"0\",\"userFriendPoint\":120,"
+		TestHost.Reply(task, "{\"resultCode\":\"0\",\"userFriendPoint\":120,"
 			+ "\"givingCharacterList\":[null,{\"id\":7,\"characterId\":31,\"newFlag\":true}],"
 			+ "\"givingItemList\":[{\"id\":8,\"itemId\":2001}]}");
 
@@ -65,35 +33,29 @@ public class AppTasksTests
 	}
 
 	[Fact]
-	public void RareGachaDrawListsComeFromTheReply()
+	public void RareGachaDrawListsComeFromTheReplyAndAnErrorLeavesNone()
 	{
 		NewUser();
 		var task = new RareGachaTask();
-		RunWithReply(task, "{\"resultCode\":\"0\",\"chargeMoney\":45,"
+		TestHost.Reply(task, "{\"resultCode\":\"0\",\"chargeMoney\":45,"
 			+ "\"givingCharacterList\":[],\"givingItemList\":[{\"id\":9,\"itemId\":3005}]}");
 
 		Assert.Empty(task.GetCharacters());
 		Assert.Equal(3005, Assert.Single(task.GetItems()).itemId);
 		Assert.Equal(3005, Assert.Single(GameState.user.userItemList).itemId);
 		Assert.Equal(45, GameState.user.user.chargeMoney);
-	}
 
-	[Fact]
-	public void GachaErrorReplyLeavesNoDrawList()
-	{
-		NewUser();
-		var task = new RareGachaTask();
-		RunWithReply(task, "{\"resultCode\":\"1\",\"chargeMoney\":0}");
-
+		task = new RareGachaTask();
+		TestHost.Reply(task, "{\"resultCode\":\"1\",\"chargeMoney\":0}");
 		Assert.Null(task.GetCharacters());
-		Assert.Empty(GameState.user.userCharacterList);
+		Assert.Equal(45, GameState.user.user.chargeMoney);
 	}
 
 	[Fact]
 	public void FetchedPendingListBecomesTheCachedOne()
 	{
 		GameState.pending = new Net.Friend.PendingFriendListResponseDto();
-		RunWithReply(new PendingFriendListTask(), "{\"resultCode\":\"0\","
+		TestHost.Reply(new PendingFriendListTask(), "{\"resultCode\":\"0\","
 			+ "\"pendingFriendList\":[{\"userId\":5,\"friendUserName\":\"kit\"}]}");
 
 		PendingFriendListTask.Apply();
@@ -105,13 +67,12 @@ public class AppTasksTests
 	public void TransferredAccountIsKeptAcrossTheRestart()
 	{
 		// The save lives in the activity's files folder, here a folder of the test's own.
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "apptasks-" + Guid.NewGuid().ToString("N")));
-		typeof(Engine.EntryPointAndroid).GetField("act", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Engine.EntryPointAndroid());
+		TestHost.NewDataDir();
 		SaveCache.Init();
 		SaveCache.GetInstance().uuid = "old-device";
 		App.MainGame.CacheChecked = true;
 
-		RunWithReply(new InheritResultTask("pass", "ABC123", 1), "{\"resultCode\":\"0\",\"uuId\":\"carried-over\"}");
+		TestHost.Reply(new InheritResultTask("pass", "ABC123", 1), "{\"resultCode\":\"0\",\"uuId\":\"carried-over\"}");
 		InheritResultTask.ApplyResult();
 
 		// The restart starts from an empty save cache and reads the file back.

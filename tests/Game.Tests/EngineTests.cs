@@ -1,14 +1,13 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Engine;
 using Microsoft.Xna.Framework;
 using Xunit;
 
 /// <summary>
-/// The engine rules the screens rest on. The screen stack needs the game object and the frame
-/// lookup the game's graphics device (run under xvfb-run).
+/// The engine rules the screens rest on. The screen stack and the frame lookup run on the started game's thread
+/// (see TestHost; run under xvfb-run).
 /// </summary>
-[Collection("GraphicsDevice")]
+[Collection("Game")]
 public class EngineTests
 {
 	private class Layer : Screens.GameScreen
@@ -30,26 +29,10 @@ public class EngineTests
 		}
 	}
 
-	/// <summary>
-	/// The game as the launcher activity's OnCreate makes it, without running it.
-	/// </summary>
-	private static Engine.MainGame StartGame()
-	{
-		if (EntryPointAndroid.GetActivity() == null)
-		{
-			typeof(EntryPointAndroid).GetField("act", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new EntryPointAndroid());
-		}
-		if (Microsoft.Xna.Framework.Game.Activity == null)
-		{
-			Microsoft.Xna.Framework.Game.Activity = EntryPointAndroid.GetActivity();
-		}
-		return Engine.MainGame.GetInstance();
-	}
-
 	[Fact]
-	public void ScreenStackAddsOnceBringsToFrontAndRemoves()
+	public void ScreenStackAddsOnceBringsToFrontAndRemoves() => TestHost.OnGame(() =>
 	{
-		Screens.ScreenManager manager = Screens.ScreenManager.CreateInstance(StartGame());
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
 		manager.GetScreens().Clear();
 		var a = new Layer();
 		var b = new Layer();
@@ -64,7 +47,7 @@ public class EngineTests
 		Assert.Equal(new Screens.GameScreen[] { a }, manager.GetScreenArray());
 		Assert.True(manager.ContainsScreenOfType(typeof(Layer)));
 		manager.GetScreens().Clear();
-	}
+	});
 
 	[Fact]
 	public void SpriteHitsOnlyInsideTheBoxCentredOnItsPosition()
@@ -90,13 +73,8 @@ public class EngineTests
 	}
 
 	[Fact]
-	public void AnimatedSpriteFrameComesFromTheAtlasAndAMissingOneIsBlank()
+	public void AnimatedSpriteFrameComesFromTheAtlasAndAMissingOneIsBlank() => TestHost.OnGame(() =>
 	{
-		Engine.MainGame game = StartGame();
-		if (game.GraphicsDevice == null)
-		{
-			((IGraphicsDeviceManager)game.Services.GetService(typeof(IGraphicsDeviceManager))).CreateDevice();
-		}
 		Atlas.Set(new Dictionary<string, Sprite.cRect>
 		{
 			{ "common/number/bluenum18_7", new Sprite.cRect { PackIndex = 0, X = 10, Y = 20, Width = 12, Height = 18 } },
@@ -120,5 +98,5 @@ public class EngineTests
 		{
 			Atlas.Set(null);
 		}
-	}
+	});
 }

@@ -1,31 +1,17 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
-// NetUtil's API base and the loaded game config are shared state: the network tests run one at a time.
-[Collection("Network")]
+[Collection("Game")]
 public class NetTests : IDisposable
 {
 	const string SecretKey = "YOUR_SECRET_KEY";
-	readonly HttpListener listener = new HttpListener();
-
-	public NetTests()
-	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		listener.Start();
-		NetUtil.SetApiRequestUrl("http://127.0.0.1:" + port + "/api/v1");
-		App.GameState.gameConfigResponseDto = null;
-	}
+	readonly HttpListener listener = TestHost.Listen();
 
 	public void Dispose()
 	{

@@ -3,43 +3,30 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using App;
 using Xunit;
 
 /// <summary>
-/// Drives the client's start-up load through the game server stand-in (stubs/server), started here on a free
-/// loopback port, with a fresh data folder.
+/// Drives the client's start-up load through the game server stand-in (stubs/server, copied beside the tests), started
+/// here on a free loopback port, with a fresh data folder.
 /// </summary>
+[Collection("Game")]
 public class ServerTests : IDisposable
 {
 	readonly Process server;
-	readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-server-test-" + Guid.NewGuid().ToString("N"));
 
 	public ServerTests()
 	{
-		string root = AppContext.BaseDirectory;
-		while (root != null && !File.Exists(Path.Combine(root, "stubs", "server", "Server.csproj"))) {
-			root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-		}
-		Assert.NotNull(root);
-		string dll = new DirectoryInfo(Path.Combine(root, "stubs", "server", "bin")).GetFiles("Server.dll", SearchOption.AllDirectories)
-			.OrderByDescending(f => f.LastWriteTimeUtc).First().FullName;
-		var free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		server = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port) { RedirectStandardOutput = true, UseShellExecute = false });
+		int port = TestHost.FreePort();
+		server = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Server.dll") + "\" --port " + port) { RedirectStandardOutput = true, UseShellExecute = false });
 		Assert.Contains("listening", server.StandardOutput.ReadLine());
 
 		System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-		System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		// The launcher runs the game in en-US where the machine's locale names no country (C, POSIX).
 		CultureInfo.CurrentCulture = new CultureInfo("en-US");
-		// The system has created the launcher activity (its folders serve the save and cache files); the game
-		// itself is not run.
-		typeof(Engine.EntryPointAndroid).GetField("act", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Engine.EntryPointAndroid());
+		// The save and cache files go to the activity's folders; the start-up load begins from no master data.
+		TestHost.NewDataDir();
+		MasterDataCache.data = null;
 		ApiRequestBase.ConfigureServer(true);
 	}
 
@@ -47,7 +34,6 @@ public class ServerTests : IDisposable
 	{
 		server.Kill();
 		server.Dispose();
-		if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
 	}
 
 	[Fact]

@@ -1,0 +1,16 @@
+using Xunit;
+
+/// <summary>
+/// Issue 11: the program's start (launcher activity, OnCreate, Engine.MainGame.Run) runs the game's own screen stack
+/// under Xvfb until the title state shows (see TestHost.Started).
+/// </summary>
+[Collection("Game")]
+public class StartTests
+{
+	[Fact]
+	public void GameStartsIntoTheTitleState()
+	{
+		Assert.Null(TestHost.Started());
+		Assert.True(TestHost.TitleSeen);
+	}
+}

@@ -65,24 +65,22 @@ namespace App
 		public static void Draw(SpriteBatch spriteBatch, int offX, int offY)
 		{
 			List.Sort(Sprite.CompareLayer);
-			foreach (GameObject o in List)
-			{
-				o.drawgapx += offX;
-				o.drawgapy += offY;
-				o.Draw(spriteBatch);
-				o.drawgapx -= offX;
-				o.drawgapy -= offY;
-			}
+			DrawShifted(offX, offY, o => o.Draw(spriteBatch));
 		}
 
 		/// <summary>The second pass, inside the scene's additive batch: the objects' effects.</summary>
 		public static void ﾉﾃ(SpriteBatch spriteBatch, int offX, int offY)
 		{
+			DrawShifted(offX, offY, o => o.DrawEffect(spriteBatch));
+		}
+
+		private static void DrawShifted(int offX, int offY, System.Action<GameObject> draw)
+		{
 			foreach (GameObject o in List)
 			{
 				o.drawgapx += offX;
 				o.drawgapy += offY;
-				o.DrawEffect(spriteBatch);
+				draw(o);
 				o.drawgapx -= offX;
 				o.drawgapy -= offY;
 			}

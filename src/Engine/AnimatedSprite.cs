@@ -56,11 +56,6 @@ namespace Engine
             return s;
         }
 
-        public static AnimatedSprite FromSheet(string sheet)
-        {
-            return Cache(sheet);
-        }
-
         public static AnimatedSprite Cache(string sheet)
         {
             AnimatedSprite s;
@@ -110,11 +105,6 @@ namespace Engine
             s.sheet = sheet;
             s.SetFrame(frame);
             return s;
-        }
-
-        public Sprite GetFrame(string frame)
-        {
-            return UseTexture(frame);
         }
 
         public Sprite Sprite(string frame)

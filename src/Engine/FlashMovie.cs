@@ -559,7 +559,7 @@ namespace Engine
 
         public void SetTextureFromSheet(int index, string sheet, string tex)
         {
-            SetTexture(index, AnimatedSprite.FromSheet(sheet).GetFrame(tex));
+            SetTexture(index, AnimatedSprite.Cache(sheet).UseTexture(tex));
         }
 
         public Texture2D GetTexture(int index)

@@ -60,7 +60,7 @@ namespace Engine
 		}
 		public AnimatedSprite AddTexture(string sheet, string tex)
 		{
-			AnimatedSprite sprite = AnimatedSprite.FromSheet(sheet).UseTexture(tex);
+			AnimatedSprite sprite = AnimatedSprite.Cache(sheet).UseTexture(tex);
 			return (AnimatedSprite)Add(sprite);
 		}
 		/// <summary>スプライトの生成と描画リストへの追加</summary>

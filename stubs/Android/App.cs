@@ -86,7 +86,7 @@ namespace Android.App
 		{
 			GameWindow = window;
 			Microsoft.Xna.Framework.Input.Touch.TouchPanel.EnableMouseTouchPoint = true;
-			MouseTouchScreen.Attach();
+			MouseTouchScreen.Attach(this);
 			window.KeyDown += (s, e) => { if (e.Key == Microsoft.Xna.Framework.Input.Keys.Escape) DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Back)); };
 			window.KeyUp += (s, e) => { if (e.Key == Microsoft.Xna.Framework.Input.Keys.Escape) DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.Back)); };
 		}
@@ -94,27 +94,35 @@ namespace Android.App
 		// DesktopGL feeds no mouse into the touch panel (EnableMouseTouchPoint only lets a fed mouse point through),
 		// so this plays the touch screen as MonoGame's Android view does with its touch events: once a frame the left
 		// button becomes touch point 0 (pressed, moved while held, released), through the panel's own internal AddEvent.
+		// A touch pressed on a clickable view of the layout is that view's, as on Android: its release there raises the
+		// view's Click, before the screens update (as Android's UI thread does between frames), and the game gets none of it.
 		sealed class MouseTouchScreen : Microsoft.Xna.Framework.GameComponent
 		{
 			static readonly System.Reflection.MethodInfo addEvent = typeof(Microsoft.Xna.Framework.Input.Touch.TouchPanel).GetMethod("AddEvent",
 				System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic, null,
 				new[] { typeof(int), typeof(Microsoft.Xna.Framework.Input.Touch.TouchLocationState), typeof(Microsoft.Xna.Framework.Vector2), typeof(bool) }, null);
+			readonly Activity activity;
 			bool down;
+			View view;
 
-			MouseTouchScreen(Microsoft.Xna.Framework.Game game) : base(game) { }
+			MouseTouchScreen(Microsoft.Xna.Framework.Game game, Activity activity) : base(game) { this.activity = activity; UpdateOrder = -1; }
 
-			internal static void Attach()
+			internal static void Attach(Activity activity)
 			{
 				var game = (Microsoft.Xna.Framework.Game)typeof(Microsoft.Xna.Framework.Game).GetProperty("Instance",
 					System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-				game.Components.Add(new MouseTouchScreen(game));
+				game.Components.Add(new MouseTouchScreen(game, activity));
 			}
 
 			public override void Update(Microsoft.Xna.Framework.GameTime gameTime)
 			{
 				var mouse = Microsoft.Xna.Framework.Input.Mouse.GetState();
 				bool pressed = mouse.LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Pressed;
-				if (pressed || down)
+				if (pressed && !down)
+					view = (activity.ContentView as ViewGroup)?.ClickableAt(mouse.X, mouse.Y);
+				if (view != null && down && !pressed && view == (activity.ContentView as ViewGroup).ClickableAt(mouse.X, mouse.Y))
+					view.PerformClick();
+				else if (view == null && (pressed || down))
 					addEvent.Invoke(null, new object[] { 0, pressed ? (down ? Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Moved : Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Pressed) : Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Released, new Microsoft.Xna.Framework.Vector2(mouse.X, mouse.Y), true });
 				down = pressed;
 			}

@@ -72,6 +72,7 @@ namespace Android.Views
 		internal int PaddingLeft, PaddingTop, PaddingRight, PaddingBottom;
 
 		public event EventHandler Click;
+		internal void PerformClick() { Click?.Invoke(this, EventArgs.Empty); }
 
 		public void ForceLayout() { }
 		public void SetBackgroundColor(Android.Graphics.Color color) { BackgroundColor = color; }
@@ -108,6 +109,16 @@ namespace Android.Views
 		public ViewGroup(Context context) : base(context) { }
 
 		internal static ViewGroup ParentOf(object child) { return parents.TryGetValue(child, out var p) ? p : null; }
+
+		// The topmost child shown and clickable whose AbsoluteLayout bounds hold the point: on Android it takes a touch there.
+		internal View ClickableAt(int x, int y)
+		{
+			for (int i = children.Count - 1; i >= 0; i--)
+				if (children[i] is View v && v.Visibility == ViewStates.Visible && v.Clickable && v.LayoutParameters is Android.Widget.AbsoluteLayout.LayoutParams p
+					&& x >= p.X && x < p.X + p.Width && y >= p.Y && y < p.Y + p.Height)
+					return v;
+			return null;
+		}
 
 		// Takes views and, as MonoGame's Android window is a view, the game window.
 		public void AddView(object child)

@@ -1,6 +1,7 @@
 // Stand-in for the game's server (net.md section 3): answers the client's 77 API calls on 127.0.0.1 from per-user
 // state kept in memory and the master data file master.json beside the program.
-// Start: dotnet run --project stubs/server -- --port 18080 [--encrypt]
+// Start: dotnet run --project stubs/server -- --port 18080 [--encrypt] [--maintenance TEXT] [--build-version V]
+// The content files that the client's update downloads (file.list and what it names) are the folder content/ beside the program.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,12 +23,17 @@ namespace GameServerStandIn
 		{
 			int port = 18080;
 			bool encrypt = false;
+			string maintenance = null;
+			Version buildVersion = null;
 			for (int i = 0; i < args.Length; i++) {
 				if (args[i] == "--port" && i + 1 < args.Length) port = int.Parse(args[++i]);
 				else if (args[i] == "--encrypt") encrypt = true;
+				else if (args[i] == "--maintenance" && i + 1 < args.Length) maintenance = args[++i];
+				else if (args[i] == "--build-version" && i + 1 < args.Length) buildVersion = Version.Parse(args[++i]);
 			}
 			string masterPath = Path.Combine(AppContext.BaseDirectory, "master.json");
-			var server = new GameServer(File.ReadAllText(masterPath), encrypt);
+			var server = new GameServer(File.ReadAllText(masterPath), encrypt) { maintenance = maintenance, buildVersion = buildVersion };
+			server.LoadContent(Path.Combine(AppContext.BaseDirectory, "content"));
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
@@ -119,9 +125,10 @@ namespace GameServerStandIn
 			HttpListenerRequest r = ctx.Request;
 			int status = 200;
 			string text, type = "application/json; charset=utf-8";
+			byte[] data = null;
 			try {
 				string path = r.Url.AbsolutePath;
-				if (!api.ContainsKey(path)) path = api.Keys.OrderByDescending(k => k.Length).FirstOrDefault(k => path.EndsWith(k)) ?? path; // whatever base path the client puts in front
+				if (r.HttpMethod == "POST" && !api.ContainsKey(path)) path = api.Keys.OrderByDescending(k => k.Length).FirstOrDefault(k => path.EndsWith(k)) ?? path; // whatever base path the client puts in front
 				if (r.HttpMethod == "POST" && api.TryGetValue(path, out var e)) {
 					string body;
 					using (var sr = new StreamReader(r.InputStream, Encoding.UTF8)) body = sr.ReadToEnd();
@@ -130,7 +137,11 @@ namespace GameServerStandIn
 					bool raw = false;
 					lock (gate) {
 						User u = FindUser(q, r);
-						if (e.needUser && u == null) reply = Code("5");
+						if (maintenance != null) {
+							reply = Code("300");
+							if (path == "/maintenance/maintenance") reply["text"] = maintenance;
+						} else if (buildVersion != null && Version.TryParse(S(q, "buildVersion"), out Version v) && v < buildVersion) reply = Code("8");
+						else if (e.needUser && u == null) reply = Code("5");
 						else reply = e.h(u, q, r);
 						if (u != null) u.lastSeen = DateTime.Now;
 					}
@@ -142,11 +153,12 @@ namespace GameServerStandIn
 						raw = true;
 					}
 					if (raw) type = "text/plain; charset=utf-8";
-				} else if (r.HttpMethod == "GET" && path.StartsWith("/images/") && path.EndsWith("/file.list")) {
-					text = "0\n"; // content list: version 0, nothing to download
-					type = "text/plain";
+				} else if (r.HttpMethod == "GET" && path.StartsWith("/images/system/") && content.TryGetValue(Uri.UnescapeDataString(string.Join("/", path.Split('/').Skip(5))), out data)) {
+					text = null; // /images/system/<language>/<version>/<name>: file.list or a file it names
+					type = "application/octet-stream";
 				} else if (r.HttpMethod == "GET" && path.StartsWith("/web/")) {
-					text = "<html><body><p>" + WebUtility.HtmlEncode(path.Substring(5)) + "</p></body></html>";
+					string page = path == "/web/maintenance/maintenance" && maintenance != null ? maintenance : path.Substring(5);
+					text = "<html><body><p>" + WebUtility.HtmlEncode(page) + "</p></body></html>";
 					type = "text/html; charset=utf-8";
 				} else {
 					status = 404;
@@ -159,12 +171,48 @@ namespace GameServerStandIn
 				text = "error";
 				type = "text/plain";
 			}
-			byte[] data = Encoding.UTF8.GetBytes(text);
+			if (text != null) data = Encoding.UTF8.GetBytes(text);
 			ctx.Response.StatusCode = status;
 			ctx.Response.ContentType = type;
 			ctx.Response.ContentLength64 = data.Length;
 			ctx.Response.OutputStream.Write(data, 0, data.Length);
 			ctx.Response.Close();
+		}
+
+		/// <summary>--maintenance: every API answers "300", and /maintenance/maintenance and the maintenance page give this text.</summary>
+		public string maintenance;
+		/// <summary>--build-version: a request from an older build (its buildVersion) answers "8".</summary>
+		public Version buildVersion;
+		/// <summary>The files that /images/system/ serves: file.list and the content it names.</summary>
+		readonly Dictionary<string, byte[]> content = new Dictionary<string, byte[]>();
+
+		/// <summary>Takes the folder's files as the content to download, and lists them in file.list: first line the newest
+		/// file's date (yyyyMMddHHmmss), then "name,size" a line. file.list is stored in FileStore's format, as the files are.</summary>
+		public void LoadContent(string dir)
+		{
+			var files = Directory.Exists(dir) ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories) : new string[0];
+			var list = new StringBuilder(files.Select(File.GetLastWriteTimeUtc).DefaultIfEmpty().Max().ToString("yyyyMMddHHmmss") + "\n");
+			foreach (string f in files.OrderBy(f => f)) {
+				string name = Path.GetRelativePath(dir, f).Replace('\\', '/');
+				content[name] = File.ReadAllBytes(f);
+				list.Append(name + "," + content[name].Length + "\n");
+			}
+			content["file.list"] = Store(Encoding.UTF8.GetBytes(list.ToString()));
+		}
+
+		/// <summary>FileStore's format (src/Engine/Content.cs reads it back): DES-CBC with its key and IV, then the byte swaps
+		/// that FileStore makes before decrypting, made in reverse order.</summary>
+		static byte[] Store(byte[] plain)
+		{
+			byte[] b;
+			using (DES des = DES.Create()) {
+				des.Key = Encoding.UTF8.GetBytes("KEY_HERE");
+				b = des.EncryptCbc(plain, Encoding.UTF8.GetBytes("IV__HERE"), PaddingMode.PKCS7);
+			}
+			int num = b.Length / 2, num2 = 256;
+			while (num < num2) num2 /= 2;
+			for (int i = num2 - 1; i >= 0; i--) (b[num - (i + 1)], b[i]) = (b[i], b[num - (i + 1)]);
+			return b;
 		}
 
 		static string Nonce(HttpListenerRequest r)

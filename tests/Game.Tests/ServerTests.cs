@@ -3,22 +3,26 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using Microsoft.Xna.Framework;
 using App;
 using Xunit;
 
 /// <summary>
-/// Drives the client's start-up load through the game server stand-in (stubs/server, copied beside the tests), started
-/// here on a free loopback port, with a fresh data folder.
+/// Drives the client's start-up load, its maintenance and version checks and its content update through the game
+/// server stand-in (stubs/server, copied beside the tests), started here on a free loopback port with the given start
+/// options, with a fresh data folder.
 /// </summary>
 [Collection("Game")]
 public class ServerTests : IDisposable
 {
-	readonly Process server;
+	Process server;
 
-	public ServerTests()
+	void Start(string options = "")
 	{
+		Dispose();
 		int port = TestHost.FreePort();
-		server = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Server.dll") + "\" --port " + port) { RedirectStandardOutput = true, UseShellExecute = false });
+		server = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Server.dll") + "\" --port " + port + " " + options) { RedirectStandardOutput = true, UseShellExecute = false });
 		Assert.Contains("listening", server.StandardOutput.ReadLine());
 
 		System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
@@ -32,13 +36,14 @@ public class ServerTests : IDisposable
 
 	public void Dispose()
 	{
-		server.Kill();
-		server.Dispose();
+		server?.Kill();
+		server?.Dispose();
 	}
 
 	[Fact]
 	public void StartupLoadOfANewPlayerAcceptsEveryReply()
 	{
+		Start();
 		new StartupLoadTask(true).Connect();
 
 		Assert.False(string.IsNullOrEmpty(SaveCache.GetInstance().uuid));
@@ -55,4 +60,40 @@ public class ServerTests : IDisposable
 		Assert.Equal(GameState.user.userCharacterList.Count(c => c.status > 0), GameState.DecosealLoad.roomCharacterList.Count);
 		Assert.NotEmpty(MasterDataCache.SpecialStages.specialAreaList);
 	}
+
+	[Fact]
+	public void MaintenanceAnswersWithItsTextAndAnOlderBuildIsToldToUpdate()
+	{
+		Start("--maintenance \"Back at six\"");
+		var maintenance = new MaintenanceTask();
+		maintenance.Request();
+		Assert.Equal("300", maintenance.GetResultCode());
+		Assert.Equal("Back at six", maintenance.GetResult());
+
+		// The client sends build 2.0.1.
+		Start("--build-version 2.0.2");
+		var version = new VersionCheck();
+		version.Request();
+		Assert.Equal("8", version.GetResultCode());
+	}
+
+	[Fact]
+	public void UpdateDownloadsTheListedFilesOnceAndNoneOnTheNextStart() => TestHost.OnGame(() =>
+	{
+		Start();
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		string wallpaper = Path.Combine(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "cache", "Content", "wallpaper", "0000.x");
+		foreach (int downloads in new[] { 2, 0 }) {
+			// Each start is a new process: nothing counted yet, no screen but the update.
+			ImageDownloader.SuccessCount = 0;
+			manager.GetScreens().Clear();
+			var scene = new UpdateScene();
+			manager.AddScreen(scene);
+			// The update ends by loading the first scene.
+			Assert.True(SpinWait.SpinUntil(() => { scene.Update(new GameTime(), false, false); Thread.Sleep(16); return manager.GetScreens().Any(s => s is Screens.LoadingScreen); }, 30000));
+			Assert.Equal(downloads, ImageDownloader.SuccessCount);
+			Assert.True(File.Exists(wallpaper));
+		}
+		manager.GetScreens().Clear();
+	});
 }

@@ -68,6 +68,7 @@ namespace App
                 {
                     Scene.lastFileListDate = Utility.ParseLong(list[0]);
                 }
+                ImageDownloader.SuccessCount = 0;
                 ImageDownloader.Add("file.list");
             }
 

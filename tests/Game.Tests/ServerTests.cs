@@ -84,8 +84,7 @@ public class ServerTests : IDisposable
 		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
 		string wallpaper = Path.Combine(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "cache", "Content", "wallpaper", "0000.x");
 		foreach (int downloads in new[] { 2, 0 }) {
-			// Each start is a new process: nothing counted yet, no screen but the update.
-			ImageDownloader.SuccessCount = 0;
+			// A second start in the same process, as after maintenance: no screen but the update.
 			manager.GetScreens().Clear();
 			var scene = new UpdateScene();
 			manager.AddScreen(scene);

@@ -348,6 +348,7 @@ namespace App
         public void StopServerRequest()
         {
             WebViewBridge.HideWebView(0);
+            if (closeButton == null) return;
             closeButton.SetVisible(false);
             popupWindow.SetVisible(false);
             fullblack.SetVisible(false);

@@ -1569,10 +1569,11 @@ namespace App
 		{
 			scMode = MODE.FRIEND;
 
-			// Uses gacha 1's cost even when window 1 was chosen.
-			if(GameState.user.userFriendPoint.friendPoint < MasterDataCache.FindGacha(1).amount)
+			// The cost checked is that of the gacha connect_start draws: 1 for window 0, else 4.
+			int gachaId = (0 == selectedWindow) ? 1 : 4;
+			if(GameState.user.userFriendPoint.friendPoint < MasterDataCache.FindGacha(gachaId).amount)
 			{
-				msgbox = new PopupDialog(PopupDialog.DialogType.OK, "common/popupwindow_02").SetLocalizedText("FRIEND_POINT_LACK", MasterDataCache.FindGacha(1).amount, GameState.user.userFriendPoint.friendPoint);
+				msgbox = new PopupDialog(PopupDialog.DialogType.OK, "common/popupwindow_02").SetLocalizedText("FRIEND_POINT_LACK", MasterDataCache.FindGacha(gachaId).amount, GameState.user.userFriendPoint.friendPoint);
 			}
 			else
 			{

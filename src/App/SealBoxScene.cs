@@ -1067,8 +1067,9 @@ namespace App
 					SealBoxScene.ExportRoomImage(this.Scene.placedSeals);
 					Engine.DrawBackground.LoadBackground(null);
 				}
-				else if (this.ws.IsLoadSucceeded())
+				else if (this.ws != null && this.ws.IsLoadSucceeded())
 				{
+					this.ws = null;
 					this.Scene.Manager.AddScreen(new LoadingScreen(new DecosealLoadRequest(GameState.user.user.id), new MyPageScene(true), false));
 				}
 			}

@@ -2,14 +2,16 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using App;
+using Microsoft.Xna.Framework;
 using Net.Master;
 using Net.User;
 using Xunit;
 
 /// <summary>
-/// The stage select, the evolution screen and the stamina clock, through the steps their screens
-/// take on a tap. The stage select hands its next screen to the started game's screen manager, on
-/// the game's thread (see TestHost; run under xvfb-run).
+/// The stage select, the evolution screen, the stamina clock, the Other menu's character book and
+/// how-to, the seal gacha and the seal box's save, through the steps their screens take on a tap.
+/// Screens join the started game's screen manager, on the game's thread (see TestHost; run under
+/// xvfb-run).
 /// </summary>
 [Collection("Game")]
 public class AppScreensTests
@@ -148,8 +150,92 @@ public class AppScreensTests
 		Assert.Equal(0, GameState.GetPlayTimeSeconds());
 	}
 
+	[Fact]
+	public void LeavingTheCharacterBookGoesBackToTheOtherMenuAndItsFooter() => TestHost.OnGame(() =>
+	{
+		SaveCache.Init();
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		var before = new List<Screens.GameScreen>(manager.GetScreens());
+		var other = new OtherScreen();
+		manager.AddScreen(other);
+		other.Update(new GameTime(), false, false);
+
+		// The book is left with Back: its unload takes the shared footer away.
+		var book = new PictureBookScreen { Manager = manager, IsPictureBookActive = false };
+		Set(other, "pictureBook", book);
+		Set(other, "stat", 14);
+		manager.RemoveScreen(book);
+		other.Update(new GameTime(), false, false);
+		other.Update(new GameTime(), false, false);
+
+		Assert.Equal(0, Field(other, "stat"));
+		Assert.Contains(FooterScreen.GetInstance(), manager.GetScreens());
+		manager.GetScreens().RemoveAll(s => !before.Contains(s));
+	});
+
+	[Fact]
+	public void HowToOpensWithTheShippedHowToFile() => TestHost.OnGame(() =>
+	{
+		var other = new OtherScreen();
+		typeof(OtherScreen).GetMethod("howto_start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(other, null);
+
+		Assert.All((List<CHowTo>[])typeof(OtherScreen).GetField("howto", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other), Assert.NotNull);
+	});
+
+	[Fact]
+	public void SealGachaWindowChecksTheSealGachasCost() => TestHost.OnGame(() =>
+	{
+		GameState.user = new LoginResponseDto { userFriendPoint = new UserFriendPointResponseDto { friendPoint = 100 } };
+		MasterDataCache.data = new MasterDataListResponseDto
+		{
+			masterGachaList = new List<MasterGachaResponseDto>
+			{
+				new MasterGachaResponseDto { id = 1, amount = 200 }, new MasterGachaResponseDto { id = 4, amount = 100 },
+			},
+		};
+		// Window 1 (the seal gacha, gacha 4) is chosen and its friend-point button tapped.
+		var screen = new GachaScreen { Manager = Screens.ScreenManager.GetInstance() };
+		Set(screen, "selectedWindow", 1);
+		typeof(GachaScreen).GetMethod("StartFriendGacha", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(screen, null);
+
+		Assert.Null(Get(screen, "msgbox"));
+		var loading = (LoadingScreen)Get(screen, "loadingScreen");
+		Assert.True(SpinWait.SpinUntil(() => loading.GetState() == ApiRequestBase.状態.通信終了, 30000));
+		Screens.ScreenManager.GetInstance().GetScreens().Remove(loading);
+	});
+
+	[Fact]
+	public void SavedSealsReloadMyPageOnce() => TestHost.OnGame(() =>
+	{
+		GameState.user = new LoginResponseDto { user = new UserResponseDto { id = 7 } };
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		var state = (Engine.State)System.Activator.CreateInstance(typeof(SealBoxScene).GetNestedType("SaveSealsState", BindingFlags.NonPublic), true);
+		Set(state, "Scene", new SealBoxScene { Manager = manager });
+		// The save's request has succeeded; the state's next frames follow.
+		var saved = new LoadingScreen(null);
+		Set(saved, "loadState", LoadingScreen.LoadState.END);
+		Set(state, "ws", saved);
+		state.StackIndex = 4;
+		state.Update();
+		state.Update();
+
+		var reload = (LoadingScreen)Assert.Single(manager.GetScreens(), s => s is LoadingScreen && ((LoadingScreen)s).Api is DecosealLoadRequest);
+		Assert.True(SpinWait.SpinUntil(() => reload.GetState() == ApiRequestBase.状態.通信終了, 30000));
+		manager.GetScreens().Remove(reload);
+	});
+
 	static int Field(object screen, string name)
 	{
 		return (int)screen.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+	}
+
+	static object Get(object o, string name)
+	{
+		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	}
+
+	static void Set(object o, string name, object value)
+	{
+		o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
 	}
 }

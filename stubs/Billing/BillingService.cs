@@ -1,5 +1,5 @@
 // Stand-in for Google Play in-app billing (play.billing.v3): there is no store on this machine, so the account is
-// unpaid: the inventory is empty and no purchase succeeds. Only a test's own call (ApproveNextPurchaseForTest) lets one through.
+// unpaid: the inventory is empty and no purchase succeeds.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -27,7 +27,6 @@ namespace play.billing.v3
 	{
 		readonly List<Purchase> purchases = new List<Purchase>();
 		public IEnumerable<Purchase> Purchases => purchases;
-		internal void Add(Purchase purchase) { purchases.Add(purchase); }
 		public void ErasePurchase(string sku) { purchases.RemoveAll(p => p.Sku == sku); }
 	}
 
@@ -60,30 +59,11 @@ namespace play.billing.v3
 
 	public class Buy : Request
 	{
-		readonly string sku, developerPayload;
-		public Buy(string sku, int requestId, string itemType, string developerPayload) : base(requestId)
-		{
-			this.sku = sku;
-			this.developerPayload = developerPayload;
-		}
+		public Buy(string sku, int requestId, string itemType, string developerPayload) : base(requestId) { }
 
 		internal override Response Answer(BillingService service)
 		{
-			lock (BillingService.approved)
-			{
-				if (!BillingService.approved.Remove(sku))
-					return new Response { Success = false };
-			}
-			var purchase = new Purchase
-			{
-				Sku = sku,
-				PurchaseData = Newtonsoft.Json.JsonConvert.SerializeObject(new { productId = sku, purchaseState = 0, developerPayload, purchaseToken = "test." + RequestId }),
-				DataSignature = string.Empty,
-			};
-			service.CurrentInventory.Add(purchase);
-			service.PurchaseData = purchase.PurchaseData;
-			service.DataSignature = purchase.DataSignature;
-			return new Response { Success = true };
+			return new Response { Success = false };
 		}
 	}
 
@@ -102,15 +82,6 @@ namespace play.billing.v3
 
 	public class BillingService
 	{
-		internal static readonly List<string> approved = new List<string>();
-
-		// For tests only: the next Buy of this SKU succeeds.
-		public static void ApproveNextPurchaseForTest(string sku)
-		{
-			lock (approved)
-				approved.Add(sku);
-		}
-
 		readonly IPlayListener listener;
 
 		public BillingService(Android.App.Activity activity, IPlayListener listener, string publicKey)
@@ -119,8 +90,8 @@ namespace play.billing.v3
 		}
 
 		public Inventory CurrentInventory { get; } = new Inventory();
-		public string PurchaseData { get; internal set; }
-		public string DataSignature { get; internal set; }
+		public string PurchaseData { get; }
+		public string DataSignature { get; }
 
 		public Task<bool> Connect()
 		{

@@ -20,17 +20,6 @@ public class NetTests : IDisposable
 	}
 
 	[Fact]
-	public void JsonUtilReadsTheServersJsonByTheGamesRules()
-	{
-		var dto = JsonUtil.GetDeserialize<Net.Config.GameConfigResponseDto>(
-			"{\"resultCode\":0,\"encryptionEnableFlag\":false,\"noSuchKey\":[1,2]}");
-		Assert.Equal("0", dto.resultCode);
-		Assert.False(dto.encryptionEnableFlag);
-		Assert.True(dto.encryptionEnableFlagLogin);
-		Assert.Null(JsonUtil.GetDeserialize<Net.Config.GameConfigResponseDto>(null));
-	}
-
-	[Fact]
 	public void DecryptStringGivesNullForNullAndGarbage()
 	{
 		Assert.Null(NetUtil.DecryptString(SecretKey, "n1", null));

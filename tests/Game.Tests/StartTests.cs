@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Issue 11: the program's start (launcher activity, OnCreate, Engine.MainGame.Run) runs the game's own screen stack
+/// The program's start (launcher activity, OnCreate, Engine.MainGame.Run) runs the game's own screen stack
 /// under Xvfb until the title state shows (see TestHost.Started).
 /// </summary>
 [Collection("Game")]

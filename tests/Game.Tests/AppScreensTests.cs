@@ -179,7 +179,7 @@ public class AppScreensTests
 		var other = new OtherScreen();
 		typeof(OtherScreen).GetMethod("howto_start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(other, null);
 
-		Assert.All((List<CHowTo>[])typeof(OtherScreen).GetField("howto", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other), Assert.NotNull);
+		Assert.All((List<CHowTo>[])Get(other, "howto"), Assert.NotEmpty);
 	});
 
 	[Fact]
@@ -226,7 +226,7 @@ public class AppScreensTests
 
 	static int Field(object screen, string name)
 	{
-		return (int)screen.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+		return (int)Get(screen, name);
 	}
 
 	static object Get(object o, string name)

@@ -224,6 +224,7 @@ namespace GameServerStandIn
 				ch.status = order == 1 ? 1 : 2;
 				ch.orderNum = order++;
 			}
+			foreach (JToken c in conf["startBoxCharacters"]) AddChar(u, (int)c); // outside the party, for the tutorial's mix
 			foreach (JToken i in conf["startItems"]) AddItem(u, (int)i);
 			users[u.id] = u;
 			return u;
@@ -273,15 +274,21 @@ namespace GameServerStandIn
 			u.experience = Math.Min(u.experience, I(r, "experience"));
 		}
 
-		/// <summary>Adds character experience and raises the level along the character's level table.</summary>
+		/// <summary>A level's experience is what it takes to leave that level, and a character's experience counts within
+		/// the level (as the client's mix gauge reads them); at the top level it stops at the level's.</summary>
 		void Grow(UChar c, int exp)
 		{
 			int group = I(Row("masterCharacterList", c.characterId), "characterLevelGroupId");
-			var levels = T("masterCharacterLevelList").Where(x => I(x, "characterLevelGroupId") == group).OrderBy(x => I(x, "levelNum")).ToList();
-			int maxLevel = levels.Count == 0 ? 1 : I(levels.Last(), "levelNum");
-			int maxExp = levels.Count == 0 ? 0 : I(levels.Last(), "experience");
-			c.levelExp = Math.Min(maxExp, c.levelExp + exp);
-			foreach (JObject l in levels) if (c.levelExp >= I(l, "experience")) c.level = Math.Min(maxLevel, I(l, "levelNum"));
+			var levels = T("masterCharacterLevelList").Where(x => I(x, "characterLevelGroupId") == group).ToList();
+			JObject l = levels.FirstOrDefault(x => I(x, "levelNum") == c.level), next;
+			if (l == null) return;
+			c.levelExp += exp;
+			while (c.levelExp >= I(l, "experience") && (next = levels.FirstOrDefault(x => I(x, "levelNum") == c.level + 1)) != null) {
+				c.levelExp -= I(l, "experience");
+				l = next;
+				c.level = I(l, "levelNum");
+			}
+			c.levelExp = Math.Min(c.levelExp, I(l, "experience"));
 		}
 
 		float LevelCorrection(UChar c, string field)

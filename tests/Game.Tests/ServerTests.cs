@@ -47,6 +47,9 @@ public class ServerTests : IDisposable
 		Assert.Equal(GameState.user.user.id.ToString(), NetUtil.GetAuthRequestorId());
 		Assert.False(string.IsNullOrEmpty(NetUtil.GetSessionKey()));
 		Assert.NotEmpty(GameState.user.userCharacterList);
+		// The tutorial's mix takes a kitty from outside the party, and the mix result divides by the level's experience.
+		Assert.Contains(GameState.user.userCharacterList, c => c.status == 0);
+		Assert.All(new Net.Master.MasterDataList().ApiRequest("MasterDataHashIsNULL").masterCharacterLevelList, l => Assert.True(l.experience > 0));
 		Assert.NotNull(GameState.friend.userFriendList);
 		Assert.NotNull(GameState.pending.pendingFriendList);
 		Assert.NotEmpty(GameState.helper.helpList);

@@ -99,4 +99,14 @@ public class EngineTests
 			Atlas.Set(null);
 		}
 	});
+
+	[Fact]
+	public void PowerUpMovieTakesEveryTextureTheMixSets() => TestHost.OnGame(() =>
+	{
+		// KittyMixScreen sets textures 0 to 20 of it: three for the base and each of four materials, the text, the parts.
+		var movie = new FlashMovie("powerup");
+		for (int i = 0; i <= 20; i++)
+			movie.SetTexture(i, "blank");
+		Assert.NotNull(movie.GetTexture(20));
+	});
 }

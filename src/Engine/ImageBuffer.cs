@@ -155,8 +155,8 @@ namespace Engine
 				inp.Read(data, 0, data.Length);
 				using(DESCryptoServiceProvider des = new DESCryptoServiceProvider())
 				{
-						des.Key = 	System.Text.Encoding.UTF8.GetBytes("YOUR_KEY");	//08バイト必須
-						des.IV = System.Text.Encoding.UTF8.GetBytes("YOUR_IV_");	//08バイト必須
+						des.Key = 	System.Text.Encoding.UTF8.GetBytes("KEY_HERE");	//08バイト必須
+						des.IV = System.Text.Encoding.UTF8.GetBytes("IV__HERE");	//08バイト必須
 					using (ICryptoTransform desEncrypt = des.CreateEncryptor())
 					{
 						data = desEncrypt.TransformFinalBlock(data, 0, data.Length);

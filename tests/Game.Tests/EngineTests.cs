@@ -109,4 +109,24 @@ public class EngineTests
 			movie.SetTexture(i, "blank");
 		Assert.NotNull(movie.GetTexture(20));
 	});
+
+	[Fact]
+	public void SavedPictureLoadsBackUnderItsName() => TestHost.OnGame(() =>
+	{
+		using (var buffer = new ImageBuffer(8, 4))
+		{
+			buffer.EnsureCanvas();
+			Assert.True(buffer.Save("savedpicture"));
+		}
+		Sprite back = Sprite.CreateFromPath("savedpicture", 0, 0);
+		Assert.Equal("savedpicture", back.TexturePath);
+		Assert.Equal(8, back.W);
+	});
+
+	[Fact]
+	public void RoomPictureIsSavedOnTheDefaultWallpaper() => TestHost.OnGame(() =>
+	{
+		App.SealBoxScene.ExportRoomImage("roompicture", DrawBackground.GetMasterBackgroundPath(0), new List<App.SealBoxScene.SealItem>());
+		Assert.Equal(1104, Sprite.CreateFromPath("roompicture", 0, 0).W);
+	});
 }

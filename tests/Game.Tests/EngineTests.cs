@@ -99,4 +99,34 @@ public class EngineTests
 			Atlas.Set(null);
 		}
 	});
+
+	[Fact]
+	public void PowerUpMovieTakesEveryTextureTheMixSets() => TestHost.OnGame(() =>
+	{
+		// KittyMixScreen sets textures 0 to 20 of it: three for the base and each of four materials, the text, the parts.
+		var movie = new FlashMovie("powerup");
+		for (int i = 0; i <= 20; i++)
+			movie.SetTexture(i, "blank");
+		Assert.NotNull(movie.GetTexture(20));
+	});
+
+	[Fact]
+	public void SavedPictureLoadsBackUnderItsName() => TestHost.OnGame(() =>
+	{
+		using (var buffer = new ImageBuffer(8, 4))
+		{
+			buffer.EnsureCanvas();
+			Assert.True(buffer.Save("savedpicture"));
+		}
+		Sprite back = Sprite.CreateFromPath("savedpicture", 0, 0);
+		Assert.Equal("savedpicture", back.TexturePath);
+		Assert.Equal(8, back.W);
+	});
+
+	[Fact]
+	public void RoomPictureIsSavedOnTheDefaultWallpaper() => TestHost.OnGame(() =>
+	{
+		App.SealBoxScene.ExportRoomImage("roompicture", DrawBackground.GetMasterBackgroundPath(0), new List<App.SealBoxScene.SealItem>());
+		Assert.Equal(1104, Sprite.CreateFromPath("roompicture", 0, 0).W);
+	});
 }

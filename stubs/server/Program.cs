@@ -1,5 +1,5 @@
-// Stand-in for the game's server (net.md section 3): answers the client's 77 API calls on 127.0.0.1 from per-user
-// state kept in memory and the master data file master.json beside the program.
+// Stand-in for the game's server: answers the client's 77 API calls (each a path with the request and reply that
+// src/Net declares) on 127.0.0.1 from per-user state kept in memory and the master data file master.json beside the program.
 // Start: dotnet run --project stubs/server -- --port 18080 [--encrypt]
 using System;
 using System.Collections.Generic;
@@ -63,7 +63,7 @@ namespace GameServerStandIn
 	}
 	public class UItem { public int id, itemId; }
 	public class UChar { public int id, userItemId, characterId, level = 1, levelExp, partsId = 2001, status, orderNum; public bool favorite, isNew = true; }
-	public class Mail { public int id, itemId, amount, characterId; public string subject, body, date; public int status; }
+	public class Mail { public int id, itemId, amount, characterId; public string subject, body, date; public int status = 1; } // 1 waiting, 2 received
 	public class Seal { public int id, userItemId, decosealId, itemId, x, y; }
 
 	public class GameServer
@@ -206,16 +206,16 @@ namespace GameServerStandIn
 		IEnumerable<JObject> T(string table) { return ((JArray)master[table]).Cast<JObject>(); }
 		JObject Row(string table, int id, string key = "id") { return T(table).FirstOrDefault(x => I(x, key) == id); }
 		int Rank(User u, string k) { return I(Row("masterRankList", u.rankId), k); }
+		int MaxFriends(User u) { return Rank(u, "maxFriend") + u.friendCapacity; } // friendCapacity is the bought extension only
 
 		User NewUser(string deviceId, string name)
 		{
 			var u = new User { id = nextUserId++, deviceId = deviceId, name = name, uuId = Guid.NewGuid().ToString("N"), created = Now() };
-			u.searchUserId = (100000000 + u.id * 7919 % 900000000).ToString();
+			u.searchUserId = (1000000000L + u.id * 7919L % 9000000000L).ToString(); // the client searches IDs of 10 characters
 			u.gameMoney = I(conf, "startGameMoney");
 			u.chargeMoney = I(conf, "startChargeMoney");
 			u.friendPoint = I(conf, "startFriendPoint");
 			u.characterBox = I(conf, "characterBox");
-			u.friendCapacity = I(Row("masterRankList", 1), "maxFriend");
 			u.action = I(Row("masterRankList", 1), "maxAction");
 			u.stageId = I(T("masterStageList").First(), "id");
 			int order = 1;
@@ -249,11 +249,11 @@ namespace GameServerStandIn
 		int Count(User u, int itemId) { return u.items.Count(x => x.itemId == itemId); }
 		bool Use(User u, int itemId) { UItem i = u.items.FirstOrDefault(x => x.itemId == itemId); return i != null && u.items.Remove(i); }
 
-		/// <summary>Stamina comes back one point each three minutes up to the rank's maximum.</summary>
+		/// <summary>Stamina comes back one point each 300 s (the client's clock) up to the rank's maximum.</summary>
 		float Action(User u)
 		{
 			float max = Rank(u, "maxAction");
-			if (u.action < max) u.action = Math.Min(max, u.action + (float)(DateTime.Now - u.actionTime).TotalMinutes / 3f);
+			if (u.action < max) u.action = Math.Min(max, u.action + (float)(DateTime.Now - u.actionTime).TotalSeconds / 300f);
 			u.actionTime = DateTime.Now;
 			return u.action;
 		}
@@ -269,7 +269,6 @@ namespace GameServerStandIn
 				r = next;
 				u.rankId = I(r, "id");
 				u.action = Math.Max(u.action, I(r, "maxAction")); // a rank up refills stamina
-				u.friendCapacity = Math.Max(u.friendCapacity, I(r, "maxFriend"));
 			}
 			u.experience = Math.Min(u.experience, I(r, "experience"));
 		}
@@ -392,7 +391,7 @@ namespace GameServerStandIn
 					userStage = new { areaId = areaOf, u.stageId, status = u.stageStatus },
 					userItemList = u.items.Select(i => new { i.id, i.itemId }),
 					userCharacterList = u.chars.Select(UCU),
-					userDecosealList = u.seals.Select(s => new { s.id, userId = u.id, s.userItemId, s.decosealId, name = S(Row("masterItemList", s.itemId), "name"), imageName = S(Row("masterDecosealList", s.decosealId), "imageName"), xPosition = s.x, yPosition = s.y }),
+					userDecosealList = u.seals.Select(s => new { s.id, userId = u.id, s.userItemId, s.decosealId, name = S(Row("masterItemList", s.itemId), "name"), imageName = S(Row("masterDecosealList", s.itemId, "itemId"), "imageName"), xPosition = s.x, yPosition = s.y }),
 					userFavoriteList = u.favoriteFriends.Where(users.ContainsKey).Select(f => new { friendUserId = f, Leader(users[f]).characterId }),
 					userRank = new { u.rankId, u.experience, u.friendCapacity },
 					userFriendPoint = new { u.friendPoint },
@@ -433,7 +432,7 @@ namespace GameServerStandIn
 				if (f == null) return Code("47");
 				if (f == u) return Code("49");
 				UChar l = Leader(f);
-				return Ok(new { f.searchUserId, userId = f.id, userName = f.name, l.characterId, characterPartsId = l.partsId, characterLevelNum = l.level, f.rankId, lastDate = f.lastSeen.ToString("yyyy-MM-dd HH:mm:ss"), friendCount = f.friends.Count, maxFriendCount = f.friendCapacity });
+				return Ok(new { f.searchUserId, userId = f.id, userName = f.name, l.characterId, characterPartsId = l.partsId, characterLevelNum = l.level, f.rankId, lastDate = f.lastSeen.ToString("yyyy-MM-dd HH:mm:ss"), friendCount = f.friends.Count, maxFriendCount = MaxFriends(f) });
 			});
 			Reg("/user/changeWallpaper", "ChangeWallpaper", (u, q, r) => {
 				int id = I(q, "wallpaperId");
@@ -447,7 +446,8 @@ namespace GameServerStandIn
 			Reg("/area/helpList", "HelpList", (u, q, r) => Ok(new {
 				helpList = users.Values.Where(f => f != u && f.chars.Count > 0).OrderByDescending(f => u.friends.Contains(f.id)).Take(8).Select(f => {
 					UChar l = Leader(f);
-					return new { userId = f.id, f.name, f.rankId, l.characterId, characterLevelNum = l.level, characterLevelExperience = l.levelExp, characterPartsId = l.partsId, l.status };
+					// status is the helper's relation to the player: 1 a friend, 4 somebody the player can ask
+					return new { userId = f.id, f.name, f.rankId, l.characterId, characterLevelNum = l.level, characterLevelExperience = l.levelExp, characterPartsId = l.partsId, status = u.friends.Contains(f.id) ? 1 : 4 };
 				})
 			}));
 			Reg("/area/specialStageList", "SpecialStageList", (u, q, r) => Ok(new {
@@ -479,10 +479,9 @@ namespace GameServerStandIn
 					UChar c = u.chars.FirstOrDefault(x => x.id == I(p, "userCharacterId"));
 					if (c != null) { c.status = I(p, "status"); c.orderNum = I(p, "orderNum"); }
 				}
-				foreach (JToken f in L(q, "favoriteResultCharacterList")) {
-					UChar c = u.chars.FirstOrDefault(x => x.id == I(f, "userCharacterId"));
-					if (c != null) c.favorite = I(f, "favoriteFlag") != 0;
-				}
+				// the client sends the whole set of favourites: a kitty not in it is no favourite any more
+				var favorites = L(q, "favoriteResultCharacterList").Where(f => I(f, "favoriteFlag") != 0).Select(f => I(f, "userCharacterId")).ToList();
+				foreach (UChar c in u.chars) c.favorite = favorites.Contains(c.id);
 				if (I(q, "helpSlotNum") > 0) u.helpSlotNum = I(q, "helpSlotNum");
 				foreach (UChar c in u.chars) c.isNew = false;
 				return Ok(new { userCharacterPartyList = u.chars.Where(c => c.status > 0).Select(UCC), userCharacterFavoriteList = u.chars.Where(c => c.favorite).Select(UCC), u.helpSlotNum });
@@ -660,8 +659,8 @@ namespace GameServerStandIn
 				if (!users.TryGetValue(I(q, "userId"), out User f) || f == u) return Code("1");
 				if (u.friends.Contains(f.id)) return Code("28");
 				if (f.pending.Contains(u.id)) return Code("29"); // already asked
-				if (u.friends.Count >= u.friendCapacity) return Code("33");
-				if (f.friends.Count >= f.friendCapacity) return Code("34");
+				if (u.friends.Count >= MaxFriends(u)) return Code("33");
+				if (f.friends.Count >= MaxFriends(f)) return Code("34");
 				if (u.pending.Remove(f.id) || f.deviceId.StartsWith("npc-")) { // asked back, or a resident player who always says yes
 					u.friends.Add(f.id); f.friends.Add(u.id);
 					return Ok();
@@ -673,8 +672,8 @@ namespace GameServerStandIn
 				if (!users.TryGetValue(I(q, "userId"), out User f)) return Code("1");
 				if (u.friends.Contains(f.id)) { u.pending.Remove(f.id); return Code("28"); }
 				if (!u.pending.Contains(f.id)) return Code("1");
-				if (u.friends.Count >= u.friendCapacity) return Code("33");
-				if (f.friends.Count >= f.friendCapacity) return Code("34");
+				if (u.friends.Count >= MaxFriends(u)) return Code("33");
+				if (f.friends.Count >= MaxFriends(f)) return Code("34");
 				u.pending.Remove(f.id);
 				u.friends.Add(f.id); f.friends.Add(u.id);
 				return Ok();
@@ -716,12 +715,12 @@ namespace GameServerStandIn
 			Reg("/mail/mailItemReceived", "MailItemReceived", (u, q, r) => {
 				Mail m = u.mail.FirstOrDefault(x => x.id == I(q, "userMailId"));
 				if (m == null) return Code("1");
-				if (m.status != 0) return Code("22"); // received already
+				if (m.status != 1) return Code("22"); // received already
 				var items = new List<object>();
 				var chars = new List<object>();
 				var points = new List<object>();
 				Grant(u, m.itemId, m.amount, items, chars, points);
-				m.status = 1;
+				m.status = 2;
 				return Ok(new { mailItemList = items, mailCharacterList = chars, mailPointList = points });
 			});
 
@@ -731,7 +730,7 @@ namespace GameServerStandIn
 				User o = id == 0 ? u : users.TryGetValue(id, out User x) ? x : null;
 				if (o == null) return Code("1");
 				return Ok(new {
-					userDecosealList = o.seals.Select(s => new { s.id, userId = o.id, s.userItemId, s.decosealId, s.itemId, name = S(Row("masterItemList", s.itemId), "name"), imageName = S(Row("masterDecosealList", s.decosealId), "imageName"), xPosition = s.x, yPosition = s.y }),
+					userDecosealList = o.seals.Select(s => new { s.id, userId = o.id, s.userItemId, s.decosealId, s.itemId, name = S(Row("masterItemList", s.itemId), "name"), imageName = S(Row("masterDecosealList", s.itemId, "itemId"), "imageName"), xPosition = s.x, yPosition = s.y }),
 					roomCharacterList = o.chars.Where(c => c.status > 0).Select(c => new { userCharacterId = c.id, c.characterId, characterPartsId = c.partsId, c.status, c.orderNum }),
 					wallpaperItemId = o.items.FirstOrDefault(i => i.id == o.wallpaperUserItemId)?.itemId ?? 0, wallpaperId = o.wallpaperUserItemId, userName = o.name, rank = I(Row("masterRankList", o.rankId), "rankNum")
 				});
@@ -842,7 +841,8 @@ namespace GameServerStandIn
 			if (st == null) return Code("1");
 			int area = I(st, "areaId");
 			int use = I(Row("masterAreaList", area), "areaTypeId") == 3 ? (u.lastStageGachaState == 6 || u.lastStageGachaState == 7 ? 0 : 10) : I(st, "useAction");
-			u.action = Math.Max(0, Action(u) - use);
+			if (Action(u) < use) return Code("11"); // not stamina enough for the stage
+			u.action -= use;
 			if (use == 0) u.lastStageGachaState = 0;
 			var group = T("masterStageMonsterList").Where(m => I(m, "stageMonsterGroupId") == I(st, "stageMonsterGroupId")).ToList();
 			var normal = group.Where(m => I(m, "stageMonsterTypeId") != 2).ToList();

@@ -53,9 +53,44 @@ public class ServerTests : IDisposable
 		Assert.NotNull(GameState.friend.userFriendList);
 		Assert.NotNull(GameState.pending.pendingFriendList);
 		Assert.NotEmpty(GameState.helper.helpList);
-		// The first day's login bonus waits in the present box.
-		Assert.Single(GameState.mail.mailList);
+		// As the client reads them: a 10-character search ID, helpers who are no friends yet (4), no bought friend slots.
+		Assert.Equal(10, GameState.user.user.searchUserId.Length);
+		Assert.All(GameState.helper.helpList, h => Assert.Equal(4, h.status));
+		Assert.Equal(0, GameState.user.userRank.friendCapacity);
+		// The first day's login bonus waits in the present box (status 1, not received).
+		Assert.Equal(1, Assert.Single(GameState.mail.mailList).status);
 		Assert.Equal(GameState.user.userCharacterList.Count(c => c.status > 0), GameState.DecosealLoad.roomCharacterList.Count);
 		Assert.NotEmpty(MasterDataCache.SpecialStages.specialAreaList);
+	}
+
+	[Fact]
+	public void StageStartIsRefusedWithoutStaminaForTheStage()
+	{
+		new StartupLoadTask(true).Connect();
+		AreaStageStart start = null;
+		int starts;
+		for (starts = 0; starts < 10; starts++)
+		{
+			start = new AreaStageStart(new Net.Area.SpecialAreaResponseDto { areaTypeId = 1 }, new Net.Master.MasterStageResponseDto { id = 1 }, 0);
+			start.Connect();
+			if (start.IsError()) break;
+		}
+		// 30 points of stamina pay six starts of 5; the seventh is refused.
+		Assert.Equal(6, starts);
+		Assert.Equal("11", start.GetResultCode());
+	}
+
+	[Fact]
+	public void PartyResultTakesTheFavouritesAsTheWholeSet()
+	{
+		new StartupLoadTask(true).Connect();
+		int kitty = GameState.user.userCharacterList[0].id;
+		GameState.SetKittyFavorite(kitty, true);
+		new PartyResultTask().Connect();
+		GameState.SetKittyFavorite(kitty, false);
+		new PartyResultTask().Connect();
+		// The next login answers what the server kept.
+		new StartupLoadTask(true).Connect();
+		Assert.False(GameState.user.userCharacterList.First(c => c.id == kitty).favoriteFlag);
 	}
 }

@@ -205,7 +205,9 @@ namespace App
 				if (modeTabs[i] != null && modeTabs[i].Hit(tl, true) && i != ModeTab())
 				{
 					Sound.QueueSe(1);
-					FooterScreen.GetInstance().ChangeScreen(new StageSelectScene(i, 0, 0));
+					// The footer took this tap first and holds off its ChangeScreen, so the scene changes itself, as StageStartScreen goes back.
+					Manager.AddScreen(new StageSelectScene(i, 0, 0));
+					ExitScreen();
 					return;
 				}
 			}

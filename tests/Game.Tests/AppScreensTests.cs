@@ -66,6 +66,26 @@ public class AppScreensTests
 	});
 
 	[Fact]
+	public void StageSelectTabOpensThatModesAreas() => TestHost.OnGame(() =>
+	{
+		GameState.user = new LoginResponseDto { userTutorialId = 2, userStage = new UserStageResponseDto { areaId = 2, stageId = 4, status = 4 } };
+		MasterDataCache.data = new MasterDataListResponseDto { masterAreaList = new List<MasterAreaResponseDto>(), masterStageList = new List<MasterStageResponseDto>() };
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		var before = new List<Screens.GameScreen>(manager.GetScreens());
+		var scene = new StageSelectScene(0, 0, 0);
+		manager.AddScreen(scene);
+
+		// A tap on the event tab (top centre), which the footer takes first.
+		var tap = new Engine.TouchPoint { State = Engine.TouchPoint.KIND.RELEASE, PreviousState = Engine.TouchPoint.KIND.TOUCH, Position = new Vector2(0, -195), PressPosition = new Vector2(0, -195), FramesSinceTouch = 5 };
+		FooterScreen.GetInstance().Touch(tap, 1);
+		scene.Touch(tap, 1);
+
+		Assert.DoesNotContain(scene, manager.GetScreens());
+		Assert.Contains(manager.GetScreens(), s => s is StageSelectScene && Field(s, "eventMode") == 1);
+		manager.GetScreens().RemoveAll(s => !before.Contains(s));
+	});
+
+	[Fact]
 	public void EvolutionRequestIsSentAndItsKittyReplacesTheUsedOnes()
 	{
 		SaveCache.Init();

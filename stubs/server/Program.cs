@@ -549,7 +549,8 @@ namespace GameServerStandIn
 				int exp = 0, cost = 0;
 				foreach (UChar m in mats) {
 					JObject mc = Row("masterCharacterList", m.characterId);
-					exp += (int)(I(mc, "givingSynthesisExperience") * LevelCorrection(m, "givingSynthesisExperienceCorrection"));
+					float rate = I(mc, "attributeId") == I(Row("masterCharacterList", b.characterId), "attributeId") ? 1.5f : 1f; // as the client's preview: a material of the base's attribute gives half again
+					exp += (int)(I(mc, "givingSynthesisExperience") * LevelCorrection(m, "givingSynthesisExperienceCorrection") * rate);
 					cost += (int)(I(mc, "synthesisGameMoney") * LevelCorrection(m, "synthesisGameMoneyCorrection"));
 				}
 				foreach (UItem i in items) exp += I(Row("masterKeyItemList", i.itemId, "itemId"), "givingSynthesisExperience");
@@ -600,8 +601,9 @@ namespace GameServerStandIn
 			Reg("/item/buyKeyItem", "BuyKeyItem", (u, q, r) => {
 				JObject s = Row("masterShopList", I(q, "shopId"));
 				if (s == null) return Code("1");
-				if (u.gameMoney < I(s, "gameMoney")) return Code("12");
+				if (u.gameMoney < I(s, "gameMoney") || u.chargeMoney < I(s, "chargeMoney")) return Code("12");
 				u.gameMoney -= I(s, "gameMoney");
+				u.chargeMoney -= I(s, "chargeMoney"); // shop 5, the chest gacha's ticket, costs gems
 				UItem i = AddItem(u, I(s, "itemId"));
 				return Ok(new { u.gameMoney, userItem = new { i.id, userId = u.id, i.itemId } });
 			});
@@ -936,8 +938,7 @@ namespace GameServerStandIn
 				}
 			}
 			u.gameMoney += Math.Min(Math.Max(0, I(q, "gameMoney")), I(st, "limitGameMoney")) + I(st, "giveGameMoney");
-			AddExperience(u, exp);
-			foreach (UChar c in u.chars.Where(c => c.status > 0)) Grow(c, exp);
+			AddExperience(u, exp); // the player's rank: kitties grow only by mixing, and the reply's characters are the drops
 			if (I(q, "helpUserId") > 0 && users.TryGetValue(I(q, "helpUserId"), out User helper)) {
 				int fp = u.friends.Contains(helper.id) ? 10 : 5;
 				u.friendPoint = Math.Min(99999, u.friendPoint + fp);

@@ -33,7 +33,6 @@ namespace App
 
 		public override void UnloadContent() {
 			base.UnloadContent();
-			Manager.RemoveScreen(FooterScreen.CreateInstance(this));
 		}
 
 		public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen) {

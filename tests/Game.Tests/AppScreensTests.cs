@@ -203,6 +203,28 @@ public class AppScreensTests
 	});
 
 	[Fact]
+	public void ClosingAHowToTipLeavesItsListWithBack() => TestHost.OnGame(() =>
+	{
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		var before = new List<Screens.GameScreen>(manager.GetScreens());
+		var other = new OtherScreen();
+		manager.AddScreen(other);
+		other.Update(new GameTime(), false, false);
+		// How-to, its first category, the category's entry; the tip is closed with its OK.
+		Call(other, "howto_start");
+		Call(other, "howto_kihon_start");
+		other.Update(new GameTime(), false, false);
+		Call(other, "howto_tips_start", 0, 0);
+		Call(Get(other, "tipsPopup"), "ClosePopup");
+		other.Update(new GameTime(), false, false);
+		other.Update(new GameTime(), false, false);
+
+		Assert.Equal(6, Field(other, "stat"));
+		Assert.True(FooterScreen.GetInstance().IsBackButtonVisible());
+		manager.GetScreens().RemoveAll(s => !before.Contains(s));
+	});
+
+	[Fact]
 	public void SealGachaWindowChecksTheSealGachasCost() => TestHost.OnGame(() =>
 	{
 		GameState.user = new LoginResponseDto { userFriendPoint = new UserFriendPointResponseDto { friendPoint = 100 } };
@@ -252,6 +274,11 @@ public class AppScreensTests
 	static object Get(object o, string name)
 	{
 		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	}
+
+	static void Call(object o, string name, params object[] args)
+	{
+		o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 	}
 
 	static void Set(object o, string name, object value)

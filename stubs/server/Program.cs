@@ -254,6 +254,7 @@ namespace GameServerStandIn
 		IEnumerable<JObject> T(string table) { return ((JArray)master[table]).Cast<JObject>(); }
 		JObject Row(string table, int id, string key = "id") { return T(table).FirstOrDefault(x => I(x, key) == id); }
 		int Rank(User u, string k) { return I(Row("masterRankList", u.rankId), k); }
+		string SealImage(Seal s) { return S(Row("masterDecosealList", s.itemId, "itemId"), "imageName"); } // the client saves a seal by its item id
 		int MaxFriends(User u) { return Rank(u, "maxFriend") + u.friendCapacity; } // friendCapacity is the bought extension only
 
 		User NewUser(string deviceId, string name)
@@ -439,7 +440,7 @@ namespace GameServerStandIn
 					userStage = new { areaId = areaOf, u.stageId, status = u.stageStatus },
 					userItemList = u.items.Select(i => new { i.id, i.itemId }),
 					userCharacterList = u.chars.Select(UCU),
-					userDecosealList = u.seals.Select(s => new { s.id, userId = u.id, s.userItemId, s.decosealId, name = S(Row("masterItemList", s.itemId), "name"), imageName = S(Row("masterDecosealList", s.itemId, "itemId"), "imageName"), xPosition = s.x, yPosition = s.y }),
+					userDecosealList = u.seals.Select(s => new { s.id, userId = u.id, s.userItemId, s.decosealId, name = S(Row("masterItemList", s.itemId), "name"), imageName = SealImage(s), xPosition = s.x, yPosition = s.y }),
 					userFavoriteList = u.favoriteFriends.Where(users.ContainsKey).Select(f => new { friendUserId = f, Leader(users[f]).characterId }),
 					userRank = new { u.rankId, u.experience, u.friendCapacity },
 					userFriendPoint = new { u.friendPoint },
@@ -780,7 +781,7 @@ namespace GameServerStandIn
 				User o = id == 0 ? u : users.TryGetValue(id, out User x) ? x : null;
 				if (o == null) return Code("1");
 				return Ok(new {
-					userDecosealList = o.seals.Select(s => new { s.id, userId = o.id, s.userItemId, s.decosealId, s.itemId, name = S(Row("masterItemList", s.itemId), "name"), imageName = S(Row("masterDecosealList", s.itemId, "itemId"), "imageName"), xPosition = s.x, yPosition = s.y }),
+					userDecosealList = o.seals.Select(s => new { s.id, userId = o.id, s.userItemId, s.decosealId, s.itemId, name = S(Row("masterItemList", s.itemId), "name"), imageName = SealImage(s), xPosition = s.x, yPosition = s.y }),
 					roomCharacterList = o.chars.Where(c => c.status > 0).Select(c => new { userCharacterId = c.id, c.characterId, characterPartsId = c.partsId, c.status, c.orderNum }),
 					wallpaperItemId = o.items.FirstOrDefault(i => i.id == o.wallpaperUserItemId)?.itemId ?? 0, wallpaperId = o.wallpaperUserItemId, userName = o.name, rank = I(Row("masterRankList", o.rankId), "rankNum")
 				});

@@ -197,7 +197,7 @@ public class AppScreensTests
 	public void HowToOpensWithTheShippedHowToFile() => TestHost.OnGame(() =>
 	{
 		var other = new OtherScreen();
-		typeof(OtherScreen).GetMethod("howto_start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(other, null);
+		Call(other, "howto_start");
 
 		Assert.All((List<CHowTo>[])Get(other, "howto"), Assert.NotEmpty);
 	});
@@ -238,7 +238,7 @@ public class AppScreensTests
 		// Window 1 (the seal gacha, gacha 4) is chosen and its friend-point button tapped.
 		var screen = new GachaScreen { Manager = Screens.ScreenManager.GetInstance() };
 		Set(screen, "selectedWindow", 1);
-		typeof(GachaScreen).GetMethod("StartFriendGacha", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(screen, null);
+		Call(screen, "StartFriendGacha");
 
 		Assert.Null(Get(screen, "msgbox"));
 		var loading = (LoadingScreen)Get(screen, "loadingScreen");

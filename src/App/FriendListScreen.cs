@@ -142,7 +142,7 @@ namespace App
         public override void OnFirstFrame()
         {
             base.OnFirstFrame();
-            Manager.RemoveScreen(FooterScreen.CreateInstance(this));
+            Manager.BringToFront(FooterScreen.CreateInstance(this));
         }
 
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using App;
@@ -82,6 +83,36 @@ public class AppScreensTests
 
 		Assert.DoesNotContain(scene, manager.GetScreens());
 		Assert.Contains(manager.GetScreens(), s => s is StageSelectScene && Field(s, "eventMode") == 1);
+		manager.GetScreens().RemoveAll(s => !before.Contains(s));
+	});
+
+	[Fact]
+	public void FriendsTabKeepsTheFooterOnItsMenuAndItsList() => TestHost.OnGame(() =>
+	{
+		SaveCache.Init();
+		GameState.friend = new Net.Friend.FriendListResponseDto { userFriendList = new List<Net.Friend.UserFriendListResponseDto>() };
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		var before = new List<Screens.GameScreen>(manager.GetScreens());
+		// A fresh footer under the Other menu; its Friends tab is tapped where Draw lays it out.
+		if (manager.GetScreens().Contains(FooterScreen.GetInstance())) manager.RemoveScreen(FooterScreen.GetInstance());
+		FooterScreen footer = FooterScreen.CreateInstance(new OtherScreen());
+		manager.AddScreen(footer);
+		footer.Draw(new GameTime());
+		Vector2 at = new Vector2(footer.Buttons[5].x, footer.Buttons[5].y);
+		var tap = new Engine.TouchPoint { State = Engine.TouchPoint.KIND.RELEASE, PreviousState = Engine.TouchPoint.KIND.TOUCH, Position = at, PressPosition = at, FramesSinceTouch = 5 };
+		for (int i = 0; i <= 15; i++) footer.Touch(tap, 1); // a new footer lets 15 touches pass first
+		var friends = Assert.Single(manager.GetScreens().OfType<FriendListScreen>());
+		friends.Update(new GameTime(), false, false);
+		Assert.Same(footer, manager.GetScreens()[^1]);
+
+		// The friend list opens over the menu and keeps the footer too.
+		Set(friends, "scMode", 1);
+		Call(friends, "list_start");
+		var list = Assert.Single(manager.GetScreens().OfType<KittyBoxScene>());
+		list.Update(new GameTime(), false, false);
+		Assert.Same(footer, manager.GetScreens()[^1]);
+		var loading = Assert.Single(manager.GetScreens().OfType<LoadingScreen>());
+		Assert.True(SpinWait.SpinUntil(() => loading.GetState() == ApiRequestBase.状態.通信終了, 30000));
 		manager.GetScreens().RemoveAll(s => !before.Contains(s));
 	});
 

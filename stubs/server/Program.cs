@@ -53,7 +53,7 @@ namespace GameServerStandIn
 		public float action;
 		public DateTime actionTime = DateTime.Now, lastLogin = DateTime.MinValue, lastSeen = DateTime.Now;
 		public int areaId = 1, stageId, stageStatus, tutorialId = 1, helpSlotNum = 4, wallpaperUserItemId, lastStageGachaState;
-		public int totalLogins, continueLogins, helpCount, helpFriendPoint;
+		public int totalLogins, continueLogins, helpCount, helpFriendPoint, visitBonus; // visitBonus: friend points that likes brought since the last login
 		public string sessionKey;
 		public List<UItem> items = new List<UItem>();
 		public List<UChar> chars = new List<UChar>();
@@ -432,7 +432,8 @@ namespace GameServerStandIn
 				}
 				u.lastLogin = DateTime.Now;
 				Action(u);
-				int areaOf = I(Row("masterStageList", u.stageId), "areaId");
+				int areaOf = I(Row("masterStageList", u.stageId), "areaId"), visitBonus = u.visitBonus;
+				u.visitBonus = 0; // told once
 				return Ok(new {
 					sessionKey = u.sessionKey,
 					user = new { u.id, u.searchUserId, u.name, u.attributeTypeId, u.action, actionTime = u.actionTime.ToString("yyyy-MM-dd HH:mm:ss"), u.gameMoney, u.chargeMoney, registrationFlag = u.name != "", wallPaper = u.wallpaperUserItemId, u.characterBox, u.created, modified = Now() },
@@ -450,7 +451,7 @@ namespace GameServerStandIn
 					userMonthlyLoginBonuses = Bonus(DateTime.Today.Day), userNextMonthlyLoginBonuses = Bonus(DateTime.Today.Day + 1), userLastMonthlyLoginBonuses = Bonus(DateTime.Today.Day - 1),
 					userTotalLoginCount = u.totalLogins, userNextTotalLoginCount = u.totalLogins + 1, userContinueLoginCount = u.continueLogins,
 					userMonthlyLoginCount = DateTime.Today.Day, userNextMonthlyLoginCount = DateTime.Today.Day + 1, userLastMonthlyLoginCount = DateTime.Today.Day - 1,
-					userTutorialId = u.tutorialId, serverCurrentTime = Now(), userTotalLogins = u.totalLogins, visitBonus = u.likedBy.Count, u.lastStageGachaState
+					userTutorialId = u.tutorialId, serverCurrentTime = Now(), userTotalLogins = u.totalLogins, visitBonus, u.lastStageGachaState
 				});
 			}, false);
 			Reg("/user/inheritRegistration", "InheritRegistration", (u, q, r) => { u.inheritId = rnd.Next(10000000, 99999999).ToString(); return Ok(new { u.inheritId }); });
@@ -750,6 +751,7 @@ namespace GameServerStandIn
 				f.likedBy.Add(u.id);
 				u.friendPoint = Math.Min(99999, u.friendPoint + 10);
 				f.friendPoint = Math.Min(99999, f.friendPoint + 10);
+				f.visitBonus += 10;
 				return Ok(new { u.friendPoint });
 			});
 			Reg("/friend/nextVisitUser", "NextVisitUser", (u, q, r) => {
@@ -938,7 +940,7 @@ namespace GameServerStandIn
 					}
 				}
 			}
-			u.gameMoney += Math.Min(Math.Max(0, I(q, "gameMoney")), I(st, "limitGameMoney")) + I(st, "giveGameMoney");
+			u.gameMoney += Math.Min(Math.Max(0, I(q, "gameMoney")), I(st, "limitGameMoney") * I(st, "giveGameMoney")); // the coins the client counted, at most the stage's limitGameMoney coins
 			AddExperience(u, exp); // the player's rank: kitties grow only by mixing, and the reply's characters are the drops
 			if (I(q, "helpUserId") > 0 && users.TryGetValue(I(q, "helpUserId"), out User helper)) {
 				int fp = u.friends.Contains(helper.id) ? 10 : 5;

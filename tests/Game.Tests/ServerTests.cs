@@ -135,4 +135,37 @@ public class ServerTests : IDisposable
 		new StartupLoadTask(true).Connect();
 		Assert.False(GameState.user.userCharacterList.First(c => c.id == kitty).favoriteFlag);
 	}
+
+	[Fact]
+	public void StageResultCreditsTheCoinsTheClientCountedUpToTheStagesCoins()
+	{
+		Start();
+		new StartupLoadTask(true).Connect();
+		int money = GameState.user.user.gameMoney;
+		// First Steps 1 places 500 coins of 100: 27 of them, then more than the stage holds.
+		foreach (int counted in new[] { 2700, 999999 }) {
+			new AreaStageStart(new Net.Area.SpecialAreaResponseDto { areaTypeId = 1 }, new Net.Master.MasterStageResponseDto { id = 1 }, 0).Connect();
+			new Net.Area.StageResult().ApiRequest(1, 0, counted, new System.Collections.Generic.List<Net.Area.StageMonsterRequestDto>());
+		}
+		new StartupLoadTask(false).Connect();
+		Assert.Equal(money + 2700 + 50000, GameState.user.user.gameMoney);
+	}
+
+	[Fact]
+	public void VisitBonusIsTheLikesPointsSinceTheLastLoginOnce()
+	{
+		Start();
+		new StartupLoadTask(true).Connect();
+		string liked = SaveCache.GetInstance().uuid;
+		int likedId = GameState.user.user.id;
+		// A second player, on another device, likes the first.
+		SaveCache.GetInstance().uuid = new Net.User.CreateUniqueKey().ApiRequest(1, "second device", "US", "en").uuId;
+		new StartupLoadTask(false).Connect();
+		new FriendTouchRequest(likedId).Connect();
+		SaveCache.GetInstance().uuid = liked;
+		foreach (int bonus in new[] { 10, 0 }) {
+			new StartupLoadTask(false).Connect();
+			Assert.Equal(bonus, GameState.user.visitBonus);
+		}
+	}
 }

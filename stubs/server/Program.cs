@@ -53,7 +53,7 @@ namespace GameServerStandIn
 		public float action;
 		public DateTime actionTime = DateTime.Now, lastLogin = DateTime.MinValue, lastSeen = DateTime.Now;
 		public int areaId = 1, stageId, stageStatus, tutorialId = 1, helpSlotNum = 4, wallpaperUserItemId, lastStageGachaState;
-		public int totalLogins, continueLogins, helpCount, helpFriendPoint, visitBonus; // visitBonus: friend points that likes brought since the last login
+		public int totalLogins, continueLogins, helpCount, helpFriendPoint, visitBonus; // helpCount, helpFriendPoint, visitBonus: since the last login
 		public string sessionKey;
 		public List<UItem> items = new List<UItem>();
 		public List<UChar> chars = new List<UChar>();
@@ -432,8 +432,8 @@ namespace GameServerStandIn
 				}
 				u.lastLogin = DateTime.Now;
 				Action(u);
-				int areaOf = I(Row("masterStageList", u.stageId), "areaId"), visitBonus = u.visitBonus;
-				u.visitBonus = 0; // told once
+				int areaOf = I(Row("masterStageList", u.stageId), "areaId"), visitBonus = u.visitBonus, helpCount = u.helpCount, helpFriendPoint = u.helpFriendPoint;
+				u.visitBonus = u.helpCount = u.helpFriendPoint = 0; // told once
 				return Ok(new {
 					sessionKey = u.sessionKey,
 					user = new { u.id, u.searchUserId, u.name, u.attributeTypeId, u.action, actionTime = u.actionTime.ToString("yyyy-MM-dd HH:mm:ss"), u.gameMoney, u.chargeMoney, registrationFlag = u.name != "", wallPaper = u.wallpaperUserItemId, u.characterBox, u.created, modified = Now() },
@@ -445,7 +445,7 @@ namespace GameServerStandIn
 					userFavoriteList = u.favoriteFriends.Where(users.ContainsKey).Select(f => new { friendUserId = f, Leader(users[f]).characterId }),
 					userRank = new { u.rankId, u.experience, u.friendCapacity },
 					userFriendPoint = new { u.friendPoint },
-					userHelpCount = u.helpCount, u.helpSlotNum, userHelpFriendPoint = u.helpFriendPoint,
+					userHelpCount = helpCount, u.helpSlotNum, userHelpFriendPoint = helpFriendPoint,
 					userTotalLoginBonuses = Bonus(u.totalLogins), userNextTotalLoginBonuses = Bonus(u.totalLogins + 1),
 					userContinueLoginBonuses = Bonus(u.continueLogins),
 					userMonthlyLoginBonuses = Bonus(DateTime.Today.Day), userNextMonthlyLoginBonuses = Bonus(DateTime.Today.Day + 1), userLastMonthlyLoginBonuses = Bonus(DateTime.Today.Day - 1),
@@ -841,8 +841,8 @@ namespace GameServerStandIn
 			Reg("/tutorial/tutorialFinish", "TutorialFinish", (u, q, r) => {
 				if (u.tutorialId == 2) return Code("27");
 				u.tutorialId = 2;
-				// the story goes on at the first stage past the tutorial's area
-				int first = I(Row("masterStageList", u.stageId), "areaId");
+				// the story goes on at the first stage past the tutorial's area, unless the stage results already went past it
+				int first = I(T("masterStageList").First(), "areaId");
 				while (I(Row("masterStageList", u.stageId), "areaId") == first && I(Row("masterStageList", u.stageId), "nextStageId") > 0) u.stageId = I(Row("masterStageList", u.stageId), "nextStageId");
 				u.stageStatus = 0;
 				return Ok();

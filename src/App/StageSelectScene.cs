@@ -195,6 +195,12 @@ namespace App
 				ShowAreas();
 				return;
 			}
+			// もどる: エリア一覧からマイページへ (ほかのタブの最初の画面と同じ)
+			if (areaIndex < 0 && Engine.MainGame.GetInstance().ResumePending && FrameCount > 5)
+			{
+				FooterScreen.GetInstance().ChangeScreen(new MyPageScene(true));
+				return;
+			}
 			if (!tl.IsQuickTap(36))
 			{
 				return;

@@ -87,6 +87,28 @@ public class AppScreensTests
 	});
 
 	[Fact]
+	public void BackOnStageSelectsAreasGoesToMyPage() => TestHost.OnGame(() =>
+	{
+		GameState.user = new LoginResponseDto { userTutorialId = 2, userStage = new UserStageResponseDto { areaId = 2, stageId = 4, status = 4 } };
+		MasterDataCache.data = new MasterDataListResponseDto { masterAreaList = new List<MasterAreaResponseDto>(), masterStageList = new List<MasterStageResponseDto>() };
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		var before = new List<Screens.GameScreen>(manager.GetScreens());
+		var scene = new StageSelectScene(0, 0, 0);
+		manager.AddScreen(scene);
+		scene.FrameCount = 6;
+		Set(FooterScreen.GetInstance(), "touchWait", 0);
+
+		// Android's Back shows as ResumePending for one frame.
+		Engine.MainGame.GetInstance().ResumePending = true;
+		scene.Touch(new Engine.TouchPoint(), 1);
+		Engine.MainGame.GetInstance().ResumePending = false;
+
+		Assert.True(scene.IsExiting);
+		Assert.Contains(manager.GetScreens(), s => s is MyPageScene);
+		manager.GetScreens().RemoveAll(s => !before.Contains(s));
+	});
+
+	[Fact]
 	public void FriendsTabKeepsTheFooterOnItsMenuAndItsList() => TestHost.OnGame(() =>
 	{
 		SaveCache.Init();

@@ -69,12 +69,9 @@ public class AppScreensTests
 	[Fact]
 	public void StageSelectTabOpensThatModesAreas() => TestHost.OnGame(() =>
 	{
-		GameState.user = new LoginResponseDto { userTutorialId = 2, userStage = new UserStageResponseDto { areaId = 2, stageId = 4, status = 4 } };
-		MasterDataCache.data = new MasterDataListResponseDto { masterAreaList = new List<MasterAreaResponseDto>(), masterStageList = new List<MasterStageResponseDto>() };
 		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
 		var before = new List<Screens.GameScreen>(manager.GetScreens());
-		var scene = new StageSelectScene(0, 0, 0);
-		manager.AddScreen(scene);
+		StageSelectScene scene = OpenStoryAreas(manager);
 
 		// A tap on the event tab (top centre), which the footer takes first.
 		var tap = new Engine.TouchPoint { State = Engine.TouchPoint.KIND.RELEASE, PreviousState = Engine.TouchPoint.KIND.TOUCH, Position = new Vector2(0, -195), PressPosition = new Vector2(0, -195), FramesSinceTouch = 5 };
@@ -89,12 +86,9 @@ public class AppScreensTests
 	[Fact]
 	public void BackOnStageSelectsAreasGoesToMyPage() => TestHost.OnGame(() =>
 	{
-		GameState.user = new LoginResponseDto { userTutorialId = 2, userStage = new UserStageResponseDto { areaId = 2, stageId = 4, status = 4 } };
-		MasterDataCache.data = new MasterDataListResponseDto { masterAreaList = new List<MasterAreaResponseDto>(), masterStageList = new List<MasterStageResponseDto>() };
 		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
 		var before = new List<Screens.GameScreen>(manager.GetScreens());
-		var scene = new StageSelectScene(0, 0, 0);
-		manager.AddScreen(scene);
+		StageSelectScene scene = OpenStoryAreas(manager);
 		scene.FrameCount = 6;
 		Set(FooterScreen.GetInstance(), "touchWait", 0);
 
@@ -318,6 +312,16 @@ public class AppScreensTests
 		Assert.True(SpinWait.SpinUntil(() => reload.GetState() == ApiRequestBase.状態.通信終了, 30000));
 		manager.GetScreens().Remove(reload);
 	});
+
+	/// <summary>A player past Meadow 1 opens stage select on the story's area list.</summary>
+	static StageSelectScene OpenStoryAreas(Screens.ScreenManager manager)
+	{
+		GameState.user = new LoginResponseDto { userTutorialId = 2, userStage = new UserStageResponseDto { areaId = 2, stageId = 4, status = 4 } };
+		MasterDataCache.data = new MasterDataListResponseDto { masterAreaList = new List<MasterAreaResponseDto>(), masterStageList = new List<MasterStageResponseDto>() };
+		var scene = new StageSelectScene(0, 0, 0);
+		manager.AddScreen(scene);
+		return scene;
+	}
 
 	static int Field(object screen, string name)
 	{

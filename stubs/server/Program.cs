@@ -424,7 +424,9 @@ namespace GameServerStandIn
 				u = users.Values.FirstOrDefault(x => x.uuId != null && x.uuId == S(q, "uuId"));
 				if (u == null) return Code("5");
 				u.sessionKey = Guid.NewGuid().ToString("N");
-				if (u.lastLogin.Date != DateTime.Today) { // the day's login bonus goes to the present box
+				bool bonusDay = u.lastLogin.Date != DateTime.Today;
+				Func<int, JObject> dayBonus = d => bonusDay ? Bonus(d) : null; // the bonus popups come with the day's first login only
+				if (bonusDay) { // the day's login bonus goes to the present box
 					u.continueLogins = u.lastLogin.Date == DateTime.Today.AddDays(-1) ? u.continueLogins + 1 : 1;
 					u.totalLogins++;
 					JObject b = Bonus(u.totalLogins);
@@ -446,9 +448,9 @@ namespace GameServerStandIn
 					userRank = new { u.rankId, u.experience, u.friendCapacity },
 					userFriendPoint = new { u.friendPoint },
 					userHelpCount = helpCount, u.helpSlotNum, userHelpFriendPoint = helpFriendPoint,
-					userTotalLoginBonuses = Bonus(u.totalLogins), userNextTotalLoginBonuses = Bonus(u.totalLogins + 1),
-					userContinueLoginBonuses = Bonus(u.continueLogins),
-					userMonthlyLoginBonuses = Bonus(DateTime.Today.Day), userNextMonthlyLoginBonuses = Bonus(DateTime.Today.Day + 1), userLastMonthlyLoginBonuses = Bonus(DateTime.Today.Day - 1),
+					userTotalLoginBonuses = dayBonus(u.totalLogins), userNextTotalLoginBonuses = dayBonus(u.totalLogins + 1),
+					userContinueLoginBonuses = dayBonus(u.continueLogins),
+					userMonthlyLoginBonuses = dayBonus(DateTime.Today.Day), userNextMonthlyLoginBonuses = dayBonus(DateTime.Today.Day + 1), userLastMonthlyLoginBonuses = dayBonus(DateTime.Today.Day - 1),
 					userTotalLoginCount = u.totalLogins, userNextTotalLoginCount = u.totalLogins + 1, userContinueLoginCount = u.continueLogins,
 					userMonthlyLoginCount = DateTime.Today.Day, userNextMonthlyLoginCount = DateTime.Today.Day + 1, userLastMonthlyLoginCount = DateTime.Today.Day - 1,
 					userTutorialId = u.tutorialId, serverCurrentTime = Now(), userTotalLogins = u.totalLogins, visitBonus, u.lastStageGachaState
@@ -843,8 +845,7 @@ namespace GameServerStandIn
 				u.tutorialId = 2;
 				// the story goes on at the first stage past the tutorial's area, unless the stage results already went past it
 				int first = I(T("masterStageList").First(), "areaId");
-				while (I(Row("masterStageList", u.stageId), "areaId") == first && I(Row("masterStageList", u.stageId), "nextStageId") > 0) u.stageId = I(Row("masterStageList", u.stageId), "nextStageId");
-				u.stageStatus = 0;
+				while (I(Row("masterStageList", u.stageId), "areaId") == first && I(Row("masterStageList", u.stageId), "nextStageId") > 0) { u.stageId = I(Row("masterStageList", u.stageId), "nextStageId"); u.stageStatus = 5; }
 				return Ok();
 			});
 			Reg("/ranking/rankingList", "RankingList", (u, q, r) => {
@@ -909,6 +910,7 @@ namespace GameServerStandIn
 			}
 			picked.AddRange(group.Where(m => I(m, "stageMonsterTypeId") == 2));
 			u.startStageId = I(st, "id");
+			if (u.stageId == u.startStageId && I(Row("masterAreaList", area), "areaTypeId") == 1) u.stageStatus = 1; // the current story stage is started
 			u.startMonsters = picked.Select((m, i) => new JObject {
 				["key"] = i + 1, ["id"] = I(m, "id"), ["dropFlag"] = rnd.Next(100) < I(m, "dropRate"),
 				["experience"] = rnd.Next(I(m, "minGivingExperience"), I(m, "maxGivingExperience") + 1)
@@ -951,7 +953,7 @@ namespace GameServerStandIn
 			}
 			int areaType = I(Row("masterAreaList", I(st, "areaId")), "areaTypeId");
 			if (areaType == 1 && u.stageId == I(st, "id")) {
-				if (I(st, "nextStageId") > 0) { u.stageId = I(st, "nextStageId"); u.stageStatus = 0; }
+				if (I(st, "nextStageId") > 0) { u.stageId = I(st, "nextStageId"); u.stageStatus = I(Row("masterStageList", u.stageId), "areaId") == I(st, "areaId") ? 4 : 5; } // 4 the next stage, 5 a new area
 				else u.stageStatus = 1; // the last story stage is cleared
 			} else if (areaType != 1) u.clearedSpecial.Add(I(st, "id"));
 			u.startMonsters = null;

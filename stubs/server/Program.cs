@@ -893,8 +893,8 @@ namespace GameServerStandIn
 		{
 			JObject st = Row("masterStageList", I(q, "stageId"));
 			if (st == null) return Code("1");
-			int area = I(st, "areaId");
-			int use = I(Row("masterAreaList", area), "areaTypeId") == 3 ? (u.lastStageGachaState == 6 || u.lastStageGachaState == 7 ? 0 : 10) : I(st, "useAction");
+			int area = I(st, "areaId"), areaType = I(Row("masterAreaList", area), "areaTypeId");
+			int use = areaType == 3 ? (u.lastStageGachaState == 6 || u.lastStageGachaState == 7 ? 0 : 10) : I(st, "useAction");
 			if (Action(u) < use) return Code("11"); // not stamina enough for the stage
 			u.action -= use;
 			if (use == 0) u.lastStageGachaState = 0;
@@ -910,7 +910,7 @@ namespace GameServerStandIn
 			}
 			picked.AddRange(group.Where(m => I(m, "stageMonsterTypeId") == 2));
 			u.startStageId = I(st, "id");
-			if (u.stageId == u.startStageId && I(Row("masterAreaList", area), "areaTypeId") == 1) u.stageStatus = 1; // the current story stage is started
+			if (u.stageId == u.startStageId && areaType == 1) u.stageStatus = 1; // the current story stage is started
 			u.startMonsters = picked.Select((m, i) => new JObject {
 				["key"] = i + 1, ["id"] = I(m, "id"), ["dropFlag"] = rnd.Next(100) < I(m, "dropRate"),
 				["experience"] = rnd.Next(I(m, "minGivingExperience"), I(m, "maxGivingExperience") + 1)

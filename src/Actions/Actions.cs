@@ -335,7 +335,7 @@ namespace Actions
 
         public override CCAction Clone()
         {
-            return new CCRepeatForever(_repeatedAction);
+            return new CCRepeatForever(_repeatedAction.Clone() as CCIntervalAction);
         }
 
         public override void Start()
@@ -382,10 +382,16 @@ namespace Actions
             
             CCFiniteTimeAction prev = actions[0];
 
-            foreach (CCFiniteTimeAction action in actions)
+            // A lone action is paired with an empty delay, so it still comes back as a sequence.
+            if (actions.Length == 1 && !(prev is CCSequence))
+            {
+                prev = new CCSequence(prev, new CCDelayTime(0));
+            }
+
+            for (int i = 1; i < actions.Length; i++)
             {
 
-                prev = new CCSequence(prev, action);
+                prev = new CCSequence(prev, actions[i]);
             }
 
             return prev as CCSequence;
@@ -490,7 +496,7 @@ namespace Actions
 
         public override CCAction Clone()
         {
-            return new CCSequence(_actions[0], _actions[1])
+            return new CCSequence(_actions[0].Clone() as CCFiniteTimeAction, _actions[1].Clone() as CCFiniteTimeAction)
             {
                 _split = this._split,
                 _last = this._last
@@ -622,7 +628,7 @@ namespace Actions
 
         public override CCAction Reverse()
         {
-            var newAction = new CCMoveRelative(Duration, startPosition);
+            var newAction = new CCMoveRelative(Duration, new PointF(-delta.X, -delta.Y));
             return newAction;
         }
         #endregion Overrides
@@ -678,7 +684,7 @@ namespace Actions
 
         public override CCAction Clone()
         {
-            var action = new CCMoveBy(Duration, _endPosition);
+            var action = new CCMoveTo(Duration, _endPosition);
             action._delta = _delta;
             return action;
         }
@@ -781,7 +787,7 @@ namespace Actions
             // Amplitude falls linearly and is truncated; e.g. h 10 at t 0.25 gives offsets -7 to
             // 6, since Next excludes its upper bound. At t 1 it is 0, so the sprite ends at its
             // start.
-            var progressHeight = (int)((float)height * (1f - t));
+            var progressHeight = Math.Abs((int)((float)height * (1f - t)));
 
             var pos = r.Next(-progressHeight, progressHeight);
 
@@ -833,7 +839,7 @@ namespace Actions
         {
             base.Start();
             _startAngle = this.Target.GetAngleDegrees();
-            _angle -= _startAngle;
+            _angle = _originalAngle - _startAngle;
 
             // Normalises into [-180, 180] so the shorter way round is taken, e.g. from 350 to 10
             // gives 20, not -340.

@@ -82,6 +82,11 @@ namespace Actions
 			_deltaY = _startScaleY * _endScaleY - _startScaleY;
 		}
 
+		public override CCAction Clone ()
+		{
+			return new CCScaleBy (Duration, _endScaleX, _endScaleY);
+		}
+
 		public override CCAction Reverse ()
 		{
 			return new CCScaleBy (Duration, 1 / _endScaleX, 1 / _endScaleY);

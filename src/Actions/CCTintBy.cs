@@ -35,9 +35,9 @@ namespace Actions
 
 		public override void Update (float t)
 		{
-			byte newR = Convert.ToByte (_from.R + _dr * t);
-			byte newG = Convert.ToByte (_from.G + _dg * t);
-			byte newB = Convert.ToByte (_from.B + _db * t);
+			byte newR = Convert.ToByte (MathHelper.Clamp (_from.R + _dr * t, 0f, 255f));
+			byte newG = Convert.ToByte (MathHelper.Clamp (_from.G + _dg * t, 0f, 255f));
+			byte newB = Convert.ToByte (MathHelper.Clamp (_from.B + _db * t, 0f, 255f));
 			Target.SetColor (new Color ((int)newR, (int)newG, (int)newB));
 		}
 

@@ -254,12 +254,12 @@ namespace App
 			}
 		}
 		/// <summary>
-		/// Only 16 is treated as an error; every other code, including "-1", counts as success.
+		/// Every code other than "0", including 16 and "-1", is treated as an error.
 		/// </summary>
 		public override bool IsError ()
 		{
 			/// 壁紙を所有していない場合のエラー対応
-			if(this.resultCode.Equals("16")){
+			if(this.resultCode != "0"){
 				return true;
 			}
 			return false;
@@ -417,11 +417,11 @@ namespace App
 			}
 		}
 		/// <summary>
-		/// Only 16 is an error, as in ChangeWallpaperRequest.
+		/// Every code other than "0" is an error, as in ChangeWallpaperRequest.
 		/// </summary>
 		public override bool IsError ()
 		{
-			if(this.resultCode.Equals("16")){
+			if(this.resultCode != "0"){
 				return true;
 			}
 			return false;

@@ -186,10 +186,9 @@ public override void LoadContent()
     this.panel_box_data_kitty[j].list = KittyBoxMenuScreen.ListKind.BOX;
     }
     int itemIndex = 0;
-    // Scan only userItemList.Count entries unless there is overflow. With overflow the bound
-    // becomes characterBox plus ExtraItemSlots, which assumes the user item list has at least that
-    // many entries.
-    int itemLimit = GameState.user.user.characterBox + this.ExtraItemSlots;
+    // Scan all userItemList.Count entries, with or without overflow, so every matching item gets a
+    // slot.
+    int itemLimit = GameState.user.userItemList.Count;
     if (this.ExtraItemSlots <= 0)
     {
     itemLimit = GameState.user.userItemList.Count;
@@ -426,7 +425,7 @@ public override void Touch(Engine.TouchPoint tl, int Count)
         Engine.Sound.QueueSe(1);
         this.boxWindow.currentPage = 0;
         this.activeSlots = this.panel_box_data_kitty;
-        this.boxWindow.SetPanelData(this.activeSlots, GameState.user.user.characterBox, PossessionScreen.PanelKind.Kitty);
+        this.boxWindow.SetPanelData(this.activeSlots, GameState.user.user.characterBox + this.ExtraKittySlots, PossessionScreen.PanelKind.Kitty);
         this.boxWindow.sortRequested = true;
         }
         else if (this.boxWindow.TabButtons[1].Hit(tl, true))

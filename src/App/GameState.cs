@@ -718,6 +718,10 @@ namespace App
 
 			if (kittyno == -2)
 			{
+				if (list[deckno] >= 0)
+				{
+					GameState.Kitty(list[deckno]).orderNum = 0;
+				}
 				SaveCache.GetInstance().helper_character_position = deckno;
 				list[SaveCache.GetInstance().helper_character_position] = -2;
 			}

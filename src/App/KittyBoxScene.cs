@@ -1182,7 +1182,7 @@ namespace App
 						f.win = SpriteGroup.AddSprite("common/kittylist_bg", 0, 0).Move((float)x, (float)y).SetLayer(0.5f);
 						// This layer adds a small per-id offset so overlapping enlarged helper
 						// icons have a definite draw order.
-						f.Decoration4 = SpriteGroup.Add(GameState.CreateItemSprite(entry.job_id, entry.screw)).Move((float)(x - 102 - 8), (float)(y - 15 - 22)).SetScale(1.5f).SetLayer(0.525f + 0.0001f * entry.id);
+						f.Decoration4 = SpriteGroup.Add(GameState.CreateItemSprite(entry.job_id, entry.screw)).Move((float)(x - 102 - 8), (float)(y - 15 - 22)).SetScale(1.5f).SetLayer(0.525f + 0.0001f * (Math.Abs(entry.id) % 100));
 						lvX = x - ColumnOffsetX;
 						if (entry.level >= LevelTwoDigits)
 						{
@@ -1424,14 +1424,19 @@ namespace App
 			float layer = 1f;
 			int x = 0;
 			int y = -10;
+			PlayerData profile = GetKittyProfile(index);
+			Net.Master.MasterCharacterResponseDto master = MasterDataCache.FindCharacter(profile.job_id);
+			// A helper whose character is not in master data has no detail to show.
+			if (master == null)
+			{
+				return;
+			}
 			FooterScreen.GetInstance().SetFooterVisible(false);
 			FooterScreen.GetInstance().SetHint(false, "");
 			if (pager != null)
 			{
 				pager.IsVisibleBelow = false;
 			}
-			PlayerData profile = GetKittyProfile(index);
-			Net.Master.MasterCharacterResponseDto master = MasterDataCache.FindCharacter(profile.job_id);
 			Net.Master.MasterCharacterSkillResponseDto skill = MasterDataCache.FindCharacterSkill(profile.job_id);
 			Net.Master.MasterCharacterSupportSkillResponseDto supportSkill = MasterDataCache.FindCharacterSupportSkill(profile.job_id);
 			int maxLevel = MasterDataCache.GetMaxCharacterLevel(profile.job_id).levelNum;

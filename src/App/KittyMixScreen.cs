@@ -109,7 +109,7 @@ namespace App
             }
             // Extra item slots are sized from the whole item list, not only the counted category,
             // so itemSlots is at least as large as that list.
-            if (item_count > GameState.user.user.characterBox)
+            if (GameState.user.userItemList.Count > GameState.user.user.characterBox)
             {
                 extraItemSlots = GameState.user.userItemList.Count - GameState.user.user.characterBox;
             }

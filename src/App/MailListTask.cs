@@ -33,11 +33,11 @@ namespace App
 		}
 		
 		/// <summary>
-		/// Only code 16 is an error; every other code, and a null result, counts as success here.
+		/// Code 16 and a null result are errors; every other code counts as success here.
 		/// </summary>
 		public override bool IsError()
 		{
-			if (resultCode.Equals("16")) {
+			if (resultCode == null || resultCode.Equals("16")) {
 				return true;
 			}
 			return false;

@@ -881,13 +881,14 @@ namespace  App
 						loginBonusPopup.ExitScreen();
 						loginBonusPopup = null;
 					}
-					// The monthly bonus is cleared here as well, before MONTHLY_LOGIN is entered.
-					GameState.user.userMonthlyLoginBonuses = null;
-
+					// The monthly bonus is cleared here only when MONTHLY_LOGIN is not entered.
 					if(CONST.マンスリーログインボーナス)
 						SetState(MyPageScene.STATE.MONTHLY_LOGIN);
 					else
+					{
+						GameState.user.userMonthlyLoginBonuses = null;
 						SetState(MyPageScene.STATE.Idle);
+					}
 	
 				}
 			}

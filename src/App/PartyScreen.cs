@@ -350,6 +350,10 @@ namespace App {
 						string text = GameState.ValidateDeck();
 						if (text != null)
 						{
+							for (int k = 0; k < 4; k++)
+							{
+								GameState.SetDeckSlot(k, savedDeck[k]);
+							}
 							partyButton.SetColor(Microsoft.Xna.Framework.Color.White);
 							msg_dialog = ShowMessage(text);
 							mode = 2;

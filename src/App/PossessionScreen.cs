@@ -37,9 +37,10 @@ namespace App {
             itemCount = 0;
             salCount = 0;
 
-            // salCount stays 0, so extraSalSlots is always 0 and the seal array holds characterBox
-            // slots.
+            // salCount holds the owned seal count, so extraSalSlots covers any seals beyond
+            // characterBox.
             itemCount = GameState.CountCategory8Or10Items();
+            salCount = GameState.CountSealItems();
 
             // Extra slots cover owned counts above the box capacity, so the arrays can always hold
             // every entry.
@@ -109,8 +110,8 @@ namespace App {
                 int k = 0;
                 int i1, salCategoryId, i2;
                 for (i1 = GameState.user.userItemList.Count, i2 = 0; i2 < i1; i2++) {
-                    // The seal array is sized from characterBox alone, so more than characterBox
-                    // category-11 items would overflow it.
+                    // The seal array is sized from characterBox plus extraSalSlots, so it holds
+                    // every category-11 item.
                     salCategoryId = MasterDataCache.Item(GameState.user.userItemList[i2].itemId).itemCategoryId;
                     if (salCategoryId == 11) {
                         panel_box_data_sal[k].number = i2;

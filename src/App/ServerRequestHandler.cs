@@ -37,8 +37,8 @@ namespace App
 			ServerRequestHandler.mode = 2;
 		}
 		/// <summary>
-		/// Call this every frame. While a request is running it waits for 通信終了; when idle it starts
-		/// at most one queued send, and party data goes before favourites. The send flag is cleared
+		/// Call this every frame. While a request is running it waits for 通信終了; when idle and no
+		/// error is pending it starts at most one queued send, and party data goes before favourites. The send flag is cleared
 		/// before the request, so if the request fails it is retried through RetryLastRequest, not
 		/// sent again from the flag.
 		/// </summary>
@@ -79,7 +79,7 @@ namespace App
 					}
 				}
 			}
-			else
+			else if (!ServerRequestHandler.conerr)
 			{
 				SaveCache instance = SaveCache.GetInstance();
 				bool sendKitty = instance.sendKitty;

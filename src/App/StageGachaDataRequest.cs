@@ -29,10 +29,12 @@ namespace App
 			}
 			catch (Exception)
 			{
-				// If the call throws, a blank response with result code "0" takes the place of the
-				// answer, and the null checks below give it empty lists.
+				// If the call throws, a blank response with empty lists takes the place of the
+				// answer and the error is passed on to the caller.
 				StageGachaDataRequest.ResponseDtoJustBefore = new StageGachaDataResponseDto();
-				StageGachaDataRequest.ResponseDtoJustBefore.resultCode = "0";
+				StageGachaDataRequest.ResponseDtoJustBefore.givingCharacterList = new List<NormalGachaCharacterResponseDto>();
+				StageGachaDataRequest.ResponseDtoJustBefore.givingItemList = new List<NormalGachaItemResponseDto>();
+				throw;
 			}
 			if (StageGachaDataRequest.ResponseDtoJustBefore == null)
 			{

@@ -22,6 +22,7 @@ namespace App
 		public override void Request()
 		{
 			StageGachaResult stageGachaResult = null;
+			bool requestFailed = false;
 			try
 			{
 				stageGachaResult = new StageGachaResult();
@@ -30,16 +31,17 @@ namespace App
 			catch (Exception)
 			{
 				// If the call throws, a blank response with result code "0" takes the place of the
-				// answer, so the code after it still runs.
+				// answer, and no local state is changed.
 				StageGachaResultRequest.ResponseDtoJustBefore = new StageGachaResultResponseDto();
 				StageGachaResultRequest.ResponseDtoJustBefore.resultCode = "0";
+				requestFailed = true;
 			}
 			if (StageGachaResultRequest.ResponseDtoJustBefore == null)
 			{
 				StageGachaResultRequest.ResponseDtoJustBefore = new StageGachaResultResponseDto();
 			}
 			this.resultCode = StageGachaResultRequest.ResponseDtoJustBefore.resultCode;
-			if (!this.IsError())
+			if (!requestFailed && !this.IsError())
 			{
 				GameState.user.user.chargeMoney = StageGachaResultRequest.ResponseDtoJustBefore.userGameMoney;
 				GameState.LastSyncSeconds = StageGachaResultRequest.ResponseDtoJustBefore.userAction;

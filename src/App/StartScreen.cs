@@ -450,6 +450,9 @@ namespace App {
 					return;
 				}else {
 					// Any other code shows the server message, and OK retries the same request.
+					this.connection.ExitScreen();
+					this.connection = null;
+					
 					dlg_result(msg, this.unique_start);
 				}
 			}

@@ -765,7 +765,7 @@ Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.
 	            view.Reload();
 	            return true;
 			} else if ( url.Trim().StartsWith( "http://www.idsportal.example", StringComparison.Ordinal ) ) {
-				var intent = new Intent (Intent.ActionSendto, Android.Net.Uri.Parse(url));
+				var intent = new Intent (Intent.ActionView, Android.Net.Uri.Parse(url));
 				EntryPointAndroid.GetActivity().StartActivity(intent);
 				view.Reload();
 				return true;

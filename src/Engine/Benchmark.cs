@@ -10,7 +10,7 @@ namespace Engine
 	{
 		static int nextId;
 		int id;
-		readonly Stopwatch sw;
+		readonly Stopwatch sw = new Stopwatch();
 
 		public Benchmark ()
 		{

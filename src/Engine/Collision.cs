@@ -6,7 +6,7 @@ namespace Engine
         {
             if (System.Math.Abs(O1X - O2X) <= O1R + O2R)
             {
-                if (System.Math.Abs(O1Y - O2Y) <= O1R + O2R)
+                if ((long)(O1X - O2X) * (O1X - O2X) + (long)(O1Y - O2Y) * (O1Y - O2Y) <= (long)(O1R + O2R) * (O1R + O2R))
                 {
                     return true;
                 }
@@ -33,7 +33,7 @@ namespace Engine
         {
             if (System.Math.Abs(O1X - O2X) <= O1R + O2R)
             {
-                if (System.Math.Abs(O1Y - O2Y) <= O1R + O2R)
+                if ((O1X - O2X) * (O1X - O2X) + (O1Y - O2Y) * (O1Y - O2Y) <= (O1R + O2R) * (O1R + O2R))
                 {
                     return true;
                 }

@@ -99,6 +99,7 @@ namespace Engine
 			if (type != FileStore.EncryptionMode.NO)
 			{
 				MemoryStream outStream = new MemoryStream();
+				using (inStream)
 				using (var ms = new MemoryStream())
 				{
 					inStream.CopyTo(ms);

@@ -51,9 +51,10 @@ namespace Engine
             // Decoding is by name, not by path; the name is lower-cased first, the same way Save
             // lower-cases it.
             Stream stream = FileStore.OpenStream(FileStore.NormalizePath(ｺｴ), FileStore.FileSearchMode.Image);
-            Bitmap image = Android.Graphics.BitmapFactory.DecodeStream(stream);
-
-            this.canvas.DrawBitmap(image, x, y, this.paint);
+            using (Bitmap image = Android.Graphics.BitmapFactory.DecodeStream(stream))
+            {
+                this.canvas.DrawBitmap(image, x, y, this.paint);
+            }
         }
 
         /// <summary>

@@ -65,13 +65,14 @@ namespace Engine
                 }
                 // The view is removed and disposed before the keyboard is hidden, so a failure
                 // there still leaves the slot cleared.
+                var windowToken = edittext[id].WindowToken;
                 EntryPointAndroid.GetActivity().layout.RemoveView(edittext[id]);
                 edittext[id].Dispose();
                 edittext[id] = null;
                 using (InputMethodManager inputMethodManager = (InputMethodManager)EntryPointAndroid.GetActivity().GetSystemService(Context.InputMethodService))
                 {
-                    // CurrentFocus can be null here; the catch below swallows that.
-                    inputMethodManager.HideSoftInputFromWindow(EntryPointAndroid.GetActivity().CurrentFocus.WindowToken, HideSoftInputFlags.None);
+                    // The token was read from the box before it was removed.
+                    inputMethodManager.HideSoftInputFromWindow(windowToken, HideSoftInputFlags.None);
                 }
 
             }

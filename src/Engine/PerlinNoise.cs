@@ -108,16 +108,16 @@ namespace Engine {
         }
 
         private double SmoothNoise(double x) {
-            // Truncates toward zero, so -1.5 gives -1 with a fraction of -0.5.
-            var roundedX = (int)x;
+            // Rounds toward negative infinity, so -1.5 gives -2 with a fraction of 0.5.
+            var roundedX = (int)Math.Floor(x);
             var fractX = x - roundedX;
 
             return CosineInterpolate(Noise(roundedX), Noise(roundedX + 1), fractX);
         }
 
         private double SmoothNoise(double x, double y) {
-            var roundedX = (int)x;
-            var roundedY = (int)y;
+            var roundedX = (int)Math.Floor(x);
+            var roundedY = (int)Math.Floor(y);
             var fractX = x - roundedX;
             var fractY = y - roundedY;
 

@@ -68,7 +68,7 @@ namespace Engine
 			{
 				// With no worker yet, the request is queued only if effects are enabled, and the
 				// worker is started so it can be served.
-				if (thread == null)
+				if (thread == null || !thread.IsAlive)
 				{
 					if(sc.UseSE) seQueue[seid] = true;
 					StartLoadSound();
@@ -173,17 +173,15 @@ namespace Engine
 				{
 					if (thread != null)
 					{
-						// Only a worker whose state reads exactly Background is aborted; a
-						// sleeping worker reports a combined state and is only dropped from the
-						// field.
-						if (thread.ThreadState == System.Threading.ThreadState.Background)
+						// A worker that has ended is dropped so the next start makes a new one; a
+						// live one is reused.
+						if (!thread.IsAlive)
 						{
-							thread.Abort();
+							thread = null;
 						}
 					}
 				}
 				catch (Exception) { }
-				thread = null;
 			}
 			catch (Exception) { }
 		}
@@ -194,7 +192,7 @@ namespace Engine
 			{
 				return;
 			}
-			// Set before Release so a worker that survives sleeps instead of polling the queue.
+			// Set before Release so the worker ends instead of polling the queue; OnResume starts a new one.
 			IsPause = true;
 			Release();
 		}
@@ -236,10 +234,10 @@ namespace Engine
 		{
 			try
 			{
-				// A worker that still reports Background is reused rather than duplicated.
+				// A worker that is still alive is reused rather than duplicated.
 				if (thread != null)
 				{
-					if (thread.ThreadState == System.Threading.ThreadState.Background)
+					if (thread.IsAlive)
 					{
 						return;
 					}
@@ -263,8 +261,8 @@ namespace Engine
 			{
 				if (IsPause)
 				{
-					Thread.Sleep(10000);
-					continue;
+					// Ends the worker; OnResume starts a new one, which loads the effects again.
+					return;
 				}
 				// The queue is polled about 15 times a second, so an effect can start up to 66 ms
 				// after it is queued.
@@ -362,6 +360,11 @@ namespace Engine
 						media.SetDataSource(assetFileDescriptor.FileDescriptor, assetFileDescriptor.StartOffset, assetFileDescriptor.Length);
 						media.Looping = false;
 						media.Prepare();
+						if (media_second != null)
+						{
+							try { media_second.Release(); }
+							catch (Exception) { }
+						}
 						media_second = new MediaPlayer();
 						media_second.SetDataSource(assetFileDescriptor.FileDescriptor, assetFileDescriptor.StartOffset, assetFileDescriptor.Length);
 						media_second.Looping = false;

@@ -29,7 +29,7 @@ public class FileUtil {
 	/// <returns>フルパス</returns>
 	public static string GetSaveUserPath(string objectName)
 	{
-		string streamingAssetsPath = string.Empty;
+		string streamingAssetsPath = Engine.Environment.GetSavePath();
 		streamingAssetsPath = streamingAssetsPath.Substring(0, streamingAssetsPath.LastIndexOf('/'));
 		streamingAssetsPath += "/Save/Cache/";
 		

@@ -59,8 +59,9 @@ namespace Net.Manage
 			if(postData != null) {
 				byte[] byteArray = postData;
 				httpWebRequest.ContentLength = byteArray.Length;
-				Stream reqStream = httpWebRequest.GetRequestStream();
-				reqStream.Write(byteArray, 0, byteArray.Length);
+				using (Stream reqStream = httpWebRequest.GetRequestStream()) {
+					reqStream.Write(byteArray, 0, byteArray.Length);
+				}
 			}
 			SendRequest();
 		}

@@ -44,6 +44,10 @@ namespace Net.User
 
 			// 認証&API
 			var msg = auth.AuthRequest();
+			if (msg == null)
+			{
+				return null;
+			}
 
 			// データを取り出して返す
 			var parse = JsonUtil.GetDeserialize<CreateUniqueKeyResponseDto>(msg);

@@ -50,13 +50,13 @@ public class Util
 				p.FieldType == typeof(long)    ||
 				p.FieldType == typeof(bool)    || 
 				p.FieldType == typeof(float)   ||
-		        p.FieldType == typeof(float)) {
+		        p.FieldType == typeof(double)) {
 				Console.WriteLine(space + "    {0} => {1}" , p.Name , p.GetValue(val));
 			} else {
 				if(p.GetValue(val) != null) {
 					Console.WriteLine(space + "    {0} =>" ,p.Name);			
-					if( p.GetValue(val).GetType().IsGenericType) {
-						foreach(object v in ((System.Collections.IList)p.GetValue(val))) {
+					if( p.GetValue(val).GetType().IsGenericType && p.GetValue(val) is System.Collections.IEnumerable) {
+						foreach(object v in ((System.Collections.IEnumerable)p.GetValue(val))) {
 							Util.Dump(v , "        " + space);
 						}
 					}else{

@@ -6,8 +6,8 @@ namespace Actions
 	{
 		protected System.Drawing.PointF _startPosition;
 		protected System.Drawing.PointF _delta;
-		private float _height;
-		private int _jumps;
+		protected float _height;
+		protected int _jumps;
 
         public static CCJumpBy action(float duration, System.Drawing.PointF position, float height, int jumps)
         {
@@ -56,15 +56,23 @@ namespace Actions
             return new CCJumpTo(duration, position, height, jumps);
         }
 
+		private System.Drawing.PointF _target;
+
 		public CCJumpTo (float duration, System.Drawing.PointF position, float height, int jumps) : base (duration, position, height, jumps)
 		{
+			_target = position;
+		}
+
+		public override CCAction Clone ()
+		{
+			return new CCJumpTo (Duration, _target, _height, _jumps);
 		}
 
 		public override void Start ()
 		{
 			base.Start ();
 
-			_delta = new System.Drawing.PointF (_delta.X - _startPosition.X, _delta.Y - _startPosition.Y);
+			_delta = new System.Drawing.PointF (_target.X - _startPosition.X, _target.Y - _startPosition.Y);
 		}
 	}
 }

@@ -35,11 +35,11 @@ namespace App
 		}
 		
 		/// <summary>
-		/// Only code 16 is an error. A null resultCode would throw here.
+		/// Code 16 and a null resultCode are errors.
 		/// </summary>
 		public override bool IsError()
 		{
-			if (resultCode.Equals("16")) {
+			if (resultCode == null || resultCode.Equals("16")) {
 				return true;
 			}
 			return false;

@@ -970,7 +970,7 @@ namespace App
                             Sound.QueueSe(1);
                             kits.currentPage = 0;
                             activeSlots = boxSlots;
-                            kits.SetPanelData(activeSlots, GameState.user.user.characterBox, PanelKind.Kitty);
+                            kits.SetPanelData(activeSlots, GameState.user.user.characterBox + extraBoxSlots, PanelKind.Kitty);
                             kits.sortRequested = true;
                         }
                         else if (kits.TabButtons[1].Hit(tl, true))

@@ -192,7 +192,7 @@ namespace App {
                     if (boxScreen.TabButtons[0].Hit(tl, true)) {
                         boxScreen.currentPage = 0;
                         currentData = kittyData;
-                        boxScreen.SetPanelData(currentData, GameState.user.user.characterBox, PanelKind.Kitty);
+                        boxScreen.SetPanelData(currentData, GameState.user.user.characterBox + extraKittySlots, PanelKind.Kitty);
                         boxScreen.sortRequested = true;
                     } else if (boxScreen.TabButtons[1].Hit(tl, true)) {
                         boxScreen.currentPage = 0;

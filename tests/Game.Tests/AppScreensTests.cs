@@ -10,7 +10,8 @@ using Xunit;
 
 /// <summary>
 /// The stage select, the evolution screen, the stamina clock, the Other menu's character book and
-/// how-to, the seal gacha and the seal box's save, through the steps their screens take on a tap.
+/// how-to, the seal gacha, the seal box's save, the boxes, the party and its send, through the steps
+/// their screens take on a tap.
 /// Screens join the started game's screen manager, on the game's thread (see TestHost; run under
 /// xvfb-run).
 /// </summary>
@@ -311,6 +312,80 @@ public class AppScreensTests
 		var reload = (LoadingScreen)Assert.Single(manager.GetScreens(), s => s is LoadingScreen && ((LoadingScreen)s).Api is DecosealLoadRequest);
 		Assert.True(SpinWait.SpinUntil(() => reload.GetState() == ApiRequestBase.状態.通信終了, 30000));
 		manager.GetScreens().Remove(reload);
+	});
+
+	[Fact]
+	public void BoxesListEverySealAndMaterialBeyondTheBoxSize() => TestHost.OnGame(() =>
+	{
+		SaveCache.Init();
+		MasterDataCache.data = new MasterDataListResponseDto
+		{
+			masterItemList = new List<MasterItemResponseDto>
+			{
+				new MasterItemResponseDto { id = 8, itemCategoryId = 8 }, new MasterItemResponseDto { id = 10, itemCategoryId = 10 }, new MasterItemResponseDto { id = 11, itemCategoryId = 11 },
+			},
+		};
+		// Room for two: three seals, and three materials of which two are of category 8.
+		GameState.user = new LoginResponseDto
+		{
+			user = new UserResponseDto { characterBox = 2 },
+			userCharacterList = new List<UserCharacterResponseDto>(),
+			userItemList = new[] { 11, 11, 11, 8, 8, 10 }.Select(id => new UserItemResponseDto { itemId = id }).ToList(),
+		};
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		var before = new List<Screens.GameScreen>(manager.GetScreens());
+
+		var possession = new PossessionScreen { Manager = manager };
+		possession.LoadContent();
+		Assert.Equal(3, possession.panel_box_data_sal.Count(s => s.panel == PossessionScreen.PanelKind.Sal));
+		var mix = new KittyMixScreen { Manager = manager };
+		mix.LoadContent();
+		Assert.Equal(3, mix.itemSlots.Count(s => s.panel == PossessionScreen.PanelKind.Item));
+		manager.GetScreens().RemoveAll(s => !before.Contains(s));
+	});
+
+	[Fact]
+	public void HelperMovedOntoAKittysSlotTakesThatKittyOutOfTheParty()
+	{
+		SaveCache.Init();
+		// Party A, X, C and the helper; D waits in the box.
+		SaveCache.GetInstance().helper_character_position = 3;
+		GameState.user = new LoginResponseDto
+		{
+			userCharacterList = new[] { 1, 0, 3, 2 }.Select(order => new UserCharacterResponseDto { orderNum = order }).ToList(),
+		};
+		// The party screen commits its four slots: the helper onto X's slot and D onto the helper's; then D and the helper swap back.
+		foreach (int[] party in new[] { new[] { 0, -2, 2, 1 }, new[] { 0, 1, 2, -2 } })
+		{
+			for (int i = 0; i < 4; i++) GameState.SetDeckSlot(i, party[i]);
+			Assert.Equal(party, GameState.GetDeckSlots());
+		}
+	}
+
+	[Fact]
+	public void PartySendThatFailsIsRetriedBeforeTheFavourites() => TestHost.OnGame(() =>
+	{
+		SaveCache.Init();
+		GameState.user = new LoginResponseDto { userCharacterList = new List<UserCharacterResponseDto>() };
+		NetUtil.SetApiRequestUrl("http://127.0.0.1:" + TestHost.FreePort() + "/api/v1");
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		var before = new List<Screens.GameScreen>(manager.GetScreens());
+		SaveCache.GetInstance().sendKitty = SaveCache.GetInstance().sendFriend = true;
+
+		// No server answers the party's send; its error shows, and the frames after it start nothing else.
+		ServerRequestHandler.Update();
+		var loading = (LoadingScreen)Assert.Single(manager.GetScreens(), s => s is LoadingScreen && !before.Contains(s));
+		Assert.True(SpinWait.SpinUntil(() => loading.GetState() == ApiRequestBase.状態.通信終了, 30000));
+		ServerRequestHandler.Update();
+		ServerRequestHandler.Update();
+
+		Assert.True(SaveCache.GetInstance().sendFriend);
+		FieldInfo mode = typeof(ServerRequestHandler).GetField("mode", BindingFlags.NonPublic | BindingFlags.Static);
+		Assert.Equal(2, mode.GetValue(null));
+		ServerRequestHandler.CloseMessageBox();
+		mode.SetValue(null, 0);
+		typeof(ServerRequestHandler).GetField("conerr", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		manager.GetScreens().RemoveAll(s => !before.Contains(s));
 	});
 
 	/// <summary>A player past Meadow 1 opens stage select on the story's area list.</summary>

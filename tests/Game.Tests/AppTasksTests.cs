@@ -52,6 +52,21 @@ public class AppTasksTests
 	}
 
 	[Fact]
+	public void StagePrizeIsOnlyTakenFromAServerThatAnswers()
+	{
+		NewUser();
+		GameState.user.user.chargeMoney = 50;
+		// No server answers: the prize's fetch fails instead of passing as an empty prize, and its opening changes nothing.
+		NetUtil.SetApiRequestUrl("http://127.0.0.1:" + TestHost.FreePort() + "/api/v1");
+		Assert.Throws<System.Net.WebException>(() => new StageGachaDataRequest().Request());
+		StageGachaDataRequest.ResponseDtoJustBefore.givingCharacterList.Add(new Net.Gacha.NormalGachaCharacterResponseDto { characterId = 3 });
+		new StageGachaResultRequest(1).Request();
+
+		Assert.Equal(50, GameState.user.user.chargeMoney);
+		Assert.Empty(GameState.user.userCharacterList);
+	}
+
+	[Fact]
 	public void FetchedPendingListBecomesTheCachedOne()
 	{
 		GameState.pending = new Net.Friend.PendingFriendListResponseDto();

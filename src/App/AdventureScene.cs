@@ -157,7 +157,7 @@ namespace App
             Log.LogDebug(LOG.DumpObjectFields(area));
             Log.LogDebug(LOG.DumpObjectFields(stg));
             DrawBackground.isDraw = false;
-            ｼﾇ.Init();
+            GameObjects.Init();
             Instance = this;
             endlessMode = FeatureFlags.IsFlagC();
             this.gachaStage = gachaStage;
@@ -242,7 +242,7 @@ namespace App
             CreateKitties();
             deathEffectDone = false;
             sceneState = SceneState.RUN;
-            AnimatedSprite.ﾂｺ = true;
+            AnimatedSprite.AnimationEnabled = true;
             continueDialog = null;
             xfleffect.ResetFrame();
         }
@@ -419,7 +419,7 @@ namespace App
                         num2 = (int)(ground.y - ground.H / 2);
                     }
                     list.Add(new Point(num, num2));
-                    ｼﾇ.Add(new ItemObject("ditem", 1)).Move((float)num, (float)num2);
+                    GameObjects.Add(new ItemObject("ditem", 1)).Move((float)num, (float)num2);
                 }
             }
         }
@@ -528,7 +528,7 @@ namespace App
                     monster.mon.hitPoint++;
                 }
             }
-            ｼﾇ.Add(monster);
+            GameObjects.Add(monster);
         }
 
         private void SetupBoss()
@@ -572,7 +572,7 @@ namespace App
 
         public GameObject FindGround(int x, int gap)
         {
-            foreach (GameObject f in ｼﾇ.List)
+            foreach (GameObject f in GameObjects.List)
             {
                 if (f.GetType() == typeof(GroundObject) && x + gap > f.GetLeft() && x - gap < f.GetRight())
                 {
@@ -584,7 +584,7 @@ namespace App
 
         public GameObject FindMonster(int x, int gap)
         {
-            foreach (GameObject f in ｼﾇ.List)
+            foreach (GameObject f in GameObjects.List)
             {
                 if (f.GetType() == typeof(MonsterObject) && x + gap > f.GetLeft() && x - gap < f.GetRight())
                 {
@@ -600,11 +600,11 @@ namespace App
             // as a gap.
             for (int i = 0; i < 10; i++)
             {
-                if (ｼﾇ.Collision(x - i * 20, 240) == null)
+                if (GameObjects.Collision(x - i * 20, 240) == null)
                 {
                     return true;
                 }
-                if (ｼﾇ.Collision(x + i * 20, 240) == null)
+                if (GameObjects.Collision(x + i * 20, 240) == null)
                 {
                     return true;
                 }
@@ -620,7 +620,7 @@ namespace App
             {
                 foreach (KittyUnit item in kitties)
                 {
-                    ｼﾇ.Remove(item);
+                    GameObjects.Remove(item);
                 }
                 kitties.Clear();
             }
@@ -726,7 +726,7 @@ namespace App
             {
                 kitties[i].Main = false;
             }
-            ｼﾇ.Add(kitties[i]);
+            GameObjects.Add(kitties[i]);
             object obj = kitties[i];
             ScriptBridge.Register("キティ状態" + i, ref obj);
         }
@@ -897,7 +897,7 @@ namespace App
                 {
                     ground.color = color;
                 }
-                ｼﾇ.Add(ground);
+                GameObjects.Add(ground);
             }
             while ((endlessMode || SkipToBoss) ? (CONST.RUN.PixelsToMetres(groundX) <= stage.distance) : (CONST.RUN.PixelsToMetres(groundX) <= stage.distance + 100f));
         }
@@ -934,7 +934,7 @@ namespace App
                 }
                 Tutorial.ClosePopupMessage();
                 Tutorial.RetryConnection();
-                AnimatedSprite.ﾂｺ = true;
+                AnimatedSprite.AnimationEnabled = true;
             }
             Tutorial.Update();
             if (Tutorial.exec())
@@ -993,11 +993,11 @@ namespace App
             {
                 Type monsterType = typeof(MonsterObject);
                 Type kittyType = typeof(KittyUnit);
-                foreach (GameObject item in ｼﾇ.List)
+                foreach (GameObject item in GameObjects.List)
                 {
                     if (item != null && (item.GetType() == monsterType || item.GetType() == kittyType))
                     {
-                        item.ﾃﾃ = false;
+                        item.Hittable = false;
                     }
                 }
             }
@@ -1012,7 +1012,7 @@ namespace App
             {
                 return;
             }
-            ｼﾇ.Update();
+            GameObjects.Update();
         }
 
         private void UpdateGachaStage()
@@ -1079,7 +1079,7 @@ namespace App
                         if (kitties[i] != null)
                         {
                             kitties[i].Main = false;
-                            kitties[i].ｺｺｱ();
+                            kitties[i].Cheer();
                         }
                     }
                 }
@@ -1151,7 +1151,7 @@ namespace App
                 giveupLoader.ExitScreen();
                 giveupLoader = null;
                 GameState.RemoveHelpUser(helpuserid);
-                AnimatedSprite.ﾂｺ = true;
+                AnimatedSprite.AnimationEnabled = true;
                 Screens.LoadingScreen.Load(Manager, true, null, new Screens.GameScreen[1]
                 {
                     new MyPageScene(false)
@@ -1178,8 +1178,8 @@ namespace App
                 if (travelled >= bossDistances[0].bossDistance * 100 - 100)
                 {
                     bossEnemy = new BossEnemy(boss_master, boss_dropinfo);
-                    bossEnemy.ﾜｹ("通常").SetPosition(travelled + 100, -240f);
-                    ｼﾇ.Add(bossEnemy);
+                    bossEnemy.StartMotion("通常").SetPosition(travelled + 100, -240f);
+                    GameObjects.Add(bossEnemy);
                     bossPhase = 1;
                     boss_state = BOSS.BATTLE;
                     Sound.BGMLoopPlay(3);
@@ -1222,7 +1222,7 @@ namespace App
                     if (travelled > bossDistances[bossPhase].bossDistance * 100 - 100)
                     {
                         bossPhase++;
-                        bossEnemy.ﾃｲｱ();
+                        bossEnemy.Escape();
                         boss_state = BOSS.ESCAPE;
                         Sound.BGMLoopPlay(2);
                     }
@@ -1233,7 +1233,7 @@ namespace App
                     if (bossEscapeHitPoints.Count > escapeIndex && bossEnemy.HP > 0 && bossEnemy.HP * 100 / bossMonster.hitPoint < bossEscapeHitPoints[escapeIndex].bossEscapeHitPoint)
                     {
                         escapeIndex++;
-                        bossEnemy.ﾃｲｱ();
+                        bossEnemy.Escape();
                         boss_state = BOSS.ESCAPE;
                         Sound.BGMLoopPlay(2);
                     }
@@ -1260,8 +1260,8 @@ namespace App
                 }
                 bossPhase++;
                 bossEnemy.SetVisible(true);
-                bossEnemy.ﾜｹ("通常").SetPosition(travelled + 100, -240f);
-                bossEnemy.ﾄｲｱ();
+                bossEnemy.StartMotion("通常").SetPosition(travelled + 100, -240f);
+                bossEnemy.ComeBack();
                 boss_state = BOSS.BATTLE;
                 Sound.BGMLoopPlay(3);
             }
@@ -1311,7 +1311,7 @@ namespace App
             {
                 return;
             }
-            foreach (GameObject item in ｼﾇ.List)
+            foreach (GameObject item in GameObjects.List)
             {
                 if (item.GetType() == typeof(MonsterObject))
                 {
@@ -1322,7 +1322,7 @@ namespace App
                     ((BossEnemy)item).Damage(true, int.MaxValue, 1, true);
                 }
             }
-            foreach (GameObject item in ｼﾇ.List)
+            foreach (GameObject item in GameObjects.List)
             {
                 ItemObject itemObject = item as ItemObject;
                 if (item.GetType() == typeof(ItemObject) && !itemObject.Get)
@@ -1415,7 +1415,7 @@ namespace App
                 if (CONST.RUN.PixelsToMetres(travelled) >= stage.distance)
                 {
                     loopCount++;
-                    foreach (GameObject item in ｼﾇ.List)
+                    foreach (GameObject item in GameObjects.List)
                     {
                         if (item.x + item.W < kitties[0].x - ScreenInfo.BaseWidth)
                         {
@@ -1527,7 +1527,7 @@ namespace App
                         kitties[0].Gravity = -32;
                         return;
                     }
-                    ｼﾇ.Remove(kitties[0]);
+                    GameObjects.Remove(kitties[0]);
                     kitties.RemoveAt(0);
                     // All kitties have fallen. The game-over path in Update and DrawEffects takes
                     // over from here.
@@ -1608,7 +1608,7 @@ namespace App
                 if (Tutorial.CanRunTutorial())
                 {
                     GameState.IntSlotB = 15;
-                    AnimatedSprite.ﾂｺ = false;
+                    AnimatedSprite.AnimationEnabled = false;
                     sceneState = SceneState.RETRY;
                     msgbox = new PopupDialog(PopupDialog.DialogType.OK, "common/popupwindow_02").SetLocalizedText("TUTORIAL_RETRY1");
                     return;
@@ -1791,7 +1791,7 @@ namespace App
                         else if (closeButton.Hit(tl, true) || Engine.MainGame.GetInstance().ResumePending)
                         {
                             sceneState = SceneState.RUN;
-                            AnimatedSprite.ﾂｺ = true;
+                            AnimatedSprite.AnimationEnabled = true;
                             pauseWindow.visible = false;
                             pauseShade.visible = false;
                             optionButton.visible = false;
@@ -1880,7 +1880,7 @@ namespace App
                     }
                     else if (sceneState == SceneState.RETRY && msgbox.IsButtonPressed(PopupDialog.Button.OK))
                     {
-                        AnimatedSprite.ﾂｺ = true;
+                        AnimatedSprite.AnimationEnabled = true;
                         Sound.QueueSe(1);
                         Screens.LoadingScreen.Load(Manager, true, null, new Screens.GameScreen[1]
                         {
@@ -1890,7 +1890,7 @@ namespace App
                 }
                 return;
             }
-            ｼﾇ.Touch(tl);
+            GameObjects.Touch(tl);
             if (kitties.Count >= 1 && !IsNearGoal() && tl.IsTapped())
             {
                 if (jumpButton.HitScaled(tl.GetX(), tl.GetY(), 4f, 2f))
@@ -1932,7 +1932,7 @@ namespace App
         private void ShowPauseMenu()
         {
             sceneState = SceneState.PAUSE;
-            AnimatedSprite.ﾂｺ = false;
+            AnimatedSprite.AnimationEnabled = false;
             if (pauseWindow == null)
             {
                 pauseShade = Sprite.CreateFromPath("fullw", 0, 0).SetColor(Microsoft.Xna.Framework.Color.Black * 0.25f).SetScale(30f);
@@ -1984,7 +1984,7 @@ namespace App
             }
             DrawBackgroundTiled(num);
             SpriteGroup.Draw(Manager.SpriteBatch);
-            ｼﾇ.Draw(Manager.SpriteBatch, SpriteGroup.X, SpriteGroup.Y);
+            GameObjects.Draw(Manager.SpriteBatch, SpriteGroup.X, SpriteGroup.Y);
             backLayer.X = -travelled;
             if (kitties.Count > 0)
             {
@@ -2002,7 +2002,7 @@ namespace App
                 frontLayer.Y = -num;
             }
             frontLayer.Draw(Manager.SpriteBatch);
-            ｼﾇ.ﾉﾃ(Manager.SpriteBatch, SpriteGroup.X, SpriteGroup.Y);
+            GameObjects.DrawEffects(Manager.SpriteBatch, SpriteGroup.X, SpriteGroup.Y);
             SpriteList.EndBatch(Manager.SpriteBatch);
             DrawEffects();
             if (pauseWindow != null && pauseWindow.visible)
@@ -2274,7 +2274,7 @@ namespace App
             GameState.RemoveHelpUser(helpuserid);
             Sound.BGMLoopPlay(1);
             DrawBackground.isDraw = true;
-            ｼﾇ.Release();
+            GameObjects.Release();
             FooterScreen.GetInstance().IsActive = true;
             xfleffect.DisposeTextures();
             Instance = null;

@@ -27,7 +27,7 @@ namespace App
 		}
 
 		/// <summary>Starts a motion; "通常" is the fight. Returns the boss to be placed.</summary>
-		public Sprite ﾜｹ(string motion)
+		public Sprite StartMotion(string motion)
 		{
 			escaping = false;
 			lunge = 0;
@@ -35,18 +35,18 @@ namespace App
 			return this;
 		}
 
-		/// <summary>Flees ahead off the screen and cannot be hit until ﾄｲｱ.</summary>
-		public void ﾃｲｱ()
+		/// <summary>Flees ahead off the screen and cannot be hit until ComeBack.</summary>
+		public void Escape()
 		{
 			escaping = true;
-			ﾃﾃ = false;
+			Hittable = false;
 		}
 
 		/// <summary>Comes back into the fight.</summary>
-		public void ﾄｲｱ()
+		public void ComeBack()
 		{
 			escaping = false;
-			ﾃﾃ = true;
+			Hittable = true;
 		}
 
 		public override void Update()

@@ -444,8 +444,8 @@ namespace App
             // 流れるひんと
             ticker_x -= 2;
             // Wrap-around happens once the text's right end passes the left screen edge; it
-            // restarts at the right edge. For example, with ﾀ = 640 and text 300 wide, x moves 2
-            // per frame from 320 down to -620, then jumps back to 320.
+            // restarts at the right edge. For example, with BaseWidth = 640 and text 300 wide, x moves
+            // 2 per frame from 320 down to -620, then jumps back to 320.
             if (ticker_x <= -ScreenInfo.BaseWidth / 2 - wx)
             {
                 ticker_x = ScreenInfo.BaseWidth / 2;
@@ -583,7 +583,7 @@ namespace App
             WebViewBridge.HideWebView(2);
             NativeTextInput.Hide(0);
             NativeTextInput.Hide(1);
-            AnimatedSprite.ﾂｺ = true;
+            AnimatedSprite.AnimationEnabled = true;
             // The new screen is added after the old ones are flagged, and the footer's parent is
             // not set here. The new screen is expected to call CreateInstance itself.
             Manager.AddScreen(sb);
@@ -723,8 +723,8 @@ namespace App
 			case HELPLIST.RoomDecoHelp3:
                 WindowSprite = "popup/003";
 				TextId = "HELPLIST_ROOMDECO_03";
-                // This window shifts left by half the gap between ｻ() and ﾀ. For example, with ｻ()
-                // = 720 and ﾀ = 640, it moves -40.
+                // This window shifts left by half the gap between GetAdjustedWidth() and BaseWidth.
+                // For example, with GetAdjustedWidth() = 720 and BaseWidth = 640, it moves -40.
                 WindowPos = new Point(-( ScreenInfo.GetAdjustedWidth() - ScreenInfo.BaseWidth ) / 2, 0);
 				HelpNextPos = new Point(-( ( ScreenInfo.GetAdjustedWidth() - ScreenInfo.BaseWidth ) / 2), 115);
 				break;

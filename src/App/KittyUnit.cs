@@ -93,7 +93,7 @@ namespace App
 					onGround = true;
 				}
 			}
-			foreach (GameObject o in ｼﾇ.List)
+			foreach (GameObject o in GameObjects.List)
 			{
 				ItemObject item = o as ItemObject;
 				if (item != null && !item.Get && Touches(item.x, item.y, Math.Max(item.W, item.H) / 2))
@@ -135,7 +135,7 @@ namespace App
 		/// </summary>
 		public void Attack()
 		{
-			if (!Main || !ﾃﾃ || attackWait > 0)
+			if (!Main || !Hittable || attackWait > 0)
 			{
 				return;
 			}
@@ -163,10 +163,10 @@ namespace App
 				}
 			}
 			EffectPlayer.Clean();
-			foreach (GameObject o in ｼﾇ.List.ToArray())
+			foreach (GameObject o in GameObjects.List.ToArray())
 			{
 				MonsterObject m = o as MonsterObject;
-				if (m != null && m.ﾃﾃ && InReach(range, m.x, m.y, CONST.RUN.ENEMY.EnemyRadius))
+				if (m != null && m.Hittable && InReach(range, m.x, m.y, CONST.RUN.ENEMY.EnemyRadius))
 				{
 					Hit(m, power, attackData.attributeId, false);
 					if (special < CONST.RUN.SkillType.SkillCostA)
@@ -184,7 +184,7 @@ namespace App
 		}
 
 		/// <summary>Stops and cheers (the gacha stage's launch).</summary>
-		public void ｺｺｱ()
+		public void Cheer()
 		{
 			Walk = 0;
 			EffectPlayer.PlayStarBEffect(this);
@@ -213,10 +213,10 @@ namespace App
 				return;
 			}
 			EffectPlayer.Clean();
-			foreach (GameObject o in ｼﾇ.List.ToArray())
+			foreach (GameObject o in GameObjects.List.ToArray())
 			{
 				MonsterObject m = o as MonsterObject;
-				if (m != null && m.ﾃﾃ && m.x >= x - CONST.RUN.KITTY.HitboxWidth && m.x <= x + CONST.RUN.ScreenBounds.ScreenWidth)
+				if (m != null && m.Hittable && m.x >= x - CONST.RUN.KITTY.HitboxWidth && m.x <= x + CONST.RUN.ScreenBounds.ScreenWidth)
 				{
 					Hit(m, magic + skillData.power, skillData.attributeId, true);
 				}
@@ -259,7 +259,7 @@ namespace App
 		/// </summary>
 		internal void Hurt(Sprite attacker, int power, int attr)
 		{
-			if (!ﾃﾃ || invincible > 0)
+			if (!Hittable || invincible > 0)
 			{
 				return;
 			}

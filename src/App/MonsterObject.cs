@@ -70,7 +70,7 @@ namespace App
 			}
 			if (mon.hitPoint < 1)
 			{
-				ﾃﾃ = false;
+				Hittable = false;
 				dying = Utility.FPS(0.5);
 				vy = -CONST.RUN.KITTY.JUMP;
 				AdventureScene.Instance.RecordMonsterDefeat(master, dropinfo);
@@ -106,7 +106,7 @@ namespace App
 					vy = -CONST.RUN.KITTY.JUMP;
 				}
 			}
-			if (ﾃﾃ && mon.attackSpeed > 0 && scene.kitties.Count > 0 && ++attackCount >= Utility.FPS(mon.attackSpeed))
+			if (Hittable && mon.attackSpeed > 0 && scene.kitties.Count > 0 && ++attackCount >= Utility.FPS(mon.attackSpeed))
 			{
 				KittyUnit kitty = scene.kitties[0];
 				if (kitty.Touches(x, y, CONST.RUN.ENEMY.EnemyRadius + mon.distance))

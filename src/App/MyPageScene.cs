@@ -130,7 +130,7 @@ namespace  App
 	
 			Manager.AddScreen(FooterScreen.CreateInstance(this));
 			FooterScreen.GetInstance().SetTitleSprite("header/header_title_mypage");
-			Engine.AnimatedSprite.ﾂｺ =true;
+			Engine.AnimatedSprite.AnimationEnabled =true;
 
 			SetFooterComment();
 			

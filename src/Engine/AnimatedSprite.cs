@@ -16,7 +16,7 @@ namespace Engine
         /// <summary>
         /// Animations advance only while this is true (false while a scene is paused).
         /// </summary>
-        public static bool ﾂｺ = true;
+        public static bool AnimationEnabled = true;
 
         protected float scalew = 1;
         protected float scaleh = 1;
@@ -280,7 +280,7 @@ namespace Engine
         public override void Draw(SpriteBatch spriteBatch)
         {
             base.Draw(spriteBatch);
-            if (anime != null && ﾂｺ)
+            if (anime != null && AnimationEnabled)
             {
                 Advance();
             }

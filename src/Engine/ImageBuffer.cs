@@ -44,13 +44,13 @@ namespace Engine
                 paint = null;
             }
         }
-        public void Draw(String ｺｴ, int x, int y, Boolean Rebirth = false)
+        public void Draw(String name, int x, int y, Boolean Rebirth = false)
         {
-            ｺｴ = ｺｴ.ToLower();
+            name = name.ToLower();
 
             // Decoding is by name, not by path; the name is lower-cased first, the same way Save
             // lower-cases it.
-            Stream stream = FileStore.OpenStream(FileStore.NormalizePath(ｺｴ), FileStore.FileSearchMode.Image);
+            Stream stream = FileStore.OpenStream(FileStore.NormalizePath(name), FileStore.FileSearchMode.Image);
             using (Bitmap image = Android.Graphics.BitmapFactory.DecodeStream(stream))
             {
                 this.canvas.DrawBitmap(image, x, y, this.paint);
@@ -61,17 +61,17 @@ namespace Engine
         /// Writes a PNG, replaces it with an encrypted ".x" file, then deletes the PNG. Any failure
         /// along the way returns false instead of throwing.
         /// </summary>
-        public bool Save(String ｺｴ)
+        public bool Save(String name)
         {
             try
             {
-                ｺｴ = ｺｴ.ToLower();
+                name = name.ToLower();
                 // The canvas is released before the bitmap is compressed; after this call,
                 // EnsureCanvas is needed again before drawing.
                 ReleaseCanvas();
 
                 //絵を保存
-                String path = GetFilePath(ｺｴ);
+                String path = GetFilePath(name);
                 System.IO.File.Delete(path);
 
                 using ( FileStream fs = File.OpenWrite(path))
@@ -107,7 +107,7 @@ namespace Engine
                 return false;
             }
         }
-        private static String GetFilePath(String ｺｴ)
+        private static String GetFilePath(String name)
         {
             // Also makes sure the Content subdirectory of the cache exists before any path inside
             // it is returned.
@@ -116,12 +116,12 @@ namespace Engine
             {
                 Directory.CreateDirectory(o);
             }
-            String filePath = Environment.GetCachePath("Content" + System.IO.Path.DirectorySeparatorChar + ｺｴ + ".png");
+            String filePath = Environment.GetCachePath("Content" + System.IO.Path.DirectorySeparatorChar + name + ".png");
             return filePath;
         }
-        public static void Delete(String ｺｴ)
+        public static void Delete(String name)
         {
-            String path = GetFilePath(ｺｴ);
+            String path = GetFilePath(name);
             System.IO.File.Delete(path);
         }
         public void Dispose()

@@ -8,8 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The objects of a stage run, driven the way AdventureScene drives them: placed into ｼﾇ and
-	/// stepped with ｼﾇ.Update(). They load their pictures, so they run on the started game's thread
+	/// The objects of a stage run, driven the way AdventureScene drives them: placed into GameObjects and
+	/// stepped with GameObjects.Update(). They load their pictures, so they run on the started game's thread
 	/// (see TestHost; run under xvfb-run).
 	/// </summary>
 	[Collection("Game")]
@@ -36,18 +36,18 @@ namespace Game.Tests
 				}
 			};
 			GameState.user = new LoginResponseDto { userCharacterList = new List<Net.User.UserCharacterResponseDto> { new Net.User.UserCharacterResponseDto { id = 10, characterId = 1, orderNum = 1 } } };
-			// The constructor starts a fresh ｼﾇ; EffectPlayer draws hits into backLayer.
+			// The constructor starts a fresh GameObjects; EffectPlayer draws hits into backLayer.
 			scene = new AdventureScene(new SpecialAreaResponseDto(), new MasterStageResponseDto { distance = 100, giveGameMoney = 10 }, 0, 0, 0, false);
 			scene.backLayer = new Engine.SpriteList();
 			ground = new GroundObject("bg/ground", 400);
 			ground.Move(0f, 300f).SetLayer(0.05f);
-			ｼﾇ.Add(ground);
+			GameObjects.Add(ground);
 			kitty = new KittyUnit(0, GameState.user.userCharacterList[0]);
 			kitty.x = -100f;
 			kitty.y = -200f;
 			kitty.Main = true;
 			scene.kitties.Add(kitty);
-			ｼﾇ.Add(kitty);
+			GameObjects.Add(kitty);
 			Step(60);
 		});
 
@@ -55,7 +55,7 @@ namespace Game.Tests
 		{
 			for (int i = 0; i < frames; i++)
 			{
-				ｼﾇ.Update();
+				GameObjects.Update();
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace Game.Tests
 			MasterStageMonsterResponseDto master = new MasterStageMonsterResponseDto { id = 5, monsterId = 1, dropType = 1 };
 			MonsterObject monster = new MonsterObject(master, new StageMonsterResponseDto { key = 7, id = 5, dropFlag = true, experience = 3 });
 			monster.SetPosition(kitty.x + 100f, ground.GetTop() - monster.H);
-			ｼﾇ.Add(monster);
+			GameObjects.Add(monster);
 			Step(10);
 			// 30 attack less 5 defense leaves the monster 15 of its 40 HP; the second hit defeats it.
 			kitty.Attack();
@@ -92,14 +92,14 @@ namespace Game.Tests
 			Assert.Equal(7, scene.DefeatedMonsters[0].key);
 			Assert.Equal(1, scene.dropTally.Nomal);
 			Step(30);
-			Assert.DoesNotContain(monster, ｼﾇ.List);
+			Assert.DoesNotContain(monster, GameObjects.List);
 		});
 
 		[Fact]
 		public void ItemIsCollectedIntoMoneyOnce() => TestHost.OnGame(() =>
 		{
 			ItemObject item = new ItemObject("ditem", CONST.RUN.ITEM.りんご);
-			ｼﾇ.Add(item).Move(kitty.x, kitty.y);
+			GameObjects.Add(item).Move(kitty.x, kitty.y);
 			Step(2);
 			Assert.True(item.Get);
 			Assert.False(item.visible);
@@ -113,17 +113,17 @@ namespace Game.Tests
 			BossEnemy boss = new BossEnemy(master, new StageMonsterResponseDto { key = 8, id = 6 });
 			// The run stands still here (travelled stays 0), so the boss keeps its place too.
 			scene.WalkSpeed = 0;
-			boss.ﾜｹ("通常").SetPosition(scene.Travelled + 100, -240f);
-			ｼﾇ.Add(boss);
+			boss.StartMotion("通常").SetPosition(scene.Travelled + 100, -240f);
+			GameObjects.Add(boss);
 			Step(40);
 			int last = boss.HP;
-			boss.ﾃｲｱ();
+			boss.Escape();
 			kitty.Attack();
 			Assert.Equal(last, boss.HP);
-			// Back as the scene brings it: shown, placed ahead, then ﾄｲｱ.
+			// Back as the scene brings it: shown, placed ahead, then ComeBack.
 			boss.SetVisible(true);
-			boss.ﾜｹ("通常").SetPosition(scene.Travelled + 100, -240f);
-			boss.ﾄｲｱ();
+			boss.StartMotion("通常").SetPosition(scene.Travelled + 100, -240f);
+			boss.ComeBack();
 			Step(40);
 			for (int i = 0; i < 20 && boss.HP > 0; i++)
 			{

@@ -7,7 +7,7 @@ namespace App
 	/// Keeps every object of a stage run: updates, draws and probes them, and drops those marked
 	/// Delete.
 	/// </summary>
-	public static class ｼﾇ
+	public static class GameObjects
 	{
 		public static List<GameObject> List = new List<GameObject>();
 
@@ -69,7 +69,7 @@ namespace App
 		}
 
 		/// <summary>The second pass, inside the scene's additive batch: the objects' effects.</summary>
-		public static void ﾉﾃ(SpriteBatch spriteBatch, int offX, int offY)
+		public static void DrawEffects(SpriteBatch spriteBatch, int offX, int offY)
 		{
 			DrawShifted(offX, offY, o => o.DrawEffect(spriteBatch));
 		}

@@ -63,8 +63,7 @@ namespace App
 		/// </summary>
 		public static void Init()
 		{
-			bool flag = Engine.Environment.os == Engine.Environment.OS.IPHONE;
-			if (flag)
+			if (Engine.Environment.os == Engine.Environment.OS.IPHONE)
 			{
 				return;
 			}
@@ -149,15 +148,12 @@ namespace App
 		/// </summary>
 		public static void RequestSignIn()
 		{
-			bool flag = Engine.Environment.os == Engine.Environment.OS.IPHONE;
-			if (!flag)
+			if (Engine.Environment.os != Engine.Environment.OS.IPHONE)
 			{
-				bool flag2 = !Achievements.SignInRequested;
-				if (flag2)
+				if (!Achievements.SignInRequested)
 				{
 					Achievements.SignInRequested = true;
-					bool flag3 = SaveCache.GetInstance().AndroidFlag && Engine.EntryPointAndroid.GetActivity().GetAchievementService != null;
-					if (flag3)
+					if (SaveCache.GetInstance().AndroidFlag && Engine.EntryPointAndroid.GetActivity().GetAchievementService != null)
 					{
 						Engine.EntryPointAndroid.GetActivity().GetAchievementService.beginUserInitiatedSignIn();
 					}
@@ -167,8 +163,7 @@ namespace App
 
 		public static void OnStart()
 		{
-			bool flag = Engine.Environment.os == Engine.Environment.OS.IPHONE;
-			if (!flag)
+			if (Engine.Environment.os != Engine.Environment.OS.IPHONE)
 			{
 				Engine.EntryPointAndroid.GetActivity().ShowLoginButton();
 			}
@@ -176,8 +171,7 @@ namespace App
 
 		public static void OnStop()
 		{
-			bool flag = Engine.Environment.os == Engine.Environment.OS.IPHONE;
-			if (!flag)
+			if (Engine.Environment.os != Engine.Environment.OS.IPHONE)
 			{
 				Engine.EntryPointAndroid.GetActivity().HideLoginButton();
 			}
@@ -189,23 +183,20 @@ namespace App
 		/// </summary>
 		public static bool IsAvailable()
 		{
-			bool flag = Engine.Environment.os == Engine.Environment.OS.IPHONE;
 			bool result;
-			if (flag)
+			if (Engine.Environment.os == Engine.Environment.OS.IPHONE)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = Engine.Environment.os == Engine.Environment.OS.WINDOWS;
-				if (flag2)
+				if (Engine.Environment.os == Engine.Environment.OS.WINDOWS)
 				{
 					result = true;
 				}
 				else
 				{
-					bool flag3 = Engine.Environment.os == Engine.Environment.OS.ANDROID && Engine.EntryPointAndroid.GetActivity().GetAchievementService != null && Engine.EntryPointAndroid.GetActivity().GetAchievementService.isSignedIn();
-					result = flag3;
+					result = Engine.Environment.os == Engine.Environment.OS.ANDROID && Engine.EntryPointAndroid.GetActivity().GetAchievementService != null && Engine.EntryPointAndroid.GetActivity().GetAchievementService.isSignedIn();
 				}
 			}
 			return result;
@@ -217,21 +208,17 @@ namespace App
 		/// </summary>
 		public static void ShowAchievements()
 		{
-			bool flag = Engine.Environment.os == Engine.Environment.OS.IPHONE;
-			if (!flag)
+			if (Engine.Environment.os != Engine.Environment.OS.IPHONE)
 			{
-				bool flag2 = !Achievements.IsAvailable();
-				if (!flag2)
+				if (Achievements.IsAvailable())
 				{
-					bool flag3 = Engine.Environment.os == Engine.Environment.OS.ANDROID;
-					if (flag3)
+					if (Engine.Environment.os == Engine.Environment.OS.ANDROID)
 					{
 						Engine.EntryPointAndroid.GetActivity().ShowAchievement();
 					}
 					else
 					{
-						bool flag4 = Engine.Environment.os == Engine.Environment.OS.WINDOWS;
-						if (flag4)
+						if (Engine.Environment.os == Engine.Environment.OS.WINDOWS)
 						{
 							Engine.Utility2.Log("Windowsでは実績リストは表示できません");
 						}
@@ -246,16 +233,14 @@ namespace App
 		/// </summary>
 		public static bool isHave(Achievements.Achievement achievement)
 		{
-			bool flag = Engine.Environment.os == Engine.Environment.OS.IPHONE;
 			bool result;
-			if (flag)
+			if (Engine.Environment.os == Engine.Environment.OS.IPHONE)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = !Achievements.IsAvailable();
-				if (flag2)
+				if (!Achievements.IsAvailable())
 				{
 					result = false;
 				}
@@ -274,27 +259,21 @@ namespace App
 		/// </summary>
 		private static void Unlock(Achievements.Achievement achievement)
 		{
-			bool flag = Engine.Environment.os == Engine.Environment.OS.IPHONE;
-			if (!flag)
+			if (Engine.Environment.os != Engine.Environment.OS.IPHONE)
 			{
-				bool flag2 = achievement == null;
-				if (!flag2)
+				if (achievement != null)
 				{
-					bool flag4 = Achievements.isHave(achievement);
-					if (!flag4)
+					if (!Achievements.isHave(achievement))
 					{
-						bool flag5 = Engine.Environment.os == Engine.Environment.OS.WINDOWS;
-						if (flag5)
+						if (Engine.Environment.os == Engine.Environment.OS.WINDOWS)
 						{
 							Engine.Utility2.Log("実績を獲得：" + achievement.DevelopmentName);
 						}
 						else
 						{
-							bool flag6 = Engine.Environment.os == Engine.Environment.OS.ANDROID;
-							if (flag6)
+							if (Engine.Environment.os == Engine.Environment.OS.ANDROID)
 							{
-								bool flag7 = Engine.EntryPointAndroid.GetActivity().GetAchievementService != null && Engine.EntryPointAndroid.GetActivity().GetAchievementService.isSignedIn();
-								if (flag7)
+								if (Engine.EntryPointAndroid.GetActivity().GetAchievementService != null && Engine.EntryPointAndroid.GetActivity().GetAchievementService.isSignedIn())
 								{
 									Engine.EntryPointAndroid.GetActivity().GetAchievementService.getGamesClient().UnlockAchievement(achievement.Identifier);
 								}
@@ -319,22 +298,17 @@ namespace App
 		/// </summary>
 		public static void UnlockByProgress(Achievements.AchievementType type, int ConditionsA)
 		{
-			bool flag = Engine.Environment.os == Engine.Environment.OS.IPHONE;
-			if (!flag)
+			if (Engine.Environment.os != Engine.Environment.OS.IPHONE)
 			{
-				bool flag2 = !Achievements.IsAvailable();
-				if (!flag2)
+				if (Achievements.IsAvailable())
 				{
-					bool flag3 = type == Achievements.AchievementType.Stage;
-					if (flag3)
+					if (type == Achievements.AchievementType.Stage)
 					{
 						foreach (Achievements.Achievement current in Achievements.AchievementList)
 						{
-							bool flag4 = current.type != type;
-							if (!flag4)
+							if (current.type == type)
 							{
-								bool flag5 = ConditionsA != current.Threshold;
-								if (!flag5)
+								if (ConditionsA == current.Threshold)
 								{
 									Achievements.Unlock(current);
 								}
@@ -343,16 +317,13 @@ namespace App
 					}
 					else
 					{
-						bool flag6 = type == Achievements.AchievementType.Collection;
-						if (flag6)
+						if (type == Achievements.AchievementType.Collection)
 						{
 							foreach (Achievements.Achievement current in Achievements.AchievementList)
 							{
-								bool flag4 = current.type != type;
-								if (!flag4)
+								if (current.type == type)
 								{
-									bool flag7 = ConditionsA >= current.Threshold;
-									if (flag7)
+									if (ConditionsA >= current.Threshold)
 									{
 										Achievements.Unlock(current);
 									}

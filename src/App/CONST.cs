@@ -71,58 +71,50 @@ namespace App
 				/// </summary>
 				public static float GetDamageMultiplier(int aa, int da)
 				{
-					bool flag = aa == 1 && da == 3;
 					float result;
-					if (flag)
+					if (aa == 1 && da == 3)
 					{
 						result = 2f;
 					}
 					else
 					{
-						bool flag2 = aa == 1 && da == 2;
-						if (flag2)
+						if (aa == 1 && da == 2)
 						{
 							result = 0.5f;
 						}
 						else
 						{
-							bool flag3 = aa == 3 && da == 2;
-							if (flag3)
+							if (aa == 3 && da == 2)
 							{
 								result = 2f;
 							}
 							else
 							{
-								bool flag4 = aa == 3 && da == 1;
-								if (flag4)
+								if (aa == 3 && da == 1)
 								{
 									result = 0.5f;
 								}
 								else
 								{
-									bool flag5 = aa == 2 && da == 1;
-									if (flag5)
+									if (aa == 2 && da == 1)
 									{
 										result = 2f;
 									}
 									else
 									{
-										bool flag6 = aa == 2 && da == 3;
-										if (flag6)
+										if (aa == 2 && da == 3)
 										{
 											result = 0.5f;
 										}
 										else
 										{
-											bool flag7 = aa == 4 && da == 5;
-											if (flag7)
+											if (aa == 4 && da == 5)
 											{
 												result = 2f;
 											}
 											else
 											{
-												bool flag8 = aa == 5 && da == 4;
-												if (flag8)
+												if (aa == 5 && da == 4)
 												{
 													result = 2f;
 												}
@@ -146,58 +138,50 @@ namespace App
 				/// </summary>
 				public static int GetMatchupResult(int aa, int da)
 				{
-					bool flag = aa == 1 && da == 3;
 					int result;
-					if (flag)
+					if (aa == 1 && da == 3)
 					{
 						result = 2;
 					}
 					else
 					{
-						bool flag2 = aa == 1 && da == 2;
-						if (flag2)
+						if (aa == 1 && da == 2)
 						{
 							result = 0;
 						}
 						else
 						{
-							bool flag3 = aa == 3 && da == 2;
-							if (flag3)
+							if (aa == 3 && da == 2)
 							{
 								result = 2;
 							}
 							else
 							{
-								bool flag4 = aa == 3 && da == 1;
-								if (flag4)
+								if (aa == 3 && da == 1)
 								{
 									result = 0;
 								}
 								else
 								{
-									bool flag5 = aa == 2 && da == 1;
-									if (flag5)
+									if (aa == 2 && da == 1)
 									{
 										result = 2;
 									}
 									else
 									{
-										bool flag6 = aa == 2 && da == 3;
-										if (flag6)
+										if (aa == 2 && da == 3)
 										{
 											result = 0;
 										}
 										else
 										{
-											bool flag7 = aa == 4 && da == 5;
-											if (flag7)
+											if (aa == 4 && da == 5)
 											{
 												result = 2;
 											}
 											else
 											{
-												bool flag8 = aa == 5 && da == 4;
-												if (flag8)
+												if (aa == 5 && da == 4)
 												{
 													result = 2;
 												}
@@ -578,9 +562,8 @@ namespace App
 		{
 			get
 			{
-				bool flag = Engine.Environment.IsJapanese();
 				string result;
-				if (flag)
+				if (Engine.Environment.IsJapanese())
 				{
 					result = "http://kittyrun-library.example/";
 				}
@@ -595,16 +578,14 @@ namespace App
 		{
 			get
 			{
-				bool flag = Engine.Environment.os == Engine.Environment.OS.ANDROID;
 				string result;
-				if (flag)
+				if (Engine.Environment.os == Engine.Environment.OS.ANDROID)
 				{
 					result = "market://details?id=com.example.hkrun3_jp";
 				}
 				else
 				{
-					bool flag2 = Engine.Environment.os == Engine.Environment.OS.IPHONE;
-					if (flag2)
+					if (Engine.Environment.os == Engine.Environment.OS.IPHONE)
 					{
 						result = "https://itunes.apple.com/jp/app/harokiti-run!run!run!/id598869825?mt=8";
 					}

@@ -44,11 +44,9 @@ namespace App
 		/// </summary>
 		public static void Update()
 		{
-			bool flag = ServerRequestHandler.loadingScreen != null;
-			if (flag)
+			if (ServerRequestHandler.loadingScreen != null)
 			{
-				bool flag2 = ServerRequestHandler.loadingScreen.GetState() == ApiRequestBase.状態.通信終了;
-				if (flag2)
+				if (ServerRequestHandler.loadingScreen.GetState() == ApiRequestBase.状態.通信終了)
 				{
 					string text = ServerRequestHandler.loadingScreen.GetResultCode();
 					string errorMessage = ServerRequestHandler.loadingScreen.GetErrorMessage();
@@ -57,11 +55,9 @@ namespace App
 					// Any result code other than "0" is an error. The existing popup is closed
 					// first so only one is shown, and the footer stays disabled until the popup is
 					// closed or starts exiting.
-					bool flag3 = !text.Equals("0");
-					if (flag3)
+					if (!text.Equals("0"))
 					{
-						bool flag4 = ServerRequestHandler.msgbox != null;
-						if (flag4)
+						if (ServerRequestHandler.msgbox != null)
 						{
 							ServerRequestHandler.CloseMessageBox();
 						}
@@ -105,16 +101,14 @@ namespace App
 		/// </summary>
 		public static bool exec()
 		{
-			bool flag = ServerRequestHandler.loadingScreen != null;
 			bool result;
-			if (flag)
+			if (ServerRequestHandler.loadingScreen != null)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag2 = ServerRequestHandler.mode == 0;
-				if (flag2)
+				if (ServerRequestHandler.mode == 0)
 				{
 					result = false;
 				}
@@ -130,18 +124,15 @@ namespace App
 		/// </summary>
 		public static void RetryLastRequest()
 		{
-			bool flag = !ServerRequestHandler.conerr;
-			if (!flag)
+			if (ServerRequestHandler.conerr)
 			{
-				bool flag2 = ServerRequestHandler.mode == 1;
-				if (flag2)
+				if (ServerRequestHandler.mode == 1)
 				{
 					ServerRequestHandler.SendFavoriteResult();
 				}
 				else
 				{
-					bool flag3 = ServerRequestHandler.mode == 2;
-					if (flag3)
+					if (ServerRequestHandler.mode == 2)
 					{
 						ServerRequestHandler.SendPartyResult();
 					}
@@ -150,8 +141,7 @@ namespace App
 		}
 		public static void CloseMessageBox()
 		{
-			bool flag = ServerRequestHandler.msgbox != null;
-			if (flag)
+			if (ServerRequestHandler.msgbox != null)
 			{
 				FooterScreen.GetInstance().EnableAllButtons();
 				ServerRequestHandler.msgbox.ExitScreen();
@@ -164,9 +154,8 @@ namespace App
 		/// </summary>
 		public static bool IsMessageBoxExiting()
 		{
-			bool flag = ServerRequestHandler.msgbox == null;
 			bool result;
-			if (flag)
+			if (ServerRequestHandler.msgbox == null)
 			{
 				result = false;
 			}

@@ -24,11 +24,9 @@ namespace App
 		/// </summary>
 		public static void PlayHitEffect(Sprite AttackSprite, Sprite DamageSprite, int critical)
 		{
-			bool flag = DamageSprite.GetType() == typeof(ShieldedSprite) && ((ShieldedSprite)DamageSprite).IsShielded;
-			if (!flag)
+			if (!(DamageSprite.GetType() == typeof(ShieldedSprite) && ((ShieldedSprite)DamageSprite).IsShielded))
 			{
-				bool flag2 = EffectPlayer.lastAttackSprite == AttackSprite && EffectPlayer.lastDamageSprite == DamageSprite;
-				if (!flag2)
+				if (!(EffectPlayer.lastAttackSprite == AttackSprite && EffectPlayer.lastDamageSprite == DamageSprite))
 				{
 					EffectPlayer.lastAttackSprite = AttackSprite;
 					EffectPlayer.lastDamageSprite = DamageSprite;
@@ -37,8 +35,7 @@ namespace App
 					float num = (AttackSprite.x + DamageSprite.x) / 2f;
 					float num2 = (AttackSprite.y + DamageSprite.y) / 2f;
 					Sprite effect = null;
-					bool flag3 = critical > 1;
-					if (flag3)
+					if (critical > 1)
 					{
 						effect = AdventureScene.Instance.backLayer.AddTexture("effect/effect", "efrun_000_02b").SetPosition(num, num2).SetScale(0.4f).SetLayer(1.1f).SetVisible(false);
 						effect.SetVisible(true);
@@ -52,8 +49,7 @@ namespace App
 					}
 					else
 					{
-						bool flag4 = critical < 1;
-						if (flag4)
+						if (critical < 1)
 						{
 							effect = AdventureScene.Instance.backLayer.AddTexture("effect/effect", "efrun_000_02s").SetPosition(num, num2).SetScale(0.4f).SetLayer(1.1f).SetVisible(false);
 							effect.SetVisible(true);
@@ -67,8 +63,7 @@ namespace App
 						}
 						else
 						{
-							bool flag5 = critical == 1;
-							if (flag5)
+							if (critical == 1)
 							{
 								effect = AdventureScene.Instance.backLayer.AddTexture("effect/effect", "efrun_000_02").SetPosition(num, num2).SetScale(0.4f).SetLayer(1.1f).SetVisible(false);
 								effect.SetVisible(true);

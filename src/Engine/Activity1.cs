@@ -435,17 +435,14 @@ Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.
 
 		public override bool DispatchKeyEvent(KeyEvent e)
 		{
-			bool flag = e.KeyCode == Keycode.Back;
 			bool result;
-			if (flag) {
-				bool flag2 = e.Action == KeyEventActions.Up;
-				if (flag2) {
+			if (e.KeyCode == Keycode.Back) {
+				if (e.Action == KeyEventActions.Up) {
 					this.BackPressed = true;
 				}
 				result = true;
 			} else {
-				bool flag3 = e.KeyCode == Keycode.Menu;
-				if (flag3) {
+				if (e.KeyCode == Keycode.Menu) {
 					KeyEventActions action = e.Action;
 					result = true;
 				} else {
@@ -746,8 +743,7 @@ Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.
 		public override void OnReceivedHttpAuthRequest(WebView view, HttpAuthHandler handler, string host, string realm)
 		{
 			string[] array = view.GetHttpAuthUsernamePassword(host, realm);
-			bool flag = array != null && array.Length == 2;
-			if (flag) {
+			if (array != null && array.Length == 2) {
 				handler.Proceed(array[0], array[1]);
 			}
 		}

@@ -78,16 +78,14 @@ namespace App
 			else if (!ServerRequestHandler.conerr)
 			{
 				SaveCache instance = SaveCache.GetInstance();
-				bool sendKitty = instance.sendKitty;
-				if (sendKitty)
+				if (instance.sendKitty)
 				{
 					instance.sendKitty = false;
 					ServerRequestHandler.SendPartyResult();
 				}
 				else
 				{
-					bool sendFriend = instance.sendFriend;
-					if (sendFriend)
+					if (instance.sendFriend)
 					{
 						instance.sendFriend = false;
 						ServerRequestHandler.SendFavoriteResult();
@@ -161,8 +159,7 @@ namespace App
 			}
 			else
 			{
-				bool isExiting = ServerRequestHandler.msgbox.IsExiting;
-				if (isExiting)
+				if (ServerRequestHandler.msgbox.IsExiting)
 				{
 					FooterScreen.GetInstance().EnableAllButtons();
 				}

@@ -651,8 +651,7 @@ namespace App
 				this.pager.ExitScreen();
 				this.pager = null;
 			}
-			int num = this.stat;
-			switch (num)
+			switch (this.stat)
 			{
 			// Leaving options in restricted mode closes the whole screen, because there is no menu
 			// to return to. popDel marks that exit.
@@ -678,9 +677,9 @@ namespace App
 			case 6:
 			case 7:
 			case 8:
-			case 23:
+			case STAT_HOWTO_NEW:
 			case 30:
-			case 31:
+			case STAT_HOWTO_FRIEND:
 				this.howto_start();
 				return;
 			// Closing a tip returns to the how-to list recorded in prev_stat. Any other value
@@ -697,31 +696,31 @@ namespace App
 				case 8:
 					this.howto_otoku_start();
 					return;
-				case 23:
+				case STAT_HOWTO_NEW:
 					this.howto_newhowto_start();
 					return;
 				case 30:
 					this.howto_room_start();
 					return;
-				case 31:
+				case STAT_HOWTO_FRIEND:
 					this.howto_friend_start();
 					return;
 				default:
 					return;
 				}
-			case 13:
-			case 14:
+			case STAT_COPYRIGHT:
+			case STAT_PICTUREBOOK:
 				this.SetStat(0);
 				return;
 			// The web-page states show a native web view, which must be hidden explicitly before
 			// the state returns to the menu.
 			case 15:
-			case 16:
+			case STAT_WEBPAGE:
 				WebViewBridge.HideWebView(0);
 				this.SetStat(0);
 				return;
-			case 17:
-			case 19:
+			case STAT_RENAME:
+			case STAT_RENAME_DONE:
 				this.CloseNameInput();
 				if (this.dlg != null)
 				{
@@ -730,7 +729,7 @@ namespace App
 				this.inPage = 1;
 				this.SetStat(0);
 				return;
-			case 22:
+			case STAT_ID_DIALOG:
 				WebViewBridge.HideWebView(0);
 				this.SetStat(0);
 				return;
@@ -869,8 +868,8 @@ namespace App
 
 		private void howto_friend_start()
 		{
-			this.SetStat(31);
-			this.prev_stat = 31;
+			this.SetStat(STAT_HOWTO_FRIEND);
+			this.prev_stat = STAT_HOWTO_FRIEND;
 			FooterScreen.GetInstance().SetBackButtonVisible(true);
 		}
 
@@ -897,8 +896,8 @@ namespace App
 
 		private void howto_newhowto_start()
 		{
-			this.SetStat(23);
-			this.prev_stat = 23;
+			this.SetStat(STAT_HOWTO_NEW);
+			this.prev_stat = STAT_HOWTO_NEW;
 			FooterScreen.GetInstance().SetBackButtonVisible(true);
 		}
 

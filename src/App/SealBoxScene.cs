@@ -210,8 +210,8 @@ namespace App
 					// drawn at half colour, and for the other 3 its colour is zeroed.
 					if (this.FrameCount % 16 > 2)
 					{
-						// The colour is multiplied by its current value, not set outright. Full
-						// alpha is restored after the draw so that the factor does not pile up
+						// The colour is multiplied by its current value, not set outright. Opaque
+						// white is restored after the draw so that the factor does not pile up
 						// from one frame to the next.
 						seal.Sp.SetColor(seal.Sp.GetColor() * 0.5f);
 					}
@@ -224,7 +224,7 @@ namespace App
 				seal.Sp.Draw();
 				if (this.activeSeal == seal)
 				{
-					// Only the alpha is reset here, not the RGB, which was also scaled down above.
+					// SetAlpha(255) resets the colour to opaque white, undoing the scaling above.
 					seal.Sp.SetAlpha(255);
 				}
 			}

@@ -111,7 +111,7 @@ namespace App
         }
 
 		/// <summary>
-		/// Shows entry 0, faded in after a half-second wait.
+		/// Shows entry 0, faded in over half a second.
 		/// </summary>
 		private void Init() {
 			page = 0;

@@ -1,5 +1,8 @@
 namespace Engine.Anime
 {
+	/// <summary>
+	/// Not a wait: fades the sprite in, each channel rising to 255 over the frames.
+	/// </summary>
 	public class AnimeWait : AnimeEffect
 	{
 		float Add;

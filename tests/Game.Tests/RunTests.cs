@@ -8,9 +8,9 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The objects of a stage run, driven the way AdventureScene drives them: placed into GameObjects and
-	/// stepped with GameObjects.Update(). They load their pictures, so they run on the started game's thread
-	/// (see TestHost; run under xvfb-run).
+	/// The objects of a stage run, driven the way AdventureScene drives them: placed into GameObjects
+	/// and stepped with GameObjects.Update(). They load their pictures, so they run on the started
+	/// game's thread (see TestHost; run under xvfb-run).
 	/// </summary>
 	[Collection("Game")]
 	public class RunTests

@@ -189,10 +189,6 @@ public override void LoadContent()
     // Scan all userItemList.Count entries, with or without overflow, so every matching item gets a
     // slot.
     int itemLimit = GameState.user.userItemList.Count;
-    if (this.ExtraItemSlots <= 0)
-    {
-    itemLimit = GameState.user.userItemList.Count;
-    }
     for (int k = 0; k < itemLimit; k++)
     {
     // number keeps the index into userItemList, while itemIndex packs the matching items tightly

@@ -501,6 +501,7 @@ SpriteGroup.Remove(arrowSprites[0]);
 arrowSprites[0]=SpriteGroup.AddSprite("common/arrow_left",0,0).SetPosition((float)pagerBackground.x-135,y).SetLayer(0.5f).SetButton(true);
 SpriteGroup.Remove(arrowSprites[1]);
 arrowSprites[1]=SpriteGroup.AddSprite("common/arrow_right",0,0).SetPosition((float)pagerBackground.x+135,y).SetLayer(0.5f).SetButton(true);
+SpriteGroup.Remove(pageLabel);
 if (pageCount > 0){
 // With no pages the label still reads "1 / 1".
 pageLabel= (TextLabel)SpriteGroup.AddText(""+(page+1)+" / "+(pageCount),0,0).SetPosition(pagerBackground.x,pagerBackground.y+3).SetScale(.8f,.8f).SetColor(Color.SaddleBrown);
@@ -509,9 +510,9 @@ else{
 pageLabel= (TextLabel)SpriteGroup.AddText(""+(page+1)+" / "+(1),0,0).SetPosition(pagerBackground.x,pagerBackground.y+3).SetScale(.8f,.8f).SetColor(Color.SaddleBrown);
 }
 }
-else{
+else if(pageCount>0){
 // Arrows sit 64 plus space beyond the first and last dots, or at fixed -270/270 when the dots use
-// several rows.
+// several rows. With no pages there are no dots, so neither arrows nor the current marker are placed.
 int num_x1=(int)markers[0].x-space-64;
 int num_x2=(int)markers[pageCount-1].x+space+64;
 if(pageCount>pageSetNum){

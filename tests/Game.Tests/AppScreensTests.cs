@@ -242,6 +242,22 @@ public class AppScreensTests
 	});
 
 	[Fact]
+	public void TurnedPagerShowsOnlyTheNewPageAndDotsForNoPagesPlaceNothing() => TestHost.OnGame(() =>
+	{
+		Screens.ScreenManager manager = Screens.ScreenManager.GetInstance();
+		var before = new List<Screens.GameScreen>(manager.GetScreens());
+		// The Other menu's three pages, turned to the second.
+		var pager = new PageIndicatorScreen(0, 130, 3, 0, true);
+		manager.AddScreen(pager);
+		pager.LayoutPager(1);
+		Assert.Equal("2 / 3", Assert.Single(pager.SpriteGroup.Sprites.OfType<Engine.TextLabel>()).Text);
+		var dots = new PageIndicatorScreen(0, 130, 0, 0, false);
+		manager.AddScreen(dots);
+		dots.LayoutPager(0);
+		manager.GetScreens().RemoveAll(s => !before.Contains(s));
+	});
+
+	[Fact]
 	public void HowToOpensWithTheShippedHowToFile() => TestHost.OnGame(() =>
 	{
 		var other = new OtherScreen();

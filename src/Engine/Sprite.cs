@@ -306,7 +306,7 @@ namespace Engine
             if (WeakTextureCache != null && !WeakTextureCache.ContainsKey(path))
                 WeakTextureCache.Add(path, new WeakReference(Tex));
             // Textures larger than 2048 on either side are still cached, but this sprite is left
-            // with no texture. W and H keep the size set by the Tex setter.
+            // with no texture and draws nothing. W and H keep the size set by the Tex setter.
             if (Tex.Width > 2048 || Tex.Height > 2048) Tex = null;
         }
 
@@ -1067,7 +1067,7 @@ namespace Engine
         }
         public virtual void Draw(SpriteBatch spriteBatch)
         {
-            if (!visible) return;
+            if (!visible || Tex == null) return;
             // Tracking runs before the position is read, so a child drawn after its parent moves
             // uses the parent's new position in the same frame.
             Tracking();

@@ -121,6 +121,19 @@ public class EngineTests
 		Sprite back = Sprite.CreateFromPath("savedpicture", 0, 0);
 		Assert.Equal("savedpicture", back.TexturePath);
 		Assert.Equal(8, back.W);
+
+		// A picture wider than 2048 is kept out of the sprite, which then draws nothing.
+		using (var buffer = new ImageBuffer(2049, 1))
+		{
+			buffer.EnsureCanvas();
+			Assert.True(buffer.Save("widepicture"));
+		}
+		Sprite wide = Sprite.CreateFromPath("widepicture", 0, 0);
+		Assert.Null(wide.Tex);
+		using (new SpriteBatchScope(SpriteBatchScope.DrawMode2.DEFAULT))
+		{
+			wide.Draw();
+		}
 	});
 
 	[Fact]

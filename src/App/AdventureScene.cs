@@ -1620,7 +1620,7 @@ namespace App
             num = ((GameState.IntSlotE != 2) ? 1 : 2);
             Screens.LoadingScreen.Load(Manager, true, null, new Screens.GameScreen[1]
             {
-                new StageClearScreen(area, stage, helpuserid, helperstatus, earnedExperience, earnedMoney * num, defeatedMonsters, flag, text, monsterDrops)
+                new StageClearScreen(area, stage, helpuserid, helperstatus, earnedExperience, earnedMoney * num, defeatedMonsters, flag, text, monsterDrops, CONST.RUN.PixelsToMetres(travelled))
             });
         }
 

@@ -27,7 +27,8 @@ namespace App
 				 List<Net.Area.StageMonsterRequestDto> ScoreMonstres,
 				 bool bossdie,
 				 string message,
-				 List<AdventureScene.MonsterDrop> monsterDrops)
+				 List<AdventureScene.MonsterDrop> monsterDrops,
+				 int distance)
 		{
 			this.area = area;
 			this.stage = stg;
@@ -42,6 +43,7 @@ namespace App
 			this.bossdie = bossdie;
 			this.message = message;
 			this.monsterDrops = monsterDrops;
+			this.distance = distance;
 
 			friendRequestSent = false;
 
@@ -194,7 +196,7 @@ namespace App
 			if (helpUserType == 5) {
 				resultHelpUserId = 0;
 			}
-			resultRequest = new StageResultRequest(area, stage, resultHelpUserId, experience, gameMoney, stageMonsterRequestDtoList, monsterDrops);
+			resultRequest = new StageResultRequest(area, stage, resultHelpUserId, experience, gameMoney, stageMonsterRequestDtoList, monsterDrops, distance);
 			loadingScreen = new LoadingScreen(resultRequest, null, false);
 			Manager.AddScreen(loadingScreen);
 		}
@@ -983,6 +985,7 @@ namespace App
 
 		private int gameMoney;
 		private int experience;
+		private int distance;
 
 		private int get_exp;
 

@@ -11,7 +11,7 @@ namespace App
 	/// </summary>
 	public class StageResultRequest : ApiRequestBase
 	{
-		public StageResultRequest(SpecialAreaResponseDto area, MasterStageResponseDto stg, int helpUserId, int experience, int gameMoney, List<StageMonsterRequestDto> Monstres, List<AdventureScene.MonsterDrop> monsterDrops)
+		public StageResultRequest(SpecialAreaResponseDto area, MasterStageResponseDto stg, int helpUserId, int experience, int gameMoney, List<StageMonsterRequestDto> Monstres, List<AdventureScene.MonsterDrop> monsterDrops, int distance)
 		{
 			this.area = area;
 			this.stage = stg;
@@ -20,6 +20,7 @@ namespace App
 			this.experience = experience;
 			this.stageMonsterRequestDtoList = Monstres;
 			this.monsterDrops = monsterDrops;
+			this.distance = distance;
 		}
 
 		/// <summary>

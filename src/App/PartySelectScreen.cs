@@ -271,22 +271,22 @@ namespace App
 		}
 
 		/// <summary>
-		/// Unlike SetSlotVisible, this has no null checks. It throws if any of the panel's nine
-		/// sprites, its label or its mark is absent, for example on an empty slot.
+		/// Shows every sprite the panel has, as SetSlotVisible does, without moving the selection
+		/// frame.
 		/// </summary>
 		public void ShowSlot( KittyBoxMenuScreen.SlotInfo pd )
 		{
-			SlotSprites[pd.indexInPanel][0].SetVisible( true );
-			SlotSprites[pd.indexInPanel][1].SetVisible( true );
-			SlotSprites[pd.indexInPanel][2].SetVisible( true );
-			SlotSprites[pd.indexInPanel][3].SetVisible( true );
-			SlotSprites[pd.indexInPanel][4].SetVisible( true );
-			SlotSprites[pd.indexInPanel][5].SetVisible( true );
-			SlotSprites[pd.indexInPanel][6].SetVisible( true );
-			SlotSprites[pd.indexInPanel][7].SetVisible( true );
-			SlotSprites[pd.indexInPanel][8].SetVisible( true );
-			numberLabels[pd.indexInPanel].SetVisible( true );
-			markSprites[pd.indexInPanel].SetVisible( true );
+			if ( SlotSprites[pd.indexInPanel][0] != null) {SlotSprites[pd.indexInPanel][0].SetVisible( true );}
+			if ( SlotSprites[pd.indexInPanel][1] != null) {SlotSprites[pd.indexInPanel][1].SetVisible( true );}
+			if ( SlotSprites[pd.indexInPanel][2] != null) {SlotSprites[pd.indexInPanel][2].SetVisible( true );}
+			if ( SlotSprites[pd.indexInPanel][3] != null) {SlotSprites[pd.indexInPanel][3].SetVisible( true );}
+			if ( SlotSprites[pd.indexInPanel][4] != null) {SlotSprites[pd.indexInPanel][4].SetVisible( true );}
+			if ( SlotSprites[pd.indexInPanel][5] != null) {SlotSprites[pd.indexInPanel][5].SetVisible( true );}
+			if ( SlotSprites[pd.indexInPanel][6] != null) {SlotSprites[pd.indexInPanel][6].SetVisible( true );}
+			if ( SlotSprites[pd.indexInPanel][7] != null) {SlotSprites[pd.indexInPanel][7].SetVisible( true );}
+			if ( SlotSprites[pd.indexInPanel][8] != null) {SlotSprites[pd.indexInPanel][8].SetVisible( true );}
+			if ( numberLabels[pd.indexInPanel] != null) {numberLabels[pd.indexInPanel].SetVisible( true );}
+			if ( markSprites[pd.indexInPanel] != null) {markSprites[pd.indexInPanel].SetVisible( true );}
 		}
 		// ================================================================
         public void BuildSlotsWithChoices( KittyBoxMenuScreen.SlotInfo[] pd, int point, int x, int y, int choiceA = -99, int choiceB = -99 )

@@ -40,8 +40,8 @@ namespace Actions
 		{
 			base.Start ();
 
-			_startScaleX = Target.GetSizeF ().Width;
-			_startScaleY = Target.GetSizeF ().Height;
+			_startScaleX = (float)Target.W / Target.GetTexWidth ();
+			_startScaleY = (float)Target.H / Target.GetTexHeight ();
 			_deltaX = _endScaleX - _startScaleX;
 			_deltaY = _endScaleY - _startScaleY;
 		}

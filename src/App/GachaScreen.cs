@@ -1062,7 +1062,7 @@ namespace App
 
 				xfl.SetTexture(6, "gasya/get_item");
 				xfl.SetTexture(7, "blank");
-				xfl.SetTexture(8, "anywhay/blrankpanel");
+				xfl.SetTexture(8, "anywhay/blankpanel");
 				xfl.SetTexture(9, "gasya/get_item_txt");
 				xfl.SetTexture(11, "anywhay/blankpanel");
 			}

@@ -41,8 +41,9 @@ namespace Engine {
             // torn down.
             if (IsUnloaded) { return; }
             FrameCount++;
-            // The hooks fire on frames 0 and 8, and on frame 10 a gen-1 collection runs; setting
-            // FrameCount to 0 makes them fire again.
+            // FrameCount starts at -1, so the first update is frame 0. The hooks fire on frames 0
+            // and 8, and on frame 10 a gen-1 collection runs; setting FrameCount to 0 makes the
+            // last two happen again.
             if (FrameCount == 0) {
                 OnFirstFrame();
             }
